@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class CoinCircle : CircleScript {
+
+	bool _isCollected;
+
+	protected void Awake () {
+		GrowPause = 3;
+		ResourceType = "CoinResource"; 
+		Init();
+	}
+
+	/// <summary>
+	/// isResource is false, so the coin counts as currency. The event is published before
+	/// DropResource destroys the circle.
+	/// </summary>
+	protected override void OnMaxScore(){
+		CircleEvent e = new CircleEvent();
+		e.Type = ResourceType;
+		e.isResource = false;
+		EventsBus.Publish(e);
+		DropResource(transform.position);
+		HideTouchCircle();
+	}
+
+	/// <summary>
+	/// This override credits no coins itself. It only refreshes the coin field before the base
+	/// drops the resource and destroys the circle.
+	/// </summary>
+	protected override void DropResource(Vector3 position){
+		GameObject.Find("coinsField").GetComponent<CoinsFieldScript>().UpdateTextFields(null);
+		base.DropResource(position);
+	}
+
+	static void ShowCollectedValueText(int coins, Vector3 position){
+		GameObject collectedValuePrefab = Resources.Load<GameObject>("CollectedValue");
+		GameObject value = (GameObject)Instantiate(collectedValuePrefab, new Vector3(position.x, position.y, collectedValuePrefab.transform.position.z), Quaternion.identity);
+		value.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
+		value.GetComponentInChildren<UnityEngine.UI.Text>().text = "+ " + coins;
+		value.GetComponentInChildren<UnityEngine.UI.Text>().color = Color.red;		
+	}
+	
+}

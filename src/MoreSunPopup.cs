@@ -1,0 +1,140 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
+using UnityEngine.Advertisements;
+using GameAnalyticsSDK;
+
+/// <summary>
+/// Offers 10 energy for 5 bux, or 3 energy for watching a rewarded ad.
+/// </summary>
+public class MoreSunPopup : Popup {
+
+	// buttons and text fields for ui
+	public Button BuyButtonButton;
+	public Button WatchAdButton;
+	public Button CancelButton;
+	public GameObject modalPanelObject;
+	public Text BuyPriceText;
+	public Image BuxImage;
+
+
+	private static MoreSunPopup _instance;
+	public static MoreSunPopup Instance(){
+
+		if (!_instance){
+			_instance = FindObjectOfType(typeof(MoreSunPopup)) as MoreSunPopup;
+		}
+
+		return _instance;
+	}
+
+	void OnEnable(){
+		transform.SetAsLastSibling ();
+	}
+
+
+	public void Show() {
+		
+		if (HomeSceneController.Instance ()) {
+			HomeSceneController.Instance ().CloseAllWindows ();
+		}
+		SetActive (true);
+		// The price 5 is fixed here and again in OnFastenClicked. Change both together.
+		BuyPriceText.text = "Buy 10 for " + 5;
+		// The balance is checked again on click because it can change while the popup is open.
+		BuyButtonButton.interactable = SaveLoadController.GetTotalBux () >= 5;
+		BuyButtonButton.onClick.RemoveAllListeners();
+		BuyButtonButton.onClick.AddListener (OnFastenClicked);
+
+		WatchAdButton.onClick.RemoveAllListeners();
+		WatchAdButton.onClick.AddListener (FastenAfterAd);
+
+		CancelButton.onClick.RemoveAllListeners ();
+		CancelButton.onClick.AddListener (Close);
+
+		StartCoroutine (updateUpdateText ());
+		// The ad button's state is set only when the popup opens. An ad that becomes ready later
+		// won't enable it.
+		WatchAdButton.interactable = ADManager.IsReady();
+
+	}
+
+	private IEnumerator updateUpdateText(){
+		yield return new WaitForSeconds (0.01f);
+
+		float xPos = BuyPriceText.rectTransform.anchoredPosition.x + BuyPriceText.rectTransform.localScale.x * BuyPriceText.rectTransform.rect.width / 2;
+
+		BuxImage.rectTransform.anchoredPosition = new Vector2 (xPos + BuxImage.rectTransform.rect.width / 2 + 0.2f, BuxImage.rectTransform.anchoredPosition.y);
+
+	}
+
+	private void OnFastenClicked() {
+		
+		// With too few bux, nothing is spent or granted, but the popup still closes.
+		if (SaveLoadController.GetTotalBux () >= 5) {
+
+			SaveLoadController.SpendBux (5);
+			ShowSpendBux (transform.position, 5);
+
+			HomeSceneController.Instance ().AddLife (10);
+
+			ShowResourcesAddedEffect (transform.position, 10);
+
+			GameAnalytics.NewDesignEvent(AnalyticsEvents.BUX_SPENT + AnalyticsEvents.TO_GET_SUN);
+		}
+		Close ();
+	}
+
+	private void FastenAfterAd(){
+		// The popup closes at once. The reward arrives later through HandleShowResult.
+		ADManager.ShowRewardedAd (HandleShowResult);
+
+		Close ();
+	}
+
+	private void HandleShowResult(ShowResult result) {
+		// Only a finished ad grants 3 energy. Skipped or failed results grant nothing.
+		switch (result) {
+		case ShowResult.Finished:
+			GameAnalytics.NewDesignEvent(AnalyticsEvents.AD_CLICKED + AnalyticsEvents.TO_GET_SUN);
+			HomeSceneController.Instance ().AddLife (3);
+
+			ShowResourcesAddedEffect (transform.position, 3);
+
+			break;
+		}
+	}
+
+	public override void Close() {
+		SetActive(false);
+	}
+
+	private void ShowSpendBux(Vector3 position, int count){
+
+		// The effect prefab is loaded from Resources by name on every call. It spawns at the buy
+		// button, keeping the prefab's z.
+		GameObject param = (GameObject)Resources.Load("SpendBuxEffect");
+
+		GameObject lil = (GameObject)Instantiate(param, 
+			new Vector3 (BuyButtonButton.transform.position.x, BuyButtonButton.transform.position.y, param.transform.position.z), 
+			Quaternion.identity);
+		lil.GetComponent<CollectedValueTextEffect> ().EffectTime = 2f;
+		Text spendBuxText = lil.GetComponentInChildren<Text>();
+		spendBuxText.text = "- " + count;
+	}
+
+	private void ShowResourcesAddedEffect(Vector3 position, int count){
+
+		GameObject param = (GameObject)Resources.Load("SunAddEffect");
+
+		GameObject lil = (GameObject)Instantiate(param, 
+			new Vector3 (position.x, position.y, param.transform.position.z), 
+			Quaternion.identity);
+		lil.GetComponent<CollectedValueTextEffect> ().EffectTime = 2f;
+		lil.GetComponentInChildren<Text>().color = Color.white;
+		lil.GetComponentInChildren<Text>().fontSize = 96;
+		Text coinAddedText = lil.GetComponentInChildren<Text>();
+		coinAddedText.text = "+" + count;
+	}
+}

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Lists baked goods, one entry per pie that has a matching child object.
+/// </summary>
+public class PiesPanel : MonoBehaviour
+{
+    public Button OpenButton;
+    public Button CloseButton;
+    public GameObject PiesContainer;
+
+    private Dictionary<string, PieInPanel> PiesDictionary = new Dictionary<string, PieInPanel>();
+
+    private void Awake()
+    {
+        Vector3 top = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+        Vector3 bottom = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(0, 0));
+
+        ParsePiesGameObjectsToDictionary();
+
+        OpenButton.onClick.AddListener(OnOpenButtonClicked);
+        CloseButton.onClick.AddListener(OnCloseButtonClicked);
+
+        gameObject.SetActive(false);
+
+        EventsBus.AddEventListener(typeof(PiesUpdateEvent), UpdatePies);
+
+        // Sums the world positions of both screen corners and keeps z: corners at x 8 and -2 give
+        // x 6.
+        transform.position = new Vector3(top.x + bottom.x, top.y + bottom.y, transform.position.z);
+    }
+
+    private void UpdatePies(IEvent e)
+    {
+        // The event payload is ignored, and every entry refreshes.
+        foreach (PieInPanel pie in PiesDictionary.Values)
+        {
+            pie.Update();
+        }
+    }
+
+    private void ParsePiesGameObjectsToDictionary()
+    {
+        // Only pies with a direct child of the same name are listed. Dictionary keys are unique,
+        // so Add cannot collide.
+        foreach (string pieName in SaveLoadController.PiesDictionary.Keys)
+        {
+            Transform tr = PiesContainer.transform.Find(pieName);
+            if (tr)
+            {
+                PieInPanel pip = new PieInPanel(pieName, tr.gameObject);
+                PiesDictionary.Add(pieName, pip);
+            }
+        }
+    }
+
+    private void OnCloseButtonClicked()
+    {
+        Close();
+    }
+
+    public void Close()
+    {
+        gameObject.SetActive(false);
+    }
+
+    private void OnOpenButtonClicked()
+    {
+        HomeSceneController.Instance().CloseAllWindows();
+        gameObject.SetActive(!gameObject.activeSelf);
+    }
+}

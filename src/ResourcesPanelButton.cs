@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Resources panel behavior on the main scene interface.
+/// </summary>
+public class ResourcesPanelButton : MonoBehaviour
+{
+	private static ResourcesPanelButton _instance { get; set; }
+    
+    private const float TopGap = 4.5f;
+	/// <summary>
+	/// A negative gap moves the panel 5 units right of the corner, partly off screen unless it is
+	/// wider than 10.
+	/// </summary>
+	private const float RightGap = -5.0f;
+
+	/// <summary>
+	/// Moves to top right shifted to the same corner.
+	/// </summary>
+	private void Awake()
+	{
+		Vector3 bottomRight = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+		RectTransform rt = (RectTransform)transform;
+		float height = rt.rect.height;
+		float width = rt.rect.width;
+		// Half the size is subtracted because position sets the panel centre.
+		float y = bottomRight.y - (height/2) - TopGap;
+		float x = bottomRight.x - (width/2) - RightGap;
+		transform.position = new Vector3(x, y);
+	}
+
+	public static ResourcesPanelButton Instance()
+	{
+		if (!_instance)
+		{
+			_instance = FindObjectOfType<ResourcesPanelButton>();
+		}
+		return _instance;
+	}
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ReturnFromLevelButton : MonoBehaviour
+{
+    public Image X2Label;
+
+    /// <summary>
+    /// Slides the button in from past the right screen edge to sit in the top-right corner over 0.3
+    /// s.
+    /// </summary>
+    public void LevelStart()
+    {
+        Vector3 worldSize = BaseLevelController.Instance().Camera.ScreenToWorldPoint(
+            new Vector3(Screen.width, Screen.height));
+        var rt = (RectTransform) transform;
+        float height = rt.rect.height;
+        float width = rt.rect.width;
+        transform.position =
+            new Vector3(worldSize.x + width / 2, worldSize.y - height / 2);
+        iTween.MoveTo(gameObject,
+            iTween.Hash("x", worldSize.x - width / 2, "time", .3f, "easetype",
+                iTween.EaseType.linear));
+        // The button stays unusable until tutorial step 9.
+        if (TutorialController.GetTutorialStep() < 9)
+        {
+            GetComponent<Button>().interactable = false;
+        }
+        else
+        {
+            GetComponent<Button>().interactable = true;
+        }
+
+        if (SaveLoadController.isFieldDoubleResourse(BaseLevelController.Instance().LevelId))
+        {
+            X2Label.gameObject.SetActive(true);
+            // Placed below the button by its own width plus the button width, then slid in like
+            // the button.
+            X2Label.gameObject.transform.position =
+                new Vector3(worldSize.x + X2Label.rectTransform.rect.width / 2,
+                    worldSize.y - X2Label.rectTransform.rect.width - width);
+            iTween.MoveTo(X2Label.gameObject,
+                iTween.Hash("x", worldSize.x - X2Label.rectTransform.rect.width / 2, "time", .3f, "easetype",
+                    iTween.EaseType.linear));
+        }
+        else
+        {
+            X2Label.gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public class ShowRatingTutorialArrow : IEvent
+{
+    public ShowRatingTutorialArrow()
+    {
+    }
+}
