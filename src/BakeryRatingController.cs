@@ -241,7 +241,7 @@ public class BakeryRatingController : MonoBehaviour
                         break;
 
                     case BakeriesRatingData.RESOURCE_REWARD:
-                        SaveLoadController.IncreaseResource(SaveLoadController.WHEAT_RESOURCE, pair.Value);
+                        SaveLoadController.IncreaseResource(SaveLoadController.WheatResource, pair.Value);
                         rewardType = pair.Key;
                         rewardValue = pair.Value;
                         break;

@@ -95,7 +95,7 @@ public class BaseMoveBehaviour : MonoBehaviour, IMoveBehaviour
 
 		// Runs when motion has no horizontal part but the position changed.
 		if (_movingDirection.x == 0 && _lastPos != transform.position) {
-			_manSprite.transform.localScale = new Vector3 (1, 1, MathUtils.RandomSign ());
+			_manSprite.transform.localScale = new Vector3 (1, 1, GeneralUtils.RandomSign ());
 		}
 	}
 

@@ -81,7 +81,7 @@ public class EnterBakeryNamePopup : MonoBehaviour
 		ShowAffect ();
 
         // The scene lock is held with this popup as owner and released in Close.
-        HomeSceneController.Instance().SetSceneLock(gameObject);
+        HomeSceneController.Instance().SetSceneLock(gameObject, true);
 
         InputTextField.Select();
         InputTextField.ActivateInputField(); 

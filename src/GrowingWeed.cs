@@ -20,7 +20,7 @@ public class GrowingWeed : WeedCircle
         if (EventSystem.current && EventSystem.current.IsPointerOverGameObject())
             return;
 
-        if (Assets.Scripts.levelScene.Controllers.BaseLevelController.Instance().IsSceneLocked)
+        if (BaseLevelController.Instance().IsSceneLocked)
         {
             return;
         }
@@ -55,7 +55,7 @@ public class GrowingWeed : WeedCircle
 
     protected void FixedUpdate()
     {
-        if (Assets.Scripts.levelScene.Controllers.BaseLevelController.Instance().LevelEnded) {
+        if (BaseLevelController.Instance().LevelEnded) {
             return;
         }
         if (!_mouseDown)

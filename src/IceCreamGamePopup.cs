@@ -2,9 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DTO;
-using Zenject;
-using Game.Order;
-using Game.Serialization.Savable;
 using UnityEngine.UI;
 
 public class IceCreamGamePopup : Popup {

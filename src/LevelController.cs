@@ -54,7 +54,7 @@ public class LevelController : BaseLevelController
         this.Id = 0;
 
         OnLevelStart();
-        AddDefaultCircle(hasNet: false, hasStaticResources: false, hasWeed: false, canBeAccelerated: true);
+        AddDefaultCircle(false, false, false, true);
 
         string message = "Tap and hold\non a resource to grow it!";
         TutorialLevelPopup.Instance().Show("Hi!", message, 1);
@@ -67,7 +67,7 @@ public class LevelController : BaseLevelController
 
         OnLevelStart();
 
-        AddDefaultCircle(hasNet: false, hasStaticResources: false, hasWeed: false, canBeAccelerated: true);
+        AddDefaultCircle(false, false, false, true);
 
         TutorialLevelPopup.Instance().Show("Caution!", "Don't hit other circles\nwhen growing!", 2);
     }
@@ -78,7 +78,7 @@ public class LevelController : BaseLevelController
         // Mill level 1 gives 6 circles and mill level 3 gives 8. A mill level of 0 would give 5.
         this._firstCirclesCount = 6 + (millLevel - 1);
         OnLevelStart();
-        AddDefaultCircle(hasNet: false, hasStaticResources: false, hasWeed: false, canBeAccelerated: true);
+        AddDefaultCircle(false, false, false, true);
         // The counter is raised before AddBuxIfCan, so the 10th play is the first one that can
         // grant bux.
         levelsPlayCount++;
@@ -277,7 +277,7 @@ public class LevelController : BaseLevelController
 
         // The player circle is added last, after every obstacle, and it is netted when tied is
         // true.
-        AddDefaultCircle(hasNet: tied, hasStaticResources: false, hasWeed: false, canBeAccelerated: true);
+        AddDefaultCircle(tied, false, false, true);
 
 
         if (tied)
@@ -286,7 +286,7 @@ public class LevelController : BaseLevelController
             // in saved data.
             if (!SaveLoadController.IsNetExplained())
             {
-                TutorialLevelPopup.Instance().Show("Caution!", "Tap the net to tear it\nand release the resource", seconds: 5);
+                TutorialLevelPopup.Instance().Show("Caution!", "Tap the net to tear it\nand release the resource", 5);
                 SaveLoadController.SetNetExplained();
             }
         }
@@ -496,7 +496,7 @@ public class LevelController : BaseLevelController
         // The upper bound is exclusive: the base case gives exactly 4 weeds, and level 26 or
         // higher gives 4 to 6.
         int weedCount = UnityEngine.Random.Range(4, maxCount);
-        this.AddWeeds(weedCount, weedType_anim, 5, 3, string.Empty, isClonable: true, increaceSize: false, canBeAccelerated: true);
+        this.AddWeeds(weedCount, weedType_anim, 5, 3, string.Empty, true, false, true);
 }
 
     public void AddRemovableObstacles(int currentGameLevel)
@@ -530,7 +530,7 @@ public class LevelController : BaseLevelController
         // The upper bound is exclusive: the base case gives 4 weeds, and level 26 or higher gives
         // 4 to 9.
         int weedCount = UnityEngine.Random.Range(4, maxCount);
-        this.AddWeeds(weedCount, weedType_anim, 5, 3, string.Empty, isClonable: false, increaceSize: false, canBeAccelerated: true);
+        this.AddWeeds(weedCount, weedType_anim, 5, 3, string.Empty, false, false, true);
     }
 
     public int GetWeedCountForFieldLevel(int currentGameLevel, int selectedFieldLevel, bool hasStaticResource)

@@ -5,7 +5,7 @@ using DTO;
 /// <summary>
 /// Event data for one customer's order, identified by the customer id passed to the constructor.
 /// </summary>
-public class ManOrderEvent : EventArgs {
+public class ManOrderEvent : IEvent {
 	protected TransactionOrderType _orderType;
 	protected int _orderPrice;
 	protected int _id;

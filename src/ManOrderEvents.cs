@@ -25,12 +25,3 @@ public class ManMovedAwayEvent : IEvent
 		Id = id;
 	}
 }
-
-public class ManOrderEvent : IEvent
-{
-	public int Id;
-
-	public ManOrderEvent(int id) {
-		Id = id;
-	}
-}

@@ -3,8 +3,6 @@ using System;
 using UnityEngine.UI;
 
 using DTO;
-using Zenject;
-using Signals;
 
 public class ManScript : MonoBehaviour 
 {

@@ -153,7 +153,7 @@ public class MenControllerScript : MonoBehaviour
 	{
 		switch (fairType)
 		{
-			case HomeSceneController.MEDIUM_FAIR_TYPE:
+			case SaveLoadController.MediumFairType:
 				if (!fairPeople1.activeSelf)
 				{
 					fairPeople1.SetActiveRecursively(true);
@@ -165,7 +165,7 @@ public class MenControllerScript : MonoBehaviour
 
 				break;
 
-			case HomeSceneController.NO_FAIR_TYPE:
+			case SaveLoadController.NoFairType:
 				if (fairPeople1.activeSelf)
 				{
 					fairPeople1.SetActiveRecursively(false);
@@ -226,7 +226,7 @@ public class MenControllerScript : MonoBehaviour
 		
 		switch (fairType)
 		{
-			case HomeSceneController.MEDIUM_FAIR_TYPE:
+			case SaveLoadController.MediumFairType:
 				MakeFairOrders(_fair1OrderingMenList);
 				MakeFairOrders(_fair2OrderingMenList);
 				break;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TutorialEvents;
 
 public class NoBuyManScript : ManScript
 {

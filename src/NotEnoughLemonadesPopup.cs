@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.Scripts.levelScene.Blocks;
 using Assets.Scripts.levelScene.Events;
 using GameAnalyticsSDK;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Assets.Scripts.levelScene.Blocks;
 using Assets.Scripts.levelScene.Events;
 using GameAnalyticsSDK;
 using UnityEngine;

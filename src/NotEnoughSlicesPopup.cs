@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.Scripts.levelScene.Blocks;
 using Assets.Scripts.levelScene.Events;
 using UnityEngine;
 using UnityEngine.Advertisements;

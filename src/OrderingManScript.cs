@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using TutorialEvents;
 
 public class OrderingManScript : ManScript
 {
@@ -247,11 +246,11 @@ public class OrderingManScript : ManScript
 		// Lemonade and slice sales only bump counters; pie orders take the pies out of this
 		// customer's stock.
 		if (OrdersManager.GetPieTypeInOrder (_orderKey + 0).Contains ("lem")) {
-			SaveLoadController.SavePiesSoldCount ();
-			SaveLoadController.LemonadesSoldCount ();
+			SaveLoadController.SavePiesSoldCount (null, 1);
+			SaveLoadController.LemonadesSoldCount (1);
 		} else if (OrdersManager.GetPieTypeInOrder (_orderKey + 0).Contains ("slice")) {
-			SaveLoadController.SavePiesSoldCount ();
-			SaveLoadController.SlicesSoldCount ();
+			SaveLoadController.SavePiesSoldCount (null, 1);
+			SaveLoadController.SlicesSoldCount (1);
 		} else {
 			SaveLoadController.DecreasePie ("CustomerManType" + OrdersManager.GetPieTypeInOrder (_orderKey + 0) + Id, OrdersManager.GetPieCountInOrder (_orderKey + 0), OrdersManager.GetPieTypeInOrder (_orderKey + 0));
 		}

@@ -6,7 +6,6 @@ using Assets.Scripts.levelScene.Events;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
-using Event = Assets.Scripts.levelScene.Events.Event;
 using Random = UnityEngine.Random;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using Assets.Scripts.levelScene.Events;
 using UnityEngine;
 using UnityEngine.UI;
-using Event = Assets.Scripts.levelScene.Events.Event;
 
 /// <summary>
 /// Replay button showing the remaining life count; enabled only while lives remain.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Stores;
 
 /// <summary>
 /// Ingredient Panel resource slot behavior.
@@ -14,6 +13,11 @@ public class ResourceInPanel
 
 	public ResourceInPanel(string name, GameObject resourceGameObject)
 	{
+		_name = name;
+		_openedImage = resourceGameObject.transform.Find("OpenedImage").GetComponent<Image>();
+		_closedImage = resourceGameObject.transform.Find("ClosedImage").GetComponent<Image>();
+		_countText = resourceGameObject.transform.Find("CountText").GetComponent<Text>();
+		Update();
 	}
 
 	public void Update()

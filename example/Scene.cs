@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>Builds the home scene in code, as Unity would load it: one GameObject for each object the scripts read,
+/// with the game's real components and the inspector fields the code reads. Each part of the scene is built in its
+/// own file (Scene.*.cs); this file holds the order and the small builders they share.</summary>
+public static partial class Scene
+{
+    /// <summary>The scene's HomeSceneController; the parts set its inspector fields.</summary>
+    public static HomeSceneController Home;
+    /// <summary>The root of the UI canvas of the home scene.</summary>
+    public static Transform HomeCanvas;
+
+    public static void BuildHome()
+    {
+        EngineLoop.Reset();
+        EventsBus.Clear();
+        PlayerPrefs.Reload();
+        EngineLoop.BeginLoad();
+        var root = new GameObject("HomeSceneController");
+        Home = root.AddComponent<HomeSceneController>();
+        Obj("EventSystem", null, typeof(UnityEngine.EventSystems.EventSystem));
+        HomeCanvas = Obj("HomeCanvas", null, typeof(Canvas)).transform;
+        BuildCore();
+        BuildFieldLevel();
+        BuildDeliveries();
+        BuildHomeParts();
+        BuildLemonadeLevel();
+        BuildSlicesLevel();
+        BuildPopups();
+        EngineLoop.EndLoad();
+        EngineLoop.Frame(1f / 30f);
+    }
+
+    /// <summary>Cameras, HUD, fields, mill, stove, counter, panels (Scene.Core.cs).</summary>
+    static partial void BuildCore();
+    /// <summary>The field level: LevelController, its camera and UI (Scene.FieldLevel.cs).</summary>
+    static partial void BuildFieldLevel();
+    /// <summary>Customers, orders, trucks and their delivery lists (Scene.Deliveries.cs).</summary>
+    static partial void BuildDeliveries();
+    /// <summary>Lives, fair, fair buildings, sale and the small home components (Scene.HomeParts.cs).</summary>
+    static partial void BuildHomeParts();
+    /// <summary>The lemonade level and the parts both second levels share (Scene.Lemonade.cs).</summary>
+    static partial void BuildLemonadeLevel();
+    /// <summary>The slices level (Scene.Slices.cs).</summary>
+    static partial void BuildSlicesLevel();
+    /// <summary>The popups and dialogs of the home scene (Scene.Popups.cs).</summary>
+    static partial void BuildPopups();
+
+    /// <summary>A GameObject under the parent with the given components.</summary>
+    public static GameObject Obj(string name, Transform parent, params Type[] components)
+    {
+        var g = new GameObject(name, components);
+        if (parent != null) g.transform.SetParent(parent, false);
+        return g;
+    }
+
+    /// <summary>A GameObject under the parent with one component, returned.</summary>
+    public static T Add<T>(string name, Transform parent) where T : Component
+    {
+        return Obj(name, parent).AddComponent<T>();
+    }
+
+    public static Text Txt(string name, Transform parent, string text = "")
+    {
+        var t = Add<Text>(name, parent);
+        t.text = text;
+        return t;
+    }
+
+    public static Image Img(string name, Transform parent, string sprite = null)
+    {
+        var i = Add<Image>(name, parent);
+        if (sprite != null) i.sprite = Art(sprite);
+        return i;
+    }
+
+    /// <summary>A button whose onClick holds the listener the scene would hold (a persistent one, as set in the inspector).</summary>
+    public static Button Btn(string name, Transform parent, UnityAction onClick = null)
+    {
+        var b = Add<Button>(name, parent);
+        if (onClick != null) b.onClick.AddPersistentListener(onClick);
+        return b;
+    }
+
+    /// <summary>A blank sprite placeholder, named after its art path.</summary>
+    public static Sprite Art(string path) { return Resources.Load<Sprite>(path); }
+
+    /// <summary>A prefab held by an inspector field, built as an asset (outside the scene).</summary>
+    public static GameObject Prefab(string path) { return Resources.Load<GameObject>(path); }
+
+    /// <summary>The Facebook example scene: the three example menus.</summary>
+    public static void BuildFacebook()
+    {
+        EngineLoop.Reset();
+        EngineLoop.BeginLoad();
+        foreach (var menu in new[] { "AppEvents", "AppLinks", "AccessTokenMenu" })
+            new GameObject(menu).AddComponent(typeof(HomeSceneController).Assembly.GetType("Facebook.Unity.Example." + menu));
+        EngineLoop.EndLoad();
+        EngineLoop.Frame(1f / 30f);
+    }
+}
