@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class Scene
@@ -24,7 +23,6 @@ public static partial class Scene
         Home.Camera.tag = "MainCamera";
         Home.Camera.gameObject.AddComponent<Scroller>().MapCamera = Home.Camera.ScreenCamera;
         Home.GuiCamera = HomeCamera("GuiCamera", new Vector3(GuiX, 0, -10));
-        Obj("EventSystem", null, typeof(EventSystem));
         Obj("Controllers", null, typeof(DontDestroyControllers), typeof(BakeryRatingController));
         Obj("Purchaser", null, typeof(Purchaser));
         Home.CollectedValueTextField = Prefab("CollectedValue");

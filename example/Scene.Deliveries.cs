@@ -120,6 +120,7 @@ public static partial class Scene
         // A truck orders up to five kinds of pie.
         truck.DeliveryList = FillUi(OrderList<TransportOrderList>("DeliveryList" + id, 5)).gameObject;
         FillUi(truck).VehicleButton.gameObject.AddComponent<UIButton>();
+        foreach (var effect in new[] { truck.GoOutEffect, truck.GoOutEffect2, truck.GoInEffect }) effect.SetActive(false);
         return go;
     }
 

@@ -20,10 +20,22 @@ public static partial class Scene
         Home.LevelCanvasGroup = canvas;
         var ui = canvas.transform;
 
+        // Made before the controller, so its Escape check runs first in a frame and doesn't close what the controller opens.
+        var exit = Add<ExitPopup>("LevelExitPopup", ui);
+        var e = exit.transform;
+        exit.BlackBack = Img("BlackBack", e).gameObject;
+        exit.modalPanelObject = Img("Panel", e, "LevelUI/Popup").gameObject;
+        exit.QuitText = Txt("QuitText", e, "Leave the field?");
+        exit.OkButton = Btn("OkButton", e);
+        Txt("Text", exit.OkButton.transform, "Yes");
+        exit.CancelButton = Btn("CancelButton", e);
+        Txt("Text", exit.CancelButton.transform, "No");
+
         var level = Add<LevelController>("LevelController", null);
         level.gameObject.AddComponent<BonusesController>();
         Home.LevelController = level;
         level.Camera = cam;
+        level.LevelExitPopup = exit;
 
         var bar = Add<LevelUIBar>("LevelUIBar", ui);
         bar.Container = Obj("Container", bar.transform);
@@ -91,17 +103,6 @@ public static partial class Scene
         nothing.TryAgain = Btn("TryAgain", n);
         Txt("Text", nothing.TryAgain.transform, "Try again");
         level.NothingToGrowPopup = nothing;
-
-        var exit = Add<ExitPopup>("LevelExitPopup", ui);
-        var e = exit.transform;
-        exit.BlackBack = Img("BlackBack", e).gameObject;
-        exit.modalPanelObject = Img("Panel", e, "LevelUI/Popup").gameObject;
-        exit.QuitText = Txt("QuitText", e, "Leave the field?");
-        exit.OkButton = Btn("OkButton", e);
-        Txt("Text", exit.OkButton.transform, "Yes");
-        exit.CancelButton = Btn("CancelButton", e);
-        Txt("Text", exit.CancelButton.transform, "No");
-        level.LevelExitPopup = exit;
 
         var tutorial = Add<TutorialLevelPopup>("TutorialLevelPopup", ui);
         var t = tutorial.transform;

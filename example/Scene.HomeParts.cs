@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public static partial class Scene
 {
     /// <summary>Lives, fair, fair buildings, sale and the small home components: the top panel with the energy bar,
-    /// the fair button and the sale button; the fair controller; the four fair buildings on the market; the
+    /// the fair buttons and the sale button; the fair controller, its balloons and confetti; the four fair buildings on the market; the
     /// starting-package popup; the back-to-market button; the grass; the achievements and leaderboard buttons.</summary>
     static partial void BuildHomeParts()
     {
@@ -19,12 +19,18 @@ public static partial class Scene
         Home.EnergyBarGameObject = energy;
 
         Home.FairController = Obj("FairController", null, typeof(FairController));
+        var balloons = Add<FairBaloons>("FairBaloons", null);
+        balloons.FairBalloon = Prefab("FairBalloon");
+        balloons.SpawnPositions = new List<Vector3> { new Vector3(-3, -16), new Vector3(0, -16), new Vector3(3, -16) };
+        var confetti = Add<ConfettiContainer>("ConfettiContainer", HomeCanvas);
+        for (int i = 1; i <= 3; i++) Img("Confetti" + i, confetti.transform, "Fair/Confetti").gameObject.AddComponent<ConfettiScript>();
 
         var fairButton = Btn("FairButton", top.transform).gameObject.AddComponent<FairButton>();
         fairButton.ButtonGameObject = fairButton.GetComponent<Button>();
         fairButton.ButtonGameObject.onClick.AddListener(fairButton.OnClicked);
         fairButton.TimerText = Txt("TimerText", fairButton.transform);
         Home.FairButtonGameObject = fairButton;
+        Btn("FairBtn", top.transform).gameObject.AddComponent<FairBtn>();
 
         // Income and capacity as NewBuildingPopup tells them.
         var income = new[] { 3, 5, 7, 10 };
@@ -52,11 +58,12 @@ public static partial class Scene
         sale.TimerText = Txt("TimerText", saleButton.transform);
         Home.SaleControllerInstance = sale;
 
-        var package = Add<StartingPackagePopup>("StartingPackagePopup", HomeCanvas);
+        var package = Add<StartingPackagePopup>("StartingPackagePopup", PopupsLayer);
+        package.BackGameObject = PopupsBlackBack;
         var p = package.transform;
         Txt("Title", p, "Starting package!");
         Txt("Text", p, "1000 flour, 55 bux and 50 suns");
-        Txt("Text", Btn("BuyButton", p, () => Object.FindObjectOfType<Purchaser>().BuyStartingPackage()).transform, "Buy");
+        Txt("Text", Btn("BuyButton", p, GameObject.Find("Purchaser").GetComponent<Purchaser>().BuyStartingPackage).transform, "Buy");
         Btn("CancelButton", p, package.Close);
         foreach (Transform child in p) child.gameObject.SetActive(false);
 

@@ -19,7 +19,10 @@ public class SaleController : MonoBehaviour
     {
         var sale = SaveLoadController.isSaleStarted();
         SaleButton.SetActive(sale > 0);
-        _secondsLeft = SaveLoadController.GetTimeLeft(sale - 1, SaveLoadController.StartingPackageTimerType);
+        if (sale > 0)
+        {
+            _secondsLeft = SaveLoadController.GetTimeLeft(sale - 1, SaveLoadController.StartingPackageTimerType);
+        }
     }
 
     /// <summary>
@@ -39,7 +42,11 @@ public class SaleController : MonoBehaviour
 
     public void SaveStateOnClose()
     {
-        SaveLoadController.SaveStartingPAckageTimer(SaveLoadController.isSaleStarted() - 1, _secondsLeft);
+        var sale = SaveLoadController.isSaleStarted();
+        if (sale > 0)
+        {
+            SaveLoadController.SaveStartingPAckageTimer(sale - 1, _secondsLeft);
+        }
     }
 
     public void StopSale()

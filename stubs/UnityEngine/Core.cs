@@ -613,12 +613,11 @@ namespace UnityEngine
         {
             if (_fields.TryGetValue(t, out var fs)) return fs;
             var list = new List<FieldInfo>();
-            bool stub = t.Assembly == typeof(Object).Assembly;
             for (var type = t; type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component) && type != null; type = type.BaseType)
                 list.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(f => (type.Assembly == typeof(Object).Assembly) || f.IsPublic || f.IsDefined(typeof(SerializeField)))
                     .Where(f => !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly));
-            list.AddRange(typeof(Behaviour).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+            if (typeof(Behaviour).IsAssignableFrom(t)) list.AddRange(typeof(Behaviour).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
             return _fields[t] = list.ToArray();
         }
 
