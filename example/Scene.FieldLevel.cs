@@ -11,7 +11,7 @@ public static partial class Scene
     {
         var camera = Obj("LevelTk2dCamera", null, typeof(Camera), typeof(LevelCamera));
         camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(100, 0, -10);
+        camera.transform.position = new Vector3(1000, 0, -10);
         var cam = camera.GetComponent<Camera>();
         cam.orthographicSize = 10;
         Home.LevelCamereGameObject = camera;

@@ -36,12 +36,12 @@ public static partial class Scene
         var income = new[] { 3, 5, 7, 10 };
         var capacity = new[] { 15, 75, 210, 600 };
         var buildings = Obj("FairBuildings", null).transform;
-        buildings.position = new Vector3(0, -12f);
+        buildings.position = new Vector3(0, -7.5f);
         Home.BuildingList = new List<FairBuilding>();
         for (int i = 1; i <= 4; i++)
         {
-            var building = Obj("FairBuilding" + i, buildings, typeof(SpriteRenderer)).AddComponent<FairBuilding>();
-            building.transform.localPosition = new Vector3(-4.5f + 3f * (i - 1), 0);
+            var building = Obj("FairBuilding" + i, buildings, typeof(SpriteRenderer), typeof(BoxCollider2D)).AddComponent<FairBuilding>();
+            building.transform.localPosition = new Vector3(-3f + 2f * (i - 1), 0);
             building.Id = i;
             building.CoinsPerMinute = income[i - 1];
             building.Capacity = capacity[i - 1];

@@ -1,6 +1,5 @@
-using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class Scene
 {
@@ -21,19 +20,18 @@ public static partial class Scene
         level.LevelExitPopup = lemonade.LevelExitPopup;
         level.ReturnFromLevelButton = lemonade.ReturnFromLevelButton;
 
-        var bar = Add<FruitSlicesBar>("SlicesBar", t);
-        ((RectTransform)bar.transform).sizeDelta = new Vector2(4.5f, 1.5f);
-        bar.Bag1 = SliceBag("Bag1", bar.transform);
-        bar.Bag2 = SliceBag("Bag2", bar.transform);
-        bar.Bag3 = SliceBag("Bag3", bar.transform);
-        level.SlicesBar = bar;
+        // The bar's rect size is read as world units.
+        level.SlicesBar = Add<FruitSlicesBar>("SlicesBar", t);
+        ((RectTransform)level.SlicesBar.transform).sizeDelta = new Vector2(4.5f, 1.5f);
+        level.SlicesBar.Bag1 = FillUi(Add<SlicesBagInBar>("Bag1", level.SlicesBar.transform));
+        level.SlicesBar.Bag2 = FillUi(Add<SlicesBagInBar>("Bag2", level.SlicesBar.transform));
+        level.SlicesBar.Bag3 = FillUi(Add<SlicesBagInBar>("Bag3", level.SlicesBar.transform));
 
         var tutor = Add<SliceLevelTutor>("SliceLevelTutor", t);
         tutor.Tutor1Anim = Img("Tutor1Anim", tutor.transform, "SlicesLevel/TutorSign_i").gameObject;
         tutor.Tutor2Anim = Img("Tutor2Anim", tutor.transform, "SlicesLevel/TutorSign_line").gameObject;
         tutor.Tutor3Anim = Img("Tutor3Anim", tutor.transform, "SlicesLevel/TutorSign_v").gameObject;
         tutor.TextField = Txt("TextField", tutor.transform, "Draw a sign\nto\nblow a balloon");
-        tutor.gameObject.SetActive(false);
         level.TutorialAnim = tutor;
 
         level.Spawner = Add<SlicesLevelSpawner>("SlicesLevelSpawner", t);
@@ -42,49 +40,11 @@ public static partial class Scene
         level.GestureRecognizer.SetActive(false);
 
         var popup = Add<SlicesLevelFinalPopup>("SlicesLevelFinalPopup", t);
-        var p = popup.transform;
-        popup.BlackBack = Img("BlackBack", p).gameObject;
-        popup.Panel = Img("Panel", p, "SlicesLevel/FinalPopup").gameObject;
-        popup.TitleTextField = Txt("Title", p);
-        popup.BagsWonCountTest = Txt("BagsWonCount", p);
-        popup.BagsList = new List<GameObject>();
-        popup.BagsListFill = new List<Image>();
-        for (int i = 1; i <= 3; i++)
-        {
-            var bag = Img("WonBag" + i, p, "SlicesLevel/Bag");
-            bag.gameObject.AddComponent<DancingScript>();
-            popup.BagsList.Add(bag.gameObject);
-            popup.BagsListFill.Add(Img("Fill", bag.transform, "SlicesLevel/BagFill"));
-        }
-        popup.WatchAdButton = Btn("WatchAdButton", p);
-        Txt("Text", popup.WatchAdButton.transform, "Double for an ad");
-        popup.DoubleResourcesButton = Btn("DoubleResourcesButton", p);
-        popup.BuyPriceText = Txt("BuyPriceText", popup.DoubleResourcesButton.transform);
-        popup.BuxImage = Img("BuxImage", popup.DoubleResourcesButton.transform, "UI/Bux");
-        popup.RestartBtn = Btn("RestartBtn", p);
-        Txt("Text", popup.RestartBtn.transform, "Replay");
-        popup.ToBackery = Btn("ToBackery", p);
-        Txt("Text", popup.ToBackery.transform, "To bakery");
-        popup.flawlessEffect = Obj("FlawlessEffect", p);
-        popup.flawlessEffect.SetActive(false);
-        level.FinalPopup = popup;
-        level.gameObject.SetActive(false);
-    }
+        popup.Panel = Img("Panel", popup.transform, "SlicesLevel/FinalPopup").gameObject;
+        popup.BagsList = Enumerable.Range(1, 3).Select(i => Obj("WonBag" + i, popup.transform, typeof(DancingScript))).ToList();
+        popup.BagsListFill = popup.BagsList.Select(bag => Img("Fill", bag.transform, "SlicesLevel/Bag")).ToList();
+        level.FinalPopup = FillUi(popup);
 
-    /// <summary>A bag of the slices bar: the bag, its two fill states and the ready mark.</summary>
-    static SlicesBagInBar SliceBag(string name, Transform parent)
-    {
-        var bag = Add<SlicesBagInBar>(name, parent);
-        var t = bag.transform;
-        Add<SpriteRenderer>("Bag", t).sprite = Art("SlicesLevel/Bag");
-        bag.State2 = Obj("State2", t);
-        bag.Renderer1 = Add<SpriteRenderer>("Fill", bag.State2.transform);
-        bag.Renderer1.sprite = Art("SlicesLevel/BagFill2");
-        bag.State3 = Obj("State3", t);
-        bag.Renderer2 = Add<SpriteRenderer>("Fill", bag.State3.transform);
-        bag.Renderer2.sprite = Art("SlicesLevel/BagFill3");
-        bag.Ready = Add<SpriteRenderer>("Ready", t).gameObject;
-        bag.Ready.GetComponent<SpriteRenderer>().sprite = Art("SlicesLevel/BagReady");
-        return bag;
+        level.gameObject.SetActive(false);
     }
 }

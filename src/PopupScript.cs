@@ -473,6 +473,7 @@ public class PopupScript : MonoBehaviour
             Destroy(flawlessEffetGO);
         }
 
+        BaseLevelController.Instance().DestroyAllCircles();
         EventsBus.Publish(new FieldEvent( CurrentLevelId, "clickType"));
         if (TutorialController.GetTutorialStep() == 8)
         {

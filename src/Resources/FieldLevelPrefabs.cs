@@ -66,6 +66,15 @@ static class FieldLevelPrefabs
     [Prefab("Circles/testCircles/CircleDefaultRadiusTest")] static GameObject CircleDefaultRadiusTest() { return TestCircle(2.2f); }
     [Prefab("Circles/testCircles/CircleGrownRadiusTest")] static GameObject CircleGrownRadiusTest() { return TestCircle(3f); }
     [Prefab("Circles/testCircles/CircleHugeRadiusTest")] static GameObject CircleHugeRadiusTest() { return TestCircle(4f); }
+    [Prefab("Circles/testCircles/MaxObstacle")] static GameObject MaxObstacle() { return TestCircle(4f); }
+
+    [Prefab("Circles/Obstacle")]
+    static GameObject Obstacle()
+    {
+        var g = new GameObject("Obstacle", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(ObstacleScript));
+        Sprite("ResourceSprite", g.transform, "Obstacles/Obstacle");
+        return g;
+    }
 
     /// <summary>A creature on the field: renderer, animator, body, its move script, and the ResourceSprite child by which
     /// the level keeps free cells clear of it.</summary>
@@ -90,6 +99,19 @@ static class FieldLevelPrefabs
     {
         var g = Creature<HadgeHog>("HadgeHog");
         g.AddComponent<CircleCollider2D>();
+        return g;
+    }
+
+    /// <summary>The omnom: it swallows a circle that enters its trigger; its life and chew bars.</summary>
+    [Prefab("Obstacles/omnom")]
+    static GameObject Omnom()
+    {
+        var g = new GameObject("omnom", typeof(SpriteRenderer), typeof(Animator), typeof(CircleCollider2D));
+        g.GetComponent<CircleCollider2D>().isTrigger = true;
+        Sprite("ResourceSprite", g.transform, "Obstacles/omnom");
+        var omnom = g.AddComponent<Omnom>();
+        omnom.LifeProgressImage = Image("LifeProgress", g.transform);
+        omnom.ChewProgressImage = Image("ChewProgress", g.transform);
         return g;
     }
 
@@ -118,10 +140,13 @@ static class FieldLevelPrefabs
         Sprite("ResourceSprite", g.transform);
         bug.BugSprite = Sprite("BugSprite", g.transform, "Obstacles/Bug").gameObject;
         bug.BugSprite.AddComponent<Animator>();
-        bug.LifeProgressBar = new GameObject("LifeProgressBar").AddComponent<Image>();
-        bug.LifeProgressBar.transform.SetParent(g.transform, false);
+        bug.LifeProgressBar = Image("LifeProgressBar", g.transform);
         return g;
     }
+
+    /// <summary>A coin that flies to the level's stock button.</summary>
+    [Prefab("LevelCoin")]
+    static GameObject LevelCoin() { return new GameObject("LevelCoin", typeof(SpriteRenderer), typeof(LevelCoin)); }
 
     /// <summary>The resource a grown circle drops; it goes after two seconds.</summary>
     [Prefab("ResourceDrop")]
@@ -157,10 +182,13 @@ static class FieldLevelPrefabs
     [Prefab("FlashEffect")]
     static GameObject FlashEffect() { return new GameObject("FlashEffect", typeof(DestroyAfterTime)); }
 
-    static Text Text(string name, Transform parent)
+    static Text Text(string name, Transform parent) { return UI<Text>(name, parent); }
+    static Image Image(string name, Transform parent) { return UI<Image>(name, parent); }
+
+    static T UI<T>(string name, Transform parent) where T : Component
     {
-        var t = new GameObject(name).AddComponent<Text>();
-        t.transform.SetParent(parent, false);
-        return t;
+        var c = new GameObject(name).AddComponent<T>();
+        c.transform.SetParent(parent, false);
+        return c;
     }
 }
