@@ -95,6 +95,7 @@ public class Commands
     /// <summary>Pointer down and up on the object: its pointer handlers, its Button and its OnMouse* messages.</summary>
     public void Click(string path) { Hold(path, 0); }
 
+    /// <summary>The pointer held on the object for the given seconds; the finger follows it if it moves.</summary>
     public void Hold(string path, float seconds)
     {
         var g = Find(path);
@@ -106,7 +107,11 @@ public class Commands
         Input.SetPointer(screen, true);
         Send<IPointerDownHandler>(g, h => h.OnPointerDown(data));
         if (mouse) EngineLoop.SendMessageAll(g, "OnMouseDown");
-        Wait(Math.Max(seconds, FrameTime));
+        for (float t = 0; t < Math.Max(seconds, FrameTime) - 1e-4f && g; t += FrameTime)
+        {
+            Input.SetPointer(ScreenPoint(g), true);
+            Wait(FrameTime);
+        }
         if (!g) return;
         Input.SetPointer(ScreenPoint(g), false);
         Send<IPointerUpHandler>(g, h => h.OnPointerUp(data));

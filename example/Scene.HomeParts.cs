@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public static partial class Scene
 {
     /// <summary>Lives, fair, fair buildings, sale and the small home components: the top panel with the energy bar,
-    /// the fair buttons and the sale button; the fair controller, its balloons and confetti; the four fair buildings on the market; the
+    /// the fair buttons and the sale button; the fair controller, its balloons and confetti; the four fair buildings above the market; the
     /// starting-package popup; the back-to-market button; the grass; the achievements and leaderboard buttons.</summary>
     static partial void BuildHomeParts()
     {

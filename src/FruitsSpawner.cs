@@ -24,7 +24,7 @@ public class FruitsSpawner : MonoBehaviour
 		_count = count;
 		_difficulty = difficulty;
 		_levelData = levelData;
-		StartCoroutine("SpawnBubbles");
+		StartCoroutine(SpawnBubbles());
 	}
 
 	/// <summary>
@@ -67,7 +67,7 @@ public class FruitsSpawner : MonoBehaviour
 	/// </summary>
 	public void StopAndHideAllBubles()
 	{
-		StopCoroutine("SpawnBubbles");
+		StopAllCoroutines();
 		foreach (var bubble in GetComponentsInChildren<LemonadeFruitBubble>())
 		{
 			bubble.HideAndStop();
@@ -83,7 +83,7 @@ public class FruitsSpawner : MonoBehaviour
 	/// </summary>
 	public void LevelEnd()
 	{
-		StopCoroutine("SpawnBubbles");
+		StopAllCoroutines();
 		foreach (Transform child in transform)
 		{
 			Destroy(child.gameObject);

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -45,7 +44,7 @@ public class SecondLevelExitPopup : MonoBehaviour
 		SetActive(false);
 	}
 
-	private void SetActive(Boolean active)
+	private void SetActive(bool active)
 	{
 		OkButton.gameObject.SetActive(active);
 		CancelButton.gameObject.SetActive(active);

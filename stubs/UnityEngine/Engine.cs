@@ -40,12 +40,12 @@ namespace UnityEngine
 
     public static class Input
     {
-        static Vector3 _pointer, _lastPointer;
+        static Vector3 _pointer, _cur, _last;
         static bool _held, _wasHeld, _setHeld;
         static readonly HashSet<KeyCode> _keys = new HashSet<KeyCode>(), _lastKeys = new HashSet<KeyCode>(), _setKeys = new HashSet<KeyCode>();
         public static Vector3 acceleration;
         public static bool multiTouchEnabled;
-        public static Vector3 mousePosition { get { return _pointer; } }
+        public static Vector3 mousePosition { get { return _cur; } }
 
         /// <summary>The host's pointer for the next frames (screen pixels), held or not.</summary>
         public static void SetPointer(Vector3 screen, bool held) { _pointer = screen; _setHeld = held; }
@@ -55,27 +55,20 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             _wasHeld = _held; _held = _setHeld;
+            _last = _cur; _cur = _pointer;
             _lastKeys.Clear(); _lastKeys.UnionWith(_keys); _keys.Clear(); _keys.UnionWith(_setKeys);
         }
-        internal static void EndFrame() { _lastPointer = _pointer; }
 
-        /// <summary>OnMouseDown/Drag/Up/UpAsButton for the collider under the pointer, as Unity sends them.</summary>
-        static GameObject _mouseTarget;
+        /// <summary>OnMouseEnter/Exit for the collider under the held pointer, as Unity sends them for a touch
+        /// (the host sends Down and Up to the object it presses).</summary>
+        static GameObject _over;
         internal static void DeliverMouse()
         {
-            if (GetMouseButtonDown(0))
-            {
-                _mouseTarget = Physics2D.ObjectAt(Camera.main, _pointer);
-                if (_mouseTarget != null) EngineLoop.SendMessageAll(_mouseTarget, "OnMouseDown");
-            }
-            else if (_held && _mouseTarget != null) EngineLoop.SendMessageAll(_mouseTarget, "OnMouseDrag");
-            if (GetMouseButtonUp(0) && _mouseTarget != null)
-            {
-                var target = _mouseTarget; _mouseTarget = null;
-                EngineLoop.SendMessageAll(target, "OnMouseUp");
-                if (target == Physics2D.ObjectAt(Camera.main, _pointer)) EngineLoop.SendMessageAll(target, "OnMouseUpAsButton");
-            }
-            _lastPointer = _pointer;
+            var over = _held || _wasHeld ? Physics2D.ObjectAt(Camera.main, _cur) : null;
+            if (over == _over) return;
+            if (_over) EngineLoop.SendMessageAll(_over, "OnMouseExit");
+            _over = over;
+            if (over) EngineLoop.SendMessageAll(over, "OnMouseEnter");
         }
 
         public static bool GetMouseButton(int b) { return b == 0 && _held; }
@@ -91,8 +84,8 @@ namespace UnityEngine
             get
             {
                 if (touchCount == 0) return new Touch[0];
-                var phase = !_wasHeld ? TouchPhase.Began : !_held ? TouchPhase.Ended : _pointer != _lastPointer ? TouchPhase.Moved : TouchPhase.Stationary;
-                return new[] { new Touch { position = _pointer, deltaPosition = _pointer - _lastPointer, phase = phase, tapCount = 1 } };
+                var phase = !_wasHeld ? TouchPhase.Began : !_held ? TouchPhase.Ended : _cur != _last ? TouchPhase.Moved : TouchPhase.Stationary;
+                return new[] { new Touch { position = _cur, deltaPosition = _cur - _last, phase = phase, tapCount = 1 } };
             }
         }
     }
@@ -212,7 +205,8 @@ namespace UnityEngine
             {
                 if (_builders != null) return _builders;
                 _builders = new Dictionary<string, MethodInfo>();
-                foreach (var a in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+                var stubs = typeof(PrefabAttribute).Assembly.GetName().Name;
+                foreach (var a in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.Name == stubs)))
                 {
                     Type[] types;
                     try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
