@@ -101,9 +101,8 @@ public class Commands
         var g = Find(path);
         var data = new PointerEventData(EventSystem.current);
         var screen = ScreenPoint(g);
-        // As in Unity, OnMouse* go to an object with a collider; the engine sends them itself to the one under the pointer.
-        var under = Camera.main != null ? Physics2D.OverlapPoint(Camera.main.ScreenToWorldPoint(screen)) : null;
-        bool mouse = g.GetComponent<Collider2D>() != null && !(under != null && under.gameObject == g);
+        // As in Unity, OnMouse* go to an object with a collider (a UI button has none).
+        bool mouse = g.GetComponent<Collider2D>() != null;
         Input.SetPointer(screen, true);
         Send<IPointerDownHandler>(g, h => h.OnPointerDown(data));
         if (mouse) EngineLoop.SendMessageAll(g, "OnMouseDown");

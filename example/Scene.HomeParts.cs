@@ -62,7 +62,7 @@ public static partial class Scene
         package.BackGameObject = PopupsBlackBack;
         var p = package.transform;
         Txt("Title", p, "Starting package!");
-        Txt("Text", p, "1000 flour, 55 bux and 50 suns");
+        Txt("Text", p, "1000 flour, 55 bux and suns");
         Txt("Text", Btn("BuyButton", p, GameObject.Find("Purchaser").GetComponent<Purchaser>().BuyStartingPackage).transform, "Buy");
         Btn("CancelButton", p, package.Close);
         foreach (Transform child in p) child.gameObject.SetActive(false);
