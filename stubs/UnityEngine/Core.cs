@@ -222,7 +222,9 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string method, object value = null)
         {
             var m = EngineLoop.FindMethod(GetType(), method);
-            return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null));
+            var c = StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null));
+            c.Method = method;
+            return c;
         }
         public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.Root == routine); }
         public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
