@@ -56,6 +56,10 @@ public class BakeriesRatingPopup : Popup {
         }
 
         EventsBus.Publish(new HideRatingTutorialArrow());
+        if (TutorialController.GetTutorialStep() == 10)
+        {
+            TutorialController.SetTutorialStep(11);
+        }
 
         // Cleared first so repeated Show calls do not stack Close handlers.
         OkButton.onClick.RemoveAllListeners();

@@ -113,6 +113,7 @@ public class EnterBakeryNamePopup : MonoBehaviour
 		if (TutorialController.GetTutorialStep () == 9){
 
 			TutorialController.SetTutorialStep (10);
+			EventsBus.Publish (new ShowRatingTutorialArrow ());
 
 		}
 
