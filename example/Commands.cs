@@ -92,8 +92,14 @@ public class Commands
         foreach (var h in g.GetComponents<T>()) call(h);
     }
 
-    /// <summary>Pointer down and up on the object: its pointer handlers, its Button and its OnMouse* messages.</summary>
-    public void Click(string path) { Hold(path, 0); }
+    /// <summary>Pointer down and up on the object: its pointer handlers, its Button and its OnMouse* messages;
+    /// or the GUI button drawn with that label.</summary>
+    public void Click(string path)
+    {
+        if (!GUILayout.Drawn.Contains(path)) { Hold(path, 0); return; }
+        GUILayout.PressedLabel = path;
+        Wait(FrameTime);
+    }
 
     /// <summary>The pointer held on the object for the given seconds; the finger follows it if it moves.</summary>
     public void Hold(string path, float seconds)
@@ -120,7 +126,6 @@ public class Commands
             if (mouse) EngineLoop.SendMessageAll(g, "OnMouseUpAsButton");
             Send<IPointerClickHandler>(g, h => h.OnPointerClick(data));
         }
-        GUILayout.PressedLabel = null;
         Wait(FrameTime);
     }
 
