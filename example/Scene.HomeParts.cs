@@ -27,7 +27,7 @@ public static partial class Scene
 
         var fairButton = Btn("FairButton", top.transform).gameObject.AddComponent<FairButton>();
         fairButton.ButtonGameObject = fairButton.GetComponent<Button>();
-        fairButton.ButtonGameObject.onClick.AddListener(fairButton.OnClicked);
+        fairButton.ButtonGameObject.onClick.AddPersistentListener(fairButton.OnClicked);
         fairButton.TimerText = Txt("TimerText", fairButton.transform);
         Home.FairButtonGameObject = fairButton;
         Btn("FairBtn", top.transform).gameObject.AddComponent<FairBtn>();
@@ -68,7 +68,7 @@ public static partial class Scene
         foreach (Transform child in p) child.gameObject.SetActive(false);
 
         var toMarket = Btn("ToMarketBtn", HomeCanvas).gameObject.AddComponent<ToMarketkBtn>();
-        toMarket.GetComponent<Button>().onClick.AddListener(toMarket.OnClicked);
+        toMarket.GetComponent<Button>().onClick.AddPersistentListener(toMarket.OnClicked);
         Txt("Text", toMarket.transform, "To market");
         Home.ReturnToMarketBtn = toMarket;
 
@@ -81,7 +81,7 @@ public static partial class Scene
         achievements.ButtonImage = achievements.gameObject.AddComponent<Image>();
         achievements.ButtonImage.sprite = Art("UI/Achievements");
         achievements.LoggedInSprite = Art("UI/AchievementsLoggedIn");
-        achievements.GetComponent<Button>().onClick.AddListener(achievements.OnClicked);
+        achievements.GetComponent<Button>().onClick.AddPersistentListener(achievements.OnClicked);
         Home.AchieveButton = achievements;
 
         var leaderBoard = Add<LeaderBoardsIcon>("LeaderBoardButton", top.transform);
