@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
@@ -44,7 +43,6 @@ namespace UnityEngine
         static bool _held, _wasHeld, _setHeld;
         static readonly HashSet<KeyCode> _keys = new HashSet<KeyCode>(), _lastKeys = new HashSet<KeyCode>(), _setKeys = new HashSet<KeyCode>();
         public static Vector3 acceleration;
-        public static bool multiTouchEnabled;
         public static Vector3 mousePosition { get { return _cur; } }
 
         /// <summary>The host's pointer for the next frames (screen pixels), held or not.</summary>
@@ -74,11 +72,8 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) { return b == 0 && _held; }
         public static bool GetMouseButtonDown(int b) { return b == 0 && _held && !_wasHeld; }
         public static bool GetMouseButtonUp(int b) { return b == 0 && !_held && _wasHeld; }
-        public static bool GetKey(KeyCode k) { return _keys.Contains(k); }
         public static bool GetKeyDown(KeyCode k) { return _keys.Contains(k) && !_lastKeys.Contains(k); }
-        public static bool GetKeyUp(KeyCode k) { return !_keys.Contains(k) && _lastKeys.Contains(k); }
         public static int touchCount { get { return _held || _wasHeld ? 1 : 0; } }
-        public static Touch GetTouch(int i) { return touches[i]; }
         public static Touch[] touches
         {
             get
@@ -90,30 +85,18 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, AutoRotation = 5 }
     public static class Screen
     {
         public static int width = 720, height = 1280;
         public static float dpi = 320;
-        public static ScreenOrientation orientation = ScreenOrientation.Portrait;
-        public static int sleepTimeout;
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     /// <summary>An orthographic camera: maps screen pixels to world units from orthographicSize and the Screen size.</summary>
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
         public bool orthographic = true;
-        public float depth, nearClipPlane = 0.3f, farClipPlane = 1000f, fieldOfView = 60f;
-        public Color backgroundColor;
-        public CameraClearFlags clearFlags;
-        public int cullingMask = -1;
         public static Camera main { get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera") && c.enabled); } }
-        public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray(); } }
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
         float UnitsPerPixel { get { return orthographicSize * 2f / Screen.height; } }
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
@@ -126,8 +109,6 @@ namespace UnityEngine
             return new Vector3((p.x - c.x) / UnitsPerPixel + Screen.width / 2f, (p.y - c.y) / UnitsPerPixel + Screen.height / 2f, p.z - c.z);
         }
         public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
-        public Vector3 WorldToViewportPoint(Vector3 p) { var s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
         public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(p), Vector3.forward); }
     }
 
@@ -238,45 +219,26 @@ namespace UnityEngine
             return _loaded[key] = o;
         }
         public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-        public static void UnloadUnusedAssets() { }
     }
 
     public static class Debug
     {
         /// <summary>Where the log goes; the host and the tests may point it elsewhere.</summary>
         public static Action<string> Sink = s => Console.Error.WriteLine(s);
-        public static bool isDebugBuild = true;
         public static void Log(object m) { Sink(m == null ? "Null" : m.ToString()); }
         public static void Log(object m, Object context) { Log(m); }
-        public static void LogFormat(string f, params object[] args) { Log(string.Format(f, args)); }
-        public static void LogWarning(object m) { Log(m); }
         public static void LogError(object m) { Log(m); }
         public static void LogError(object m, Object context) { Log(m); }
-        public static void LogException(Exception e) { Log(e); }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawRay(Vector3 a, Vector3 b, Color c) { }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-    public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
     public static class Application
     {
         public static RuntimePlatform platform = RuntimePlatform.Android;
-        public static bool isPlaying = true, isEditor, isMobilePlatform = true;
-        public static int targetFrameRate = 30;
-        public static bool runInBackground;
         public static string loadedLevelName = "HomeScene";
-        public static int loadedLevel;
-        public static string version = "1.0", bundleIdentifier = "game", identifier = "game", productName = "game";
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static string persistentDataPath { get { return Directory.GetCurrentDirectory(); } }
         /// <summary>The last URL the game asked to open (no browser here).</summary>
         public static string LastOpenedURL;
         public static void OpenURL(string url) { LastOpenedURL = url; Debug.Log("OpenURL " + url); }
-        public static bool Quitting;
-        public static void Quit() { Quitting = true; }
-        public static void LoadLevel(string name) { Debug.Log("LoadLevel " + name); }
-        public static void LoadLevel(int index) { Debug.Log("LoadLevel " + index); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
@@ -287,14 +249,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } public RequireComponent(Type a, Type b) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
     [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string m) { } }
 
-    public class Texture : Object { public int width = 64, height = 64; }
-    public class Texture2D : Texture { public Texture2D(int w, int h) { width = w; height = h; } }
-    public class Shader : Object { public static Shader Find(string n) { return new Shader { name = n }; } }
     public struct CharacterInfo { public int advance; }
     public class Font : Object
     {
@@ -317,42 +274,25 @@ namespace UnityEngine
     {
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
     }
-    public class Mesh : Object { }
     public class Sprite : Object
     {
-        public Texture2D texture = new Texture2D(64, 64);
         public Rect rect = new Rect(0, 0, 64, 64);
         public Bounds bounds = new Bounds(Vector3.zero, Vector3.one);
-        public float pixelsPerUnit = 100;
-        public static Sprite Create(Texture2D t, Rect r, Vector2 pivot) { return new Sprite { texture = t, rect = r, name = t ? t.name : "sprite" }; }
     }
     public class Material : Object
     {
         public Color color = Color.white;
-        public Shader shader;
-        public Texture mainTexture;
         readonly Dictionary<string, object> _props = new Dictionary<string, object>();
-        public Material() { }
-        public Material(Material m) { if (m != null) { color = m.color; shader = m.shader; name = m.name; } }
-        public Material(Shader s) { shader = s; }
         public void SetFloat(string n, float v) { _props[n] = v; }
-        public float GetFloat(string n) { return _props.TryGetValue(n, out var v) ? (float)v : 0; }
         public void SetColor(string n, Color v) { _props[n] = v; }
-        public Color GetColor(string n) { return _props.TryGetValue(n, out var v) ? (Color)v : color; }
-        public void SetTexture(string n, Texture t) { _props[n] = t; }
-        public void SetVector(string n, Vector4 v) { _props[n] = v; }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public int sortingLayerID;
         Material _material = new Material();
         public Material material { get { return _material; } set { _material = value; } }
-        public Material sharedMaterial { get { return _material; } set { _material = value; } }
-        public Material[] materials { get { return new[] { _material }; } set { _material = value.FirstOrDefault(); } }
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
@@ -360,135 +300,59 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
         public Vector2 size = Vector2.one;
     }
-    public class MeshRenderer : Renderer { }
-    public class LineRenderer : Renderer
-    {
-        public int positionCount;
-        public Vector3[] positions = new Vector3[0];
-        public void SetPosition(int i, Vector3 p) { if (i >= positions.Length) Array.Resize(ref positions, i + 1); positions[i] = p; }
-        public void SetVertexCount(int n) { positionCount = n; Array.Resize(ref positions, n); }
-    }
-    public class TrailRenderer : Renderer { public float time; public void Clear() { } }
 
-    public class TextMesh : Component { public string text; public Color color = Color.white; }
-
-    public struct AnimatorStateInfo
-    {
-        internal string Name;
-        public float normalizedTime;
-        public float length;
-        public bool IsName(string n) { return Name == n; }
-    }
     /// <summary>Holds its parameters and the state it was told to play; no clips run.</summary>
     public class Animator : Behaviour
     {
         public readonly Dictionary<string, object> Parameters = new Dictionary<string, object>();
         public string State = "";
         public float speed = 1;
-        public RuntimeAnimatorController runtimeAnimatorController;
         public void SetTrigger(string n) { Parameters[n] = true; State = n; }
-        public void ResetTrigger(string n) { Parameters.Remove(n); }
-        public void SetBool(string n, bool v) { Parameters[n] = v; }
-        public bool GetBool(string n) { return Parameters.TryGetValue(n, out var v) && (bool)v; }
-        public void SetInteger(string n, int v) { Parameters[n] = v; }
-        public int GetInteger(string n) { return Parameters.TryGetValue(n, out var v) ? (int)v : 0; }
         public void SetFloat(string n, float v) { Parameters[n] = v; }
         public float GetFloat(string n) { return Parameters.TryGetValue(n, out var v) ? (float)v : 0; }
         public void Play(string state) { State = state; }
         public void Play(string state, int layer) { State = state; }
         public void Play(string state, int layer, float t) { State = state; }
-        public void Rebind() { State = ""; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { Name = State, normalizedTime = 1, length = 1 }; }
     }
-    public class RuntimeAnimatorController : Object { }
 
-    public class AnimationClip : Object { public float length = 1; }
-    public class AnimationState { public float speed = 1, time, length = 1, normalizedTime; public string name; }
     /// <summary>Holds the clip it was told to play; it counts as playing for the clip's length.</summary>
     public class Animation : Behaviour
     {
-        public AnimationClip clip;
-        public bool playAutomatically = true;
         public string Playing;
         float _until = -1;
         public bool isPlaying { get { return Time.time < _until; } }
-        public bool Play() { return Play(clip != null ? clip.name : ""); }
+        public bool Play() { return Play(""); }
         public bool Play(string n) { Playing = n; _until = Time.time + 1; return true; }
         public void Stop() { _until = -1; }
-        public bool IsPlaying(string n) { return Playing == n && isPlaying; }
-        public AnimationState this[string n] { get { return new AnimationState { name = n }; } }
     }
 
-    /// <summary>Holds its modules and whether it plays; no particles.</summary>
+    /// <summary>Holds the settings it is given; no particles.</summary>
     public class ParticleSystem : Component
     {
         public struct MinMaxCurve
         {
-            public float constant;
             public float constantMin, constantMax;
-            public MinMaxCurve(float c) { constant = constantMin = constantMax = c; }
-            public MinMaxCurve(float min, float max) { constant = max; constantMin = min; constantMax = max; }
-            public static implicit operator MinMaxCurve(float c) { return new MinMaxCurve(c); }
+            public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
         }
-        public struct MinMaxGradient
-        {
-            public Color color;
-            public MinMaxGradient(Color c) { color = c; }
-            public static implicit operator MinMaxGradient(Color c) { return new MinMaxGradient(c); }
-        }
-        public class VelocityOverLifetimeModule { public bool enabled; public MinMaxCurve x, y, z; }
-        public class MainModule { public MinMaxGradient startColor; public MinMaxCurve startSpeed, startSize, startLifetime; public float duration = 1; public bool loop; }
-        public class EmissionModule { public bool enabled = true; public MinMaxCurve rateOverTime; }
+        public class VelocityOverLifetimeModule { public MinMaxCurve x, y; }
         readonly VelocityOverLifetimeModule _vel = new VelocityOverLifetimeModule();
-        readonly MainModule _main = new MainModule();
-        readonly EmissionModule _em = new EmissionModule();
         public VelocityOverLifetimeModule velocityOverLifetime { get { return _vel; } }
-        public MainModule main { get { return _main; } }
-        public EmissionModule emission { get { return _em; } }
-        public Color startColor { get { return _main.startColor.color; } set { _main.startColor = value; } }
-        public float startSpeed, startSize, startLifetime, duration = 1;
-        public bool loop, playOnAwake = true;
-        public bool isPlaying { get; private set; }
-        public bool isStopped { get { return !isPlaying; } }
-        public void Play() { isPlaying = true; }
-        public void Play(bool children) { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Stop(bool children) { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void Clear() { }
-        public void Emit(int n) { }
-        public void Simulate(float t) { }
+        public Color startColor;
     }
 
-    public class AudioClip : Object { public float length = 1; }
+    public class AudioClip : Object { }
     /// <summary>Holds the clip it plays and for how long; no sound.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1, pitch = 1;
-        public bool loop, mute, playOnAwake;
-        float _until = -1;
-        public bool isPlaying { get { return loop ? _until >= 0 : Time.time < _until; } }
-        public void Play() { _until = Time.time + (clip != null ? clip.length : 0); }
-        public void Stop() { _until = -1; }
-        public void Pause() { _until = -1; }
+        public bool loop, mute;
+        /// <summary>The clip playing on its own and the last one-shot: what would be heard.</summary>
+        public AudioClip Playing, LastOneShot;
+        public void Play() { Playing = clip; }
         public void PlayOneShot(AudioClip c) { LastOneShot = c; }
-        public void PlayOneShot(AudioClip c, float v) { LastOneShot = c; }
-        public AudioClip LastOneShot;
     }
-    public class AudioListener : Behaviour { public static float volume = 1; public static bool pause; }
 
-    public class Canvas : Behaviour
-    {
-        public Camera worldCamera;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public RenderMode renderMode;
-        public bool overrideSorting;
-        public float planeDistance = 100;
-    }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public class Canvas : Behaviour { public int sortingOrder; }
 }

@@ -7,19 +7,16 @@ namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
     public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyConstraints2D { None = 0, FreezeRotation = 4, FreezeAll = 7 }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float angularVelocity, gravityScale = 1, mass = 1, drag, angularDrag;
         public RigidbodyType2D bodyType;
-        public RigidbodyConstraints2D constraints;
         public bool simulated = true, freezeRotation;
         bool _sleeping;
         public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
         public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
-        public void MovePosition(Vector2 p) { position = p; }
         public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }
         public void AddForce(Vector2 f, ForceMode2D mode) { velocity += f / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1); _sleeping = false; }
         public bool IsSleeping() { return _sleeping; }
@@ -71,9 +68,8 @@ namespace UnityEngine
             get { return new Vector2(points.Max(p => p.x) - points.Min(p => p.x), points.Max(p => p.y) - points.Min(p => p.y)); }
         }
     }
-    public class EdgeCollider2D : Collider2D { public Vector2[] points = new Vector2[0]; }
 
-    public class PointEffector2D : Behaviour { public float forceMagnitude; }
+    public class PointEffector2D : Behaviour { }
 
     /// <summary>3D physics: the scene has no 3D colliders, so a ray hits nothing.</summary>
     public static class Physics
@@ -87,7 +83,6 @@ namespace UnityEngine
         public Rigidbody2D rigidbody;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Vector2 relativeVelocity;
     }
 
     public struct RaycastHit2D
