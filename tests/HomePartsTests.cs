@@ -135,4 +135,23 @@ public class HomePartsTests : GameTest
         Assert.True(Active("SaleButton"));
         Assert.Contains("BuyButton", Screen("StartingPackagePopup"));
     }
+
+    [Fact]
+    public void WithNoLivesTheSunPopupSellsAFullBarForBuxAndThreeLivesForAnAd()
+    {
+        Saved("TutorialStep", 14);
+        Saved("TotalBux", 6);
+        Saved("EnergyTypeLifesLeft", 0);
+        Saved("EnergyTypeTimeLeft0", DateTime.Now.AddHours(1).ToBinary());
+        Start();
+        Run("click Mill/GoFarmingButton", "wait 1", "click MoreSunPopup/BuyButtonButton", "wait 1");
+        Assert.Contains("\"10\"", Screen("EnergyBar"));
+        Assert.Equal(1, SaveLoadController.GetTotalBux());
+
+        Saved("EnergyTypeLifesLeft", 0);
+        Start();
+        Run("click Mill/GoFarmingButton", "wait 1", "click MoreSunPopup/WatchAdButton", "wait 1");
+        Assert.Contains("\"3\"", Screen("EnergyBar"));
+        Assert.Equal(1, SaveLoadController.GetTotalBux());
+    }
 }

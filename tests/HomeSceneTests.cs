@@ -245,4 +245,25 @@ public class HomeSceneTests : GameTest
         Assert.Equal(new Color(4f / 255, 202f / 255, 54f / 255), Layer(0).color);
         Assert.Equal(2, Commands.Find("IceCreamGamePopup/Container").transform.childCount);
     }
+
+    [Fact]
+    public void ACustomerShortOfLemonadeGetsItForBuxAndPaysForIt()
+    {
+        Saved("ManOrderType1PieTypesCount", 1);
+        Saved("ManOrderType10PieTypeKey", "lem0");
+        Saved("ManOrderType10PieCountKey", 1);
+        Saved("ManOrderType1OrderPriceKey", 3);
+        Saved("ManOrderType1OrderCurrencyKey", "coin");
+        StartAfterTutorial(10, 5);
+        Run("wait 2", "click Man1/OrderPopup/OrderPopupImage", "click LemonadesContainer/lem0/Button");
+        Assert.Contains("\"Get 3 for 1\"", Screen("NotEnoughLemonadesPopup"));
+
+        Run("click NotEnoughLemonadesPopup/GetForBuxxButton", "wait 1");
+        Assert.Equal(4, SaveLoadController.GetTotalBux());
+        Assert.Contains("\"3/1\"", Screen("LemonadesContainer"));
+
+        Run("click LemonadesContainer/lem0/Button", "wait 8");
+        Assert.Equal(13, SaveLoadController.GetTotalCoins());
+        Assert.Equal(1, PlayerPrefs.GetInt(SaveLoadController.LemonadesSoldKey));
+    }
 }
