@@ -165,4 +165,25 @@ public class DeliveryTests : GameTest
         Run("click Truck1/VehicleButton", "wait 4");
         Assert.Equal(coins + price, SaveLoadController.GetTotalCoins());
     }
+
+    [Fact]
+    public void ANewTruckIsBoughtWithBuxAndWithoutThemTheShopOpensInstead()
+    {
+        Saved("TutorialStep", 15);
+        Saved("TotalBux", 60);
+        Start();
+        Run("wait 1", "click TruckAddButton");
+        Assert.False(Active("Truck2"));
+        Assert.Contains("\"Buy 50\"", Screen("BuyNewVehiclePopup"));
+        Run("click BuyNewVehiclePopup/OkButton", "wait 1");
+        Assert.True(Active("Truck2"));
+        Assert.Equal(10, SaveLoadController.GetTotalBux());
+        Assert.Equal(2, PlayerPrefs.GetInt("TrucksCount"));
+
+        Run("click TruckAddButton", "click BuyNewVehiclePopup/OkButton", "wait 1");
+        Assert.Contains("Buy10BuxButton", Screen("ShopPopup"));
+        Assert.False(Active("Truck3"));
+        Assert.Equal(10, SaveLoadController.GetTotalBux());
+        Assert.Equal(2, SaveLoadController.GetOpenedTrucksCount());
+    }
 }

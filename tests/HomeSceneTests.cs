@@ -266,4 +266,38 @@ public class HomeSceneTests : GameTest
         Assert.Equal(13, SaveLoadController.GetTotalCoins());
         Assert.Equal(1, PlayerPrefs.GetInt(SaveLoadController.LemonadesSoldKey));
     }
+
+    [Fact]
+    public void ADragScrollsTheMapUpAndTheToMarketButtonScrollsItBack()
+    {
+        Saved("TutorialStep", 6);
+        Start();
+        var camera = GameObject.Find("MapCamera").transform;
+        Run("wait 1", "drag 0 -6 0 -14");
+        Assert.Equal(-1.08f, camera.position.y, 1);
+        Assert.Equal(7, TutorialController.GetTutorialStep());
+        Assert.False(Active("ToMarketBtn"));
+
+        Run("drag 0 -2 0 -20", "wait 1");
+        Assert.Contains("\"To market\"", Screen("ToMarketBtn"));
+        Run("click ToMarketBtn", "wait 2");
+        Assert.Equal(-9.08f, camera.position.y, 2);
+        Assert.False(Active("ToMarketBtn"));
+    }
+
+    [Fact]
+    public void SignInAnswersNotSignedInRateUsOpensTheStoreAndANewCropIsShared()
+    {
+        StartAfterTutorial(2000, 0);
+        Assert.True(SaveLoadController.IsLoginDenied());
+        Run("click AchievementsButton");
+        Assert.Contains("image:UI/Achievements ", Screen("AchievementsButton"));
+        Run("click RateUsButton");
+        Assert.StartsWith("market://details?id=", Application.LastOpenedURL);
+
+        Run("click field1/NotBuilt/BuildButton", "click ModalPopup/OkButton", "wait 1", "click NewResourcePopup/ShareBtn", "wait 1");
+        Assert.StartsWith("https://www.facebook.com/dialog/feed?app_id=", Application.LastOpenedURL);
+        Assert.Contains("shareImages/AppleResource.png&name=I%27ve+opened+Apple%21", Application.LastOpenedURL);
+        Assert.DoesNotContain("OkButton", Screen("NewResourcePopup"));
+    }
 }
