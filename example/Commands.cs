@@ -18,12 +18,19 @@ public class Commands
     readonly bool _realTime;
     readonly Stopwatch _clock = Stopwatch.StartNew();
     double _last;
+    bool _paused;
 
     public Commands(TextWriter output, bool realTime) { _out = output; _realTime = realTime; }
 
-    /// <summary>Runs frames for the given seconds: in real time in the host, at once in the tests.</summary>
+    /// <summary>Runs frames for the given seconds: in real time in the host, at once in the tests. While the game
+    /// is paused (in the background) no frame runs.</summary>
     public void Wait(float seconds)
     {
+        if (_paused)
+        {
+            if (_realTime) Thread.Sleep(TimeSpan.FromSeconds(seconds));
+            return;
+        }
         for (float t = 0; t < seconds - 1e-4f; t += FrameTime)
         {
             if (_realTime)
@@ -55,8 +62,8 @@ public class Commands
                 case "type": Type(parts[1], string.Join(" ", parts.Skip(2))); break;
                 case "show": Show(rest); break;
                 case "prefs": foreach (var p in PlayerPrefs.All) _out.WriteLine(p.Key + " = " + p.Value.Substring(2)); break;
-                case "pause": EngineLoop.SendToAll("OnApplicationPause", true); Wait(FrameTime); break;
-                case "resume": EngineLoop.SendToAll("OnApplicationPause", false); Wait(FrameTime); break;
+                case "pause": EngineLoop.SendToAll("OnApplicationFocus", false); EngineLoop.SendToAll("OnApplicationPause", true); _paused = true; break;
+                case "resume": _paused = false; EngineLoop.SendToAll("OnApplicationPause", false); EngineLoop.SendToAll("OnApplicationFocus", true); Wait(FrameTime); break;
                 case "quit": EngineLoop.SendToAll("OnApplicationQuit"); PlayerPrefs.Save(); _out.WriteLine("bye"); return false;
                 default: _out.WriteLine("unknown command: " + parts[0]); break;
             }

@@ -17,7 +17,8 @@ public class LemonadeLevelTests : GameTest
         Run("wait 1", "click Counter", "click GetLemonadesButton", "click AppleLemonadeButton", "wait 0.5");
     }
 
-    static LemonadeFruitBubble[] Bubbles() { return Object.FindObjectsOfType<LemonadeFruitBubble>(); }
+    /// <summary>The fruit bubbles still on screen, not yet popped or lost.</summary>
+    static LemonadeFruitBubble[] Bubbles() { return Object.FindObjectsOfType<LemonadeFruitBubble>().Where(b => b.BaloonCollider.enabled).ToArray(); }
 
     string Popup() { return Screen("LemonadeLevelFinalPopup"); }
 
@@ -83,7 +84,7 @@ public class LemonadeLevelTests : GameTest
         var lost = LostCrosses();
 
         Run("click BombBubble", "wait 0.1");
-        Assert.Equal(lost + fruits.Length, LostCrosses());
+        Assert.Equal(System.Math.Min(3, lost + fruits.Length), LostCrosses());
         Assert.All(fruits, b => Assert.False(b.BaloonCollider.enabled));
     }
 }
