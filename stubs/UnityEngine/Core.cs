@@ -548,12 +548,14 @@ namespace UnityEngine
             for (float t = 0; t < seconds - 1e-4f; t += 1f / 30f) Frame(1f / 30f);
         }
 
-        /// <summary>Destroys every object and forgets the scene.</summary>
+        /// <summary>Destroys every object and forgets the scene; the clock and the input start afresh, as at a new start.</summary>
         public static void Reset()
         {
             foreach (var g in Roots) DestroyNow(g);
             _objects.Clear(); _behaviours.Clear(); _coroutines.Clear(); _invokes.Clear(); _destroys.Clear();
             Physics2D.Clear();
+            Time.Reset(); Input.Reset();
+            _fixedAccumulator = 0;
         }
 
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)

@@ -19,6 +19,7 @@ namespace UnityEngine
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
+        internal static void Reset() { time = deltaTime = unscaledDeltaTime = unscaledTime = 0; frameCount = 0; timeScale = 1; }
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt; unscaledTime += dt;
@@ -50,6 +51,7 @@ namespace UnityEngine
         /// <summary>The host's key state for the next frames.</summary>
         public static void SetKey(KeyCode key, bool held) { if (held) _setKeys.Add(key); else _setKeys.Remove(key); }
 
+        internal static void Reset() { _pointer = _cur = _last = Vector3.zero; _held = _wasHeld = _setHeld = false; _setKeys.Clear(); _keys.Clear(); _over = null; }
         internal static void BeginFrame()
         {
             _wasHeld = _held; _held = _setHeld;
