@@ -114,7 +114,7 @@ public class HomePartsTests : GameTest
     }
 
     [Fact]
-    public void TheLastLifeSpentOffersTheSaleWhosePackageAnswersUnpaidAndGrantsNothing()
+    public void TheLastLifeSpentOffersTheSaleWhosePackageGrantsNothingUnpaidAndEndsTheSaleOncePaid()
     {
         Saved("TutorialStep", 14);
         Saved("EnergyTypeLifesLeft", 1);
@@ -134,6 +134,13 @@ public class HomePartsTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("WheatResource"));
         Assert.True(Active("SaleButton"));
         Assert.Contains("BuyButton", Screen("StartingPackagePopup"));
+
+        UnityEngine.Purchasing.UnityPurchasing.TestPaysNextPurchase = true;
+        Run("click StartingPackagePopup/BuyButton", "wait 1");
+        Assert.Equal(bux + 55, SaveLoadController.GetTotalBux());
+        Assert.Equal(SaveLoadController.EnergyMaxCount, SaveLoadController.GetLifesCount());
+        Assert.False(Active("SaleButton"));
+        Assert.DoesNotContain("BuyButton", Screen("StartingPackagePopup"));
     }
 
     [Fact]
