@@ -112,9 +112,8 @@ public static partial class Scene
         truck.OrderPopupImage = Obj("OrderPopupImage", go.transform, typeof(Image), typeof(Button));
         truck.GoOutAnimation = Obj("GoOutAnimation" + id, parent, typeof(Animation));
         truck.GoInAnimation = Obj("GoInAnimation" + id, parent, typeof(Animation));
-        var clipEnd = truck.GoInAnimation.AddComponent<ClipEnd>();
-        clipEnd.Receiver = go;
-        clipEnd.Message = "OnGoOutanimationCompleted";
+        truck.GoInAnimation.AddComponent<AnimationController>().TruckScript = truck;
+        truck.GoInAnimation.AddComponent<ClipEnd>().Message = "OnGoOutAnimationCompleted";
         truck.GoOutAnimation.SetActive(false);
         truck.GoInAnimation.SetActive(false);
         // A truck orders up to five kinds of pie.
@@ -159,15 +158,14 @@ public static partial class Scene
     }
 
     /// <summary>Stands in for the animation event at the end of a clip: once the clip has played, sends the message to
-    /// the receiver.</summary>
+    /// the animated object, as the clip's event would.</summary>
     class ClipEnd : MonoBehaviour
     {
-        public GameObject Receiver;
         public string Message;
 
         void Update()
         {
-            if (!GetComponent<Animation>().isPlaying) Receiver.SendMessage(Message);
+            if (!GetComponent<Animation>().isPlaying) SendMessage(Message);
         }
     }
 }
