@@ -62,7 +62,7 @@ public class Commands
                 case "type": Type(parts[1], string.Join(" ", parts.Skip(2))); break;
                 case "show": Show(rest); break;
                 case "prefs": foreach (var p in PlayerPrefs.All) _out.WriteLine(p.Key + " = " + p.Value.Substring(2)); break;
-                case "pause": EngineLoop.SendToAll("OnApplicationFocus", false); EngineLoop.SendToAll("OnApplicationPause", true); _paused = true; break;
+                case "pause": EngineLoop.SendToAll("OnApplicationFocus", false); EngineLoop.SendToAll("OnApplicationPause", true); PlayerPrefs.Save(); _paused = true; break;
                 case "resume": _paused = false; EngineLoop.SendToAll("OnApplicationPause", false); EngineLoop.SendToAll("OnApplicationFocus", true); Wait(FrameTime); break;
                 case "quit": EngineLoop.SendToAll("OnApplicationQuit"); PlayerPrefs.Save(); _out.WriteLine("bye"); return false;
                 default: _out.WriteLine("unknown command: " + parts[0]); break;
