@@ -11,6 +11,15 @@ public class CircleScript : MonoBehaviour {
 
 	protected const int GrowPauseConst = 3;
 
+	/// <summary>
+	/// The colours of a fruit's circle, its main colour first.
+	/// </summary>
+	public static readonly System.Collections.Generic.Dictionary<string, Color[]> CircleColouringDictionary = new System.Collections.Generic.Dictionary<string, Color[]> {
+		{ "apple", new[] { new Color(255f/255f, 71f/255f, 71f/255f, 1) } },
+		{ "strawberry", new[] { new Color(255f/255f, 126f/255f, 133f/255f, 1) } },
+		{ "orange", new[] { new Color(254f/255f, 141f/255f, 21f/255f, 1) } }
+	};
+
 	public Sprite SeedSprite;
 	public Sprite LeafSprite;
 	public Sprite Flour1Sprite;

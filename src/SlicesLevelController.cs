@@ -34,9 +34,9 @@ public class SlicesLevelController : MonoBehaviour {
     public Color LevelColour;
     public GameObject GestureRecognizer;
     private Dictionary<string, Color> LemonadeColorDictionary = new Dictionary<string, Color>() {
-        { "slice0", new Color(255f/255f, 71f/255f, 71f/255f, 1)},
-        { "slice1", new Color(255f/255f, 126f/255f, 133f/255f, 1)},
-        { "slice2", new Color(254f/255f, 141f/255f, 21f/255f, 1)}
+        { "slice0", CircleScript.CircleColouringDictionary["apple"][0]},
+        { "slice1", CircleScript.CircleColouringDictionary["strawberry"][0]},
+        { "slice2", CircleScript.CircleColouringDictionary["orange"][0]}
     };
 
     public static SlicesLevelController Instance() {
