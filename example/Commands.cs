@@ -69,6 +69,7 @@ public class Commands
             }
         }
         catch (HostError e) { _out.WriteLine(e.Message); }
+        catch (Exception e) { UnityEngine.Debug.LogException(e); }
         return true;
     }
 

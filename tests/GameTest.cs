@@ -14,8 +14,12 @@ public abstract class GameTest : IDisposable
     protected Commands Host;
     readonly string _prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".txt");
 
+    readonly Action<string> _sink = UnityEngine.Debug.Sink;
+    readonly System.Collections.Generic.List<string> _exceptions = new System.Collections.Generic.List<string>();
+
     protected GameTest()
     {
+        UnityEngine.Debug.Sink = line => { if (line.Contains("Exception")) _exceptions.Add(line); _sink(line); };
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", _prefs);
         PlayerPrefs.Reload();
         UnityEngine.Random.InitState(1);
@@ -54,12 +58,15 @@ public abstract class GameTest : IDisposable
 
     protected static bool Active(string name) { return GameObject.Find(name) != null; }
 
+    /// <summary>Ends the test; an exception the game logged (the engine goes on after one) fails it.</summary>
     public void Dispose()
     {
+        UnityEngine.Debug.Sink = _sink;
         EngineLoop.Reset();
         EventsBus.Clear();
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", null);
         PlayerPrefs.Reload();
         if (File.Exists(_prefs)) File.Delete(_prefs);
+        Assert.Empty(_exceptions);
     }
 }

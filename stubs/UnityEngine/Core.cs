@@ -359,7 +359,8 @@ namespace UnityEngine
             return _methods[(t, name)] = m;
         }
 
-        /// <summary>Calls a message on one behaviour if it declares it; true if it did.</summary>
+        /// <summary>Calls a message on one behaviour if it declares it; true if it did. As in Unity, an exception
+        /// the message throws is logged and the game goes on.</summary>
         public static bool Call(MonoBehaviour mb, string method, object arg = null)
         {
             var m = FindMethod(mb.GetType(), method);
@@ -367,7 +368,7 @@ namespace UnityEngine
             var ps = m.GetParameters();
             object result;
             try { result = m.Invoke(mb, ps.Length == 0 ? null : new[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) }); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return true; }
             if (result is IEnumerator routine) StartCoroutine(mb, routine);
             return true;
         }
@@ -420,7 +421,7 @@ namespace UnityEngine
                 var top = c.Stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch { c.Done = true; throw; }
+                catch (Exception e) { c.Done = true; Debug.LogException(e); return; }
                 if (c.Done) return;
                 if (!more) { c.Stack.Pop(); continue; }
                 var y = top.Current;

@@ -231,6 +231,7 @@ namespace UnityEngine
         public static void Log(object m, Object context) { Log(m); }
         public static void LogError(object m) { Log(m); }
         public static void LogError(object m, Object context) { Log(m); }
+        public static void LogException(Exception e) { Log(e); }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
