@@ -21,15 +21,7 @@ public static partial class Scene
         var ui = canvas.transform;
 
         // Made before the controller, so its Escape check runs first in a frame and doesn't close what the controller opens.
-        var exit = Add<ExitPopup>("LevelExitPopup", ui);
-        var e = exit.transform;
-        exit.BlackBack = Img("BlackBack", e).gameObject;
-        exit.modalPanelObject = Img("Panel", e, "LevelUI/Popup").gameObject;
-        exit.QuitText = Txt("QuitText", e, "Leave the field?");
-        exit.OkButton = Btn("OkButton", e);
-        Txt("Text", exit.OkButton.transform, "Yes");
-        exit.CancelButton = Btn("CancelButton", e);
-        Txt("Text", exit.CancelButton.transform, "No");
+        var exit = LevelExitPopup<ExitPopup>("LevelExitPopup", ui, "Leave the field?");
 
         var level = Add<LevelController>("LevelController", null);
         level.gameObject.AddComponent<BonusesController>();

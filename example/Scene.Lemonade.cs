@@ -37,16 +37,8 @@ public static partial class Scene
         var ui = canvas.transform;
 
         // Made before the controller, so its Escape check runs first in a frame and doesn't close what the controller opens.
-        var exit = Add<SecondLevelExitPopup>("SecondLevelExitPopup", ui);
-        var e = exit.transform;
-        exit.BlackBack = Img("BlackBack", e).gameObject;
-        exit.modalPanelObject = Img("Panel", e, "LemonadeLevel/ExitPopup").gameObject;
-        exit.QuitText = Txt("QuitText", e, "Leave the level?");
-        exit.OkButton = Btn("OkButton", e);
-        Txt("Text", exit.OkButton.transform, "Yes");
-        exit.CancelButton = Btn("CancelButton", e);
-        Txt("Text", exit.CancelButton.transform, "No");
-        foreach (Transform part in e) part.gameObject.SetActive(false);
+        var exit = LevelExitPopup<SecondLevelExitPopup>("SecondLevelExitPopup", ui, "Leave the level?");
+        foreach (Transform part in exit.transform) part.gameObject.SetActive(false);
 
         var ret = Btn("ReturnFromSecondLevelButton", ui);
         ret.gameObject.AddComponent<Image>().sprite = Art("LemonadeLevel/ReturnButton");

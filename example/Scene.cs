@@ -86,6 +86,16 @@ public static partial class Scene
         return b;
     }
 
+    /// <summary>A level's exit popup (ExitPopup or SecondLevelExitPopup): its parts under their field names, the
+    /// question, and Yes and No on its buttons.</summary>
+    public static T LevelExitPopup<T>(string name, Transform parent, string question) where T : Component
+    {
+        var exit = FillUi(Add<T>(name, parent));
+        exit.transform.Find("QuitText").GetComponent<Text>().text = question;
+        foreach (var b in exit.GetComponentsInChildren<Button>(true)) Txt("Text", b.transform, b.name == "OkButton" ? "Yes" : "No");
+        return exit;
+    }
+
     /// <summary>A blank sprite placeholder, named after its art path.</summary>
     public static Sprite Art(string path) { return Resources.Load<Sprite>(path); }
 
