@@ -20,7 +20,7 @@ public static partial class Scene
         area.isTrigger = true;
         area.points = new[] { new Vector2(-2.5f, -1.5f), new Vector2(2.5f, 1.5f) };
 
-        var men = Add<MenControllerScript>("MenController", null);
+        var men = Home.MenControllerScript;
         var m = men.transform;
         men.LeftWall = Edge("LeftWall", m, false);
         men.RightWall = Edge("RightWall", m, false);
@@ -28,7 +28,6 @@ public static partial class Scene
         men.RightAwayArea = Edge("respawnArea2", m, true);
         men.fairPeople1 = Obj("fairPeople1", m);
         men.fairPeople2 = Obj("fairPeople2", m);
-        Home.MenControllerScript = men;
 
         var orderList = OrderList<ManOrderList>("ManOrderList", 1);
         orderList.BlackBack = orderList.transform.Find("BlockingBack").gameObject;

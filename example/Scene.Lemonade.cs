@@ -7,8 +7,8 @@ public static partial class Scene
     /// <summary>The lemonade level and the parts both second levels share. The camera "SecondLevelCamera" (the main
     /// camera while a second level runs, left of the map) holds the shared parts: the background "SecondLevelBack",
     /// the walls "SecondLevelWalls" (TopWall...) and the canvas "SecondLevelCanvas" with the exit popup
-    /// "SecondLevelExitPopup", the return button "ReturnFromSecondLevelButton" and the crosses "CrossesBar"; the slices
-    /// level takes them from the LemonadeLevelController's fields. The controller holds the slicer, the spawner, the
+    /// "SecondLevelExitPopup" and the crosses "CrossesBar"; the slices level takes them from the LemonadeLevelController's
+    /// fields. The controller holds its return button "ReturnFromSecondLevelButton", the slicer, the spawner, the
     /// glasses bar, the tutor, the tutorial popup and the final popup. Both stay off until a level starts.</summary>
     static partial void BuildLemonadeLevel()
     {
@@ -40,11 +40,6 @@ public static partial class Scene
         var exit = LevelExitPopup<SecondLevelExitPopup>("SecondLevelExitPopup", ui, "Leave the level?");
         foreach (Transform part in exit.transform) part.gameObject.SetActive(false);
 
-        var ret = Btn("ReturnFromSecondLevelButton", ui);
-        ret.gameObject.AddComponent<Image>().sprite = Art("LemonadeLevel/ReturnButton");
-        ret.gameObject.AddComponent<ReturnFromSecondLevelButton>();
-        SecondLevelRect(ret.gameObject, 1.5f, 1.5f);
-
         var crosses = Add<CrossesCounter>("CrossesBar", ui);
         SecondLevelRect(crosses.gameObject, 3.6f, 1.2f);
         crosses.EmptyCross = Art("LemonadeLevel/Cross");
@@ -65,7 +60,7 @@ public static partial class Scene
         level.WallSetupController = walls;
         level.TopWall = walls.TopWall;
         level.LevelExitPopup = exit;
-        level.ReturnFromLevelButton = ret;
+        level.ReturnFromLevelButton = SecondLevelReturnButton(t);
         level.CrossesBar = crosses;
 
         level.Slicer = Add<TouchSlicer>("TouchSlicer", t);
@@ -132,6 +127,16 @@ public static partial class Scene
 
         level.gameObject.SetActive(false);
         camera.SetActive(false);
+    }
+
+    /// <summary>A second level's own return button, under its controller so that it shows with its level.</summary>
+    static Button SecondLevelReturnButton(Transform level)
+    {
+        var ret = Btn("ReturnFromSecondLevelButton", level);
+        ret.gameObject.AddComponent<Image>().sprite = Art("LemonadeLevel/ReturnButton");
+        ret.gameObject.AddComponent<ReturnFromSecondLevelButton>();
+        SecondLevelRect(ret.gameObject, 1.5f, 1.5f);
+        return ret;
     }
 
     static void SecondLevelRect(GameObject g, float width, float height) { ((RectTransform)g.transform).sizeDelta = new Vector2(width, height); }

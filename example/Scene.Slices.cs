@@ -3,9 +3,9 @@ using UnityEngine;
 
 public static partial class Scene
 {
-    /// <summary>The slices level: its controller with the bar of bags, the tutor, the spawner, the sign recogniser and
-    /// the final popup under it; the camera, background, walls, crosses, exit popup and return button are the second
-    /// levels' shared ones that BuildLemonadeLevel made.</summary>
+    /// <summary>The slices level: its controller with its return button, the bar of bags, the tutor, the spawner, the
+    /// sign recogniser and the final popup under it; the camera, background, walls, crosses and exit popup are the
+    /// second levels' shared ones that BuildLemonadeLevel made.</summary>
     static partial void BuildSlicesLevel()
     {
         var lemonade = Home.LemonadeLevelController;
@@ -18,7 +18,7 @@ public static partial class Scene
         level.WallSetupController = lemonade.WallSetupController;
         level.CrossesBar = lemonade.CrossesBar;
         level.LevelExitPopup = lemonade.LevelExitPopup;
-        level.ReturnFromLevelButton = lemonade.ReturnFromLevelButton;
+        level.ReturnFromLevelButton = SecondLevelReturnButton(t);
 
         // The bar's rect size is read as world units.
         level.SlicesBar = Add<FruitSlicesBar>("SlicesBar", t);

@@ -20,8 +20,12 @@ public static partial class Scene
         EventsBus.Clear();
         PlayerPrefs.Reload();
         EngineLoop.BeginLoad();
+        // Made first, so the market (MenControllerScript and its customers) wakes before HomeSceneController, as the
+        // game's script execution order gives.
+        var men = Add<MenControllerScript>("MenController", null);
         var root = new GameObject("HomeSceneController");
         Home = root.AddComponent<HomeSceneController>();
+        Home.MenControllerScript = men;
         Obj("EventSystem", null, typeof(UnityEngine.EventSystems.EventSystem));
         HomeCanvas = Obj("HomeCanvas", null, typeof(Canvas)).transform;
         BuildCore();

@@ -199,7 +199,7 @@ public class BaseLevelController : MonoBehaviour
     {
         // Checking the cancel button keeps repeated Escape presses from reopening a popup that is
         // already showing.
-        if (Input.GetKeyDown (KeyCode.Escape) && ReturnFromLevelButton.enabled && !ExitPopup.Instance().CancelButton.gameObject.activeSelf) {
+        if (Input.GetKeyDown (KeyCode.Escape) && ReturnFromLevelButton.interactable && !ExitPopup.Instance().CancelButton.gameObject.activeSelf) {
             ExitPopup.Instance().Show(exit);
             print ("====== shown");
         }

@@ -35,6 +35,7 @@ public class ConfettiScript : MonoBehaviour {
 		StartCoroutine (SmoothMovement (leftBottomWordPos));
 	}
 	public void TurnOff() {
+		CancelInvoke("startAnim");
 		gameObject.SetActive(false);
 	}
 	protected virtual void onBottomReached(){

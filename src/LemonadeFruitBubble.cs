@@ -61,8 +61,12 @@ public class LemonadeFruitBubble : MonoBehaviour
 
         _radius = BaloonSpriteRenderer.bounds.size.x / 2;
 
-        // Each instance subscribes here and unsubscribes only in OnBombEvent.
         EventsBus.AddEventListener(typeof(BombBlownEvent), OnBombEvent);
+    }
+
+    void OnDestroy()
+    {
+        EventsBus.RemoveEventListener(OnBombEvent);
     }
 
     protected virtual void OnBombEvent(IEvent e)
@@ -160,10 +164,10 @@ public class LemonadeFruitBubble : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Falling below the bottom edge counts as a loss only if the fruit was not sliced.
+        // Falling below the bottom edge counts as a loss only if the fruit was not sliced or cleared by a bomb.
         if (transform.position.y < SecondLevelSceneHelper.RightBottomY() - _radius * 2)
         {
-            if (!Fruit.isSliced)
+            if (!Fruit.isSliced && !wasDestoryed)
             {
                 SetRedCross(false);
                 LemonadeLevelController.Instance().OnFruitLost();

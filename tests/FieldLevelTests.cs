@@ -14,10 +14,10 @@ public class FieldLevelTests : GameTest
         Start();
     }
 
-    /// <summary>Holds each circle still on the field until the result popup has its title.</summary>
+    /// <summary>Holds each circle still on the field until the result popup shows.</summary>
     void GrowAll()
     {
-        for (int i = 0; i < 30 && !Screen("FinalLevelPopup").Contains("\"You Won:\""); i++)
+        for (int i = 0; i < 30 && !Active("FinalLevelPopup/BlackBack"); i++)
             Run(Active("StaticCircle") ? "hold StaticCircle 1.5" : Active("Circle") ? "hold Circle 1.5" : "wait 0.5");
     }
 
@@ -39,7 +39,11 @@ public class FieldLevelTests : GameTest
         Assert.Contains("\"Tap and hold on a resource to grow it!\"", tutorial);
         Assert.Contains("OkButton", tutorial);
 
-        Run("click TutorialLevelPopup/OkButton", "hold Circle 2", "wait 1.5");
+        // The return button is off in this level, so Escape doesn't offer to leave it.
+        Run("click TutorialLevelPopup/OkButton", "key escape");
+        Assert.DoesNotContain("OkButton", Screen("LevelExitPopup"));
+
+        Run("hold Circle 2", "wait 1.5");
         var popup = Screen("FinalLevelPopup");
         Assert.Contains("\"You Won:\"", popup);
         Assert.Contains("WonResource1  image:ResourcesWithStroke/WheatResource", popup);
@@ -88,6 +92,24 @@ public class FieldLevelTests : GameTest
         Assert.Contains("LifesText  \"9\"", Screen("EnergyBar"));
         Assert.Equal(2 * won, SaveLoadController.ResourcesDictionary["AppleResource"]);
         Assert.Contains("GoFarmingButton", Screen("field1"));
+    }
+
+    [Fact]
+    public void PlayAgainStartsTheLevelAfreshForALifeAndItsNewCirclesGrow()
+    {
+        StartWithField1();
+        Run("click field1/Built/GoFarmingButton", "wait 3");
+        GrowAll();
+        int first = WonCount();
+
+        Run("click RestartBtn", "wait 3");
+        Assert.False(Active("FinalLevelPopup/BlackBack"));
+        Assert.True(Active("Circle") || Active("StaticCircle"));
+        Assert.Equal(SaveLoadController.InitialLifesCount - 2, SaveLoadController.GetLifesCount());
+        GrowAll();
+        Assert.Contains("\"You Won:\"", Screen("FinalLevelPopup"));
+        Assert.True(WonCount() > 0);
+        Assert.Equal(first + WonCount(), PlayerPrefs.GetInt("AppleResource"));
     }
 
     [Fact]

@@ -73,6 +73,8 @@ public class HomePartsTests : GameTest
         Assert.Equal(0, FairOrders());
         Assert.Contains("CoinsEarnedAmountText  \"2\"", Screen("FairEndedPopup"));
         Assert.Contains("FairButton  [button off]", Screen("FairButton"));
+        Run("wait 2");
+        Assert.DoesNotContain(new[] { 1, 2, 3 }, i => Active("Confetti" + i));
     }
 
     [Fact]

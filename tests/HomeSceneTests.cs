@@ -126,6 +126,23 @@ public class HomeSceneTests : GameTest
     }
 
     [Fact]
+    public void ANewGamesMarketStandsOnTheHomeScreenAndItsFirstCustomerKeepsTheArrowAcrossARestart()
+    {
+        Start();
+        Run("wait 2.5", "click TutorialLevelPopup/OkButton", "hold Circle 2", "wait 1.5", "click ContinueBtn", "wait 6");
+        float left = Camera.main.ScreenToWorldPoint(Vector3.zero).x, right = Camera.main.ScreenToWorldPoint(new Vector3(UnityEngine.Screen.width, 0)).x;
+        Assert.InRange(Commands.Find("MenController/LeftWall").transform.position.x, left, right);
+        Assert.InRange(Commands.Find("MenController/RightWall").transform.position.x, left, right);
+        Assert.True(Active("TutorialManArrow"));
+
+        Run("quit");
+        Start();
+        Run("wait 3");
+        Assert.Equal(1, TutorialController.GetTutorialStep());
+        Assert.True(Active("TutorialManArrow"));
+    }
+
+    [Fact]
     public void AfterTheFirstHarvestTheBakeryIsNamedAndTheStovesArrowLeadsToTheLeagueTable()
     {
         Saved("TutorialStep", 8);
