@@ -71,13 +71,7 @@ public static partial class Scene
             popup.ResourcesImagesList.Add(won);
             popup.ResourcesTextList.Add(Txt("WonCount" + i, p));
         }
-        popup.WatchAdButton = Btn("WatchAdButton", p);
-        Txt("Text", popup.WatchAdButton.transform, "Double for an ad");
-        popup.DoubleResourcesButton = Btn("DoubleResourcesButton", p);
-        popup.BuyPriceText = Txt("BuyPriceText", popup.DoubleResourcesButton.transform);
-        popup.BuxImage = Img("BuxImage", popup.DoubleResourcesButton.transform, "UI/Bux");
-        popup.RestartBtn = Btn("RestartBtn", p);
-        Txt("Text", popup.RestartBtn.transform, "Play again");
+        ResultButtons(popup, "Play again");
         var next = Btn("ContinueBtn", p);
         next.gameObject.AddComponent<ContinueBtnScript>();
         Txt("Text", next.transform, "Continue");
@@ -131,16 +125,6 @@ public static partial class Scene
 
         camera.SetActive(false);
         level.gameObject.SetActive(false);
-    }
-
-    static void LevelRect(GameObject g, float width, float height) { ((RectTransform)g.transform).sizeDelta = new Vector2(width, height); }
-
-    /// <summary>A wall: only its renderer's size (its scale) is read.</summary>
-    static GameObject LevelWall(string name, Transform parent, float width, float height)
-    {
-        var wall = Obj(name, parent, typeof(SpriteRenderer));
-        wall.transform.localScale = new Vector3(width, height, 1);
-        return wall;
     }
 
     /// <summary>A tutorial picture, shown only with its own step.</summary>

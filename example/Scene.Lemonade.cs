@@ -26,10 +26,10 @@ public static partial class Scene
 
         var walls = Add<SecondLevelWallsController>("SecondLevelWalls", camera.transform);
         walls.Camera = cam;
-        walls.LeftWall = SecondLevelWall("LeftWall", walls.transform, 0.5f, 20);
-        walls.RightWall = SecondLevelWall("RightWall", walls.transform, 0.5f, 20);
-        walls.TopWall = SecondLevelWall("TopWall", walls.transform, 11.25f, 0.5f);
-        walls.BottomWall = SecondLevelWall("BottomWall", walls.transform, 11.25f, 0.5f);
+        walls.LeftWall = LevelWall("LeftWall", walls.transform, 0.5f, 20, "LemonadeLevel/Wall");
+        walls.RightWall = LevelWall("RightWall", walls.transform, 0.5f, 20, "LemonadeLevel/Wall");
+        walls.TopWall = LevelWall("TopWall", walls.transform, 11.25f, 0.5f, "LemonadeLevel/Wall");
+        walls.BottomWall = LevelWall("BottomWall", walls.transform, 11.25f, 0.5f, "LemonadeLevel/Wall");
 
         var canvas = Obj("SecondLevelCanvas", camera.transform, typeof(Canvas)).AddComponent<CanvasGroup>();
         canvas.interactable = canvas.blocksRaycasts = false;
@@ -41,7 +41,7 @@ public static partial class Scene
         foreach (Transform part in exit.transform) part.gameObject.SetActive(false);
 
         var crosses = Add<CrossesCounter>("CrossesBar", ui);
-        SecondLevelRect(crosses.gameObject, 3.6f, 1.2f);
+        LevelRect(crosses.gameObject, 3.6f, 1.2f);
         crosses.EmptyCross = Art("LemonadeLevel/Cross");
         crosses.LostCross = Art("LemonadeLevel/LostCross");
         crosses.Crosses = new List<Image>();
@@ -71,7 +71,7 @@ public static partial class Scene
         level.Spawner.BombBubble = Prefab("LemonadeLevel/BombBubble");
 
         var bar = Add<LemonadesLevelBar>("LemonadesBar", t);
-        SecondLevelRect(bar.gameObject, 1.5f, 4.5f);
+        LevelRect(bar.gameObject, 1.5f, 4.5f);
         bar.Glass1 = BarGlass("Glass1", bar.transform, 1.5f);
         bar.Glass2 = BarGlass("Glass2", bar.transform, 0);
         bar.Glass3 = BarGlass("Glass3", bar.transform, -1.5f);
@@ -102,7 +102,7 @@ public static partial class Scene
         var p = popup.transform;
         popup.BlackBack = Img("BlackBack", p).gameObject;
         popup.Panel = Img("Panel", p, "LemonadeLevel/FinalPopup").gameObject;
-        SecondLevelRect(popup.Panel, 9, 12);
+        LevelRect(popup.Panel, 9, 12);
         popup.TitleTextField = Txt("Title", p);
         popup.LemonadesWonCountText = Txt("LemonadesWonCount", p);
         popup.LemonadesList = new List<GameObject>();
@@ -114,13 +114,7 @@ public static partial class Scene
             popup.LemonadesList.Add(glass.gameObject);
             popup.LemonadesListFill.Add(Img("Fill", glass.transform, "LemonadeLevel/WonGlassFill"));
         }
-        popup.WatchAdButton = Btn("WatchAdButton", p);
-        Txt("Text", popup.WatchAdButton.transform, "Double for an ad");
-        popup.DoubleResourcesButton = Btn("DoubleResourcesButton", p);
-        popup.BuyPriceText = Txt("BuyPriceText", popup.DoubleResourcesButton.transform);
-        popup.BuxImage = Img("BuxImage", popup.DoubleResourcesButton.transform, "UI/Bux");
-        popup.RestartBtn = Btn("RestartBtn", p);
-        Txt("Text", popup.RestartBtn.transform, "Replay");
+        ResultButtons(popup, "Replay");
         popup.ToBackery = Btn("ToBackery", p);
         Txt("Text", popup.ToBackery.transform, "To bakery");
         level.FinalPopup = popup;
@@ -135,19 +129,8 @@ public static partial class Scene
         var ret = Btn("ReturnFromSecondLevelButton", level);
         ret.gameObject.AddComponent<Image>().sprite = Art("LemonadeLevel/ReturnButton");
         ret.gameObject.AddComponent<ReturnFromSecondLevelButton>();
-        SecondLevelRect(ret.gameObject, 1.5f, 1.5f);
+        LevelRect(ret.gameObject, 1.5f, 1.5f);
         return ret;
-    }
-
-    static void SecondLevelRect(GameObject g, float width, float height) { ((RectTransform)g.transform).sizeDelta = new Vector2(width, height); }
-
-    /// <summary>A second-level wall: only its renderer's size (its scale) is read.</summary>
-    static GameObject SecondLevelWall(string name, Transform parent, float width, float height)
-    {
-        var wall = Obj(name, parent, typeof(SpriteRenderer));
-        wall.GetComponent<SpriteRenderer>().sprite = Art("LemonadeLevel/Wall");
-        wall.transform.localScale = new Vector3(width, height, 1);
-        return wall;
     }
 
     /// <summary>A glass of the lemonades bar: its glass, the juice renderer it fills and the ready mark.</summary>

@@ -100,6 +100,32 @@ public static partial class Scene
         return exit;
     }
 
+    /// <summary>Sets a UI part's rect size; the levels read it as world units.</summary>
+    static void LevelRect(GameObject g, float width, float height) { ((RectTransform)g.transform).sizeDelta = new Vector2(width, height); }
+
+    /// <summary>A level's wall: only its renderer's size (its scale) is read.</summary>
+    static GameObject LevelWall(string name, Transform parent, float width, float height, string art = null)
+    {
+        var wall = Obj(name, parent, typeof(SpriteRenderer));
+        if (art != null) wall.GetComponent<SpriteRenderer>().sprite = Art(art);
+        wall.transform.localScale = new Vector3(width, height, 1);
+        return wall;
+    }
+
+    /// <summary>A level result popup's buttons (double for an ad, double for bux with its price, play again), set in
+    /// the popup's fields of the same names.</summary>
+    static void ResultButtons(Component popup, string restart)
+    {
+        var p = popup.transform;
+        var ad = Btn("WatchAdButton", p);
+        Txt("Text", ad.transform, "Double for an ad");
+        var doubled = Btn("DoubleResourcesButton", p);
+        var again = Btn("RestartBtn", p);
+        Txt("Text", again.transform, restart);
+        foreach (var part in new Component[] { ad, doubled, Txt("BuyPriceText", doubled.transform), Img("BuxImage", doubled.transform, "UI/Bux"), again })
+            popup.GetType().GetField(part.name).SetValue(popup, part);
+    }
+
     /// <summary>A blank sprite placeholder, named after its art path.</summary>
     public static Sprite Art(string path) { return Resources.Load<Sprite>(path); }
 

@@ -11,8 +11,8 @@ public class EnergyBar : MonoBehaviour
     public Text LifesText;
     public Text TimerText;
 
-    int _lifes;
-    float _secondsLeft;
+    private int _lifes;
+    private float _secondsLeft;
 
     public void ActivateTimers()
     {

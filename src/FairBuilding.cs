@@ -19,10 +19,10 @@ public class FairBuilding : MonoBehaviour
     public Sprite UnbuildSprite;
     public Text CoinsText;
 
-    bool _isBuilt;
-    float _secondsWorking;
-    float _fairSecondsWorking;
-    int _coinsCollected;
+    private bool _isBuilt;
+    private float _secondsWorking;
+    private float _fairSecondsWorking;
+    private int _coinsCollected;
 
     /// <summary>
     /// Coins earned since the building was built, fair seconds counting twice, less those collected.

@@ -11,7 +11,7 @@ public class FairButton : MonoBehaviour
     public Button ButtonGameObject;
     public Text TimerText;
 
-    float _secondsLeft;
+    private float _secondsLeft;
 
     public void ActivateTimers()
     {

@@ -9,8 +9,8 @@ public class FairController : MonoBehaviour
 {
     public float FairTime = 300f;
 
-    bool _isActive;
-    float _secondsProgress;
+    private bool _isActive;
+    private float _secondsProgress;
 
     public bool IsActive
     {

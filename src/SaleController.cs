@@ -13,7 +13,7 @@ public class SaleController : MonoBehaviour
     public GameObject SaleButton;
     public Text TimerText;
 
-    float _secondsLeft;
+    private float _secondsLeft;
 
     public void ActivateTimers()
     {

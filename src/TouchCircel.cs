@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TouchCircel : MonoBehaviour
 {
-    GameObject _target;
+    private GameObject _target;
 
     public void Show(int spriteState, GameObject target)
     {

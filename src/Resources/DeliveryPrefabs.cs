@@ -19,7 +19,7 @@ static class DeliveryPrefabs
         var coin = root.AddComponent<CoinReward>();
         coin.FlickEffect = new GameObject("FlickEffect");
         coin.FlickEffect.transform.SetParent(root.transform, false);
-        coin.Icon = Sprite(root, "Icon", "Icons/coin");
+        coin.Icon = LemonadeLevelPrefabs.Sprite(root, "Icon", "Icons/coin");
         coin.CoinIcon = coin.Icon.sprite;
         coin.BuxIcon = Resources.Load<Sprite>("Icons/bux");
         coin.DummyBurstCoin = Resources.Load<GameObject>("DummyBurstCoin");
@@ -31,7 +31,7 @@ static class DeliveryPrefabs
     {
         var root = new GameObject("DummyBurstCoin");
         root.AddComponent<DroppableItem>();
-        Sprite(root, "Icon", "Icons/coin");
+        LemonadeLevelPrefabs.Sprite(root, "Icon", "Icons/coin");
         return root;
     }
 
@@ -40,16 +40,7 @@ static class DeliveryPrefabs
     {
         var root = new GameObject("HeartReward");
         root.AddComponent<HeartReward>();
-        Sprite(root, "Icon", "Icons/heart");
+        LemonadeLevelPrefabs.Sprite(root, "Icon", "Icons/heart");
         return root;
-    }
-
-    static SpriteRenderer Sprite(GameObject parent, string name, string art)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        var r = child.AddComponent<SpriteRenderer>();
-        r.sprite = Resources.Load<Sprite>(art);
-        return r;
     }
 }

@@ -5,14 +5,6 @@ using UnityEngine.UI;
 /// and the drops and floating texts of the level and its result popup.</summary>
 static class FieldLevelPrefabs
 {
-    static SpriteRenderer Sprite(string name, Transform parent, string art = null)
-    {
-        var r = new GameObject(name).AddComponent<SpriteRenderer>();
-        r.transform.SetParent(parent, false);
-        if (art != null) r.sprite = Resources.Load<Sprite>(art);
-        return r;
-    }
-
     /// <summary>A circle: a renderer (its width is the diameter), a tap collider (the trigger) and a collide one, a body
     /// when it moves, and the resource sprite and borders CircleScript switches. Weeds are tagged Spikes.</summary>
     static GameObject Circle<T>(string name, bool weed = false, bool body = true) where T : CircleScript
@@ -23,11 +15,10 @@ static class FieldLevelPrefabs
         root.AddComponent<CircleCollider2D>().isTrigger = true;
         root.AddComponent<CircleCollider2D>();
         var c = root.AddComponent<T>();
-        var t = root.transform;
-        c.ResourceSprite = Sprite("ResourceSprite", t).gameObject;
-        c.NormalBorder = Sprite("NormalBorder", t);
-        c.SpikesBorder = Sprite("SpikesBorder", t);
-        c.SpikesEffect = Sprite("SpikesEffect", t);
+        c.ResourceSprite = LemonadeLevelPrefabs.Sprite(root, "ResourceSprite").gameObject;
+        c.NormalBorder = LemonadeLevelPrefabs.Sprite(root, "NormalBorder");
+        c.SpikesBorder = LemonadeLevelPrefabs.Sprite(root, "SpikesBorder");
+        c.SpikesEffect = LemonadeLevelPrefabs.Sprite(root, "SpikesEffect");
         c.NormalBorder.gameObject.SetActive(!weed);
         c.SpikesBorder.gameObject.SetActive(weed);
         var art = "CircleSpritesHiRes/";
@@ -72,7 +63,7 @@ static class FieldLevelPrefabs
     static GameObject Obstacle()
     {
         var g = new GameObject("Obstacle", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(ObstacleScript));
-        Sprite("ResourceSprite", g.transform, "Obstacles/Obstacle");
+        LemonadeLevelPrefabs.Sprite(g, "ResourceSprite", "Obstacles/Obstacle");
         return g;
     }
 
@@ -82,7 +73,7 @@ static class FieldLevelPrefabs
     {
         var g = new GameObject(name, typeof(SpriteRenderer), typeof(Animator), typeof(Rigidbody2D), typeof(CircleMoveScript), typeof(T));
         g.GetComponent<Rigidbody2D>().gravityScale = 0;
-        Sprite("ResourceSprite", g.transform, "Obstacles/" + name);
+        LemonadeLevelPrefabs.Sprite(g, "ResourceSprite", "Obstacles/" + name);
         return g;
     }
 
@@ -108,7 +99,7 @@ static class FieldLevelPrefabs
     {
         var g = new GameObject("omnom", typeof(SpriteRenderer), typeof(Animator), typeof(CircleCollider2D));
         g.GetComponent<CircleCollider2D>().isTrigger = true;
-        Sprite("ResourceSprite", g.transform, "Obstacles/omnom");
+        LemonadeLevelPrefabs.Sprite(g, "ResourceSprite", "Obstacles/omnom");
         var omnom = g.AddComponent<Omnom>();
         omnom.LifeProgressImage = Image("LifeProgress", g.transform);
         omnom.ChewProgressImage = Image("ChewProgress", g.transform);
@@ -137,8 +128,8 @@ static class FieldLevelPrefabs
         g.AddComponent<CircleCollider2D>().isTrigger = true;
         var bug = g.AddComponent<Bug>();
         bug.SeatingCircleCollider = g.AddComponent<CircleCollider2D>();
-        Sprite("ResourceSprite", g.transform);
-        bug.BugSprite = Sprite("BugSprite", g.transform, "Obstacles/Bug").gameObject;
+        LemonadeLevelPrefabs.Sprite(g, "ResourceSprite");
+        bug.BugSprite = LemonadeLevelPrefabs.Sprite(g, "BugSprite", "Obstacles/Bug").gameObject;
         bug.BugSprite.AddComponent<Animator>();
         bug.LifeProgressBar = Image("LifeProgressBar", g.transform);
         return g;
@@ -156,7 +147,7 @@ static class FieldLevelPrefabs
     static GameObject TextEffect(bool icon = false)
     {
         var g = new GameObject("TextEffect", typeof(CollectedValueTextEffect));
-        if (icon) Sprite("Icon", g.transform);
+        if (icon) LemonadeLevelPrefabs.Sprite(g, "Icon");
         new GameObject("Text", typeof(Text)).transform.SetParent(g.transform, false);
         return g;
     }
@@ -175,7 +166,7 @@ static class FieldLevelPrefabs
         e.TitleText = Text("Title", g.transform);
         e.InaRowCountText = Text("InaRowCount", g.transform);
         e.HeartsCountText = Text("HeartsCount", g.transform);
-        e.Max = Sprite("Max", g.transform, "LevelUI/FlawlessMax").gameObject;
+        e.Max = LemonadeLevelPrefabs.Sprite(g, "Max", "LevelUI/FlawlessMax").gameObject;
         return g;
     }
 

@@ -93,12 +93,12 @@ static class LemonadeLevelPrefabs
         return root;
     }
 
-    static SpriteRenderer Sprite(GameObject parent, string name, string art)
+    internal static SpriteRenderer Sprite(GameObject parent, string name, string art = null)
     {
         var child = new GameObject(name);
         child.transform.SetParent(parent.transform, false);
         var r = child.AddComponent<SpriteRenderer>();
-        r.sprite = Art(art);
+        if (art != null) r.sprite = Art(art);
         return r;
     }
 

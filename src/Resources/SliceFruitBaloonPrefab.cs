@@ -8,18 +8,9 @@ static class SliceFruitBaloonPrefab
     {
         var root = new GameObject("SliceFruitBaloon");
         var fruit = root.AddComponent<SliceFruitBaloon>();
-        fruit.BaloonSpriteRenderer = Sprite(root, "Baloon", "SlicesLevel/Baloon");
-        fruit.SignSpriteRenderer = Sprite(root, "Sign", null);
-        fruit.FruitSpriteRenderer = Sprite(root, "Fruit", null);
+        fruit.BaloonSpriteRenderer = LemonadeLevelPrefabs.Sprite(root, "Baloon", "SlicesLevel/Baloon");
+        fruit.SignSpriteRenderer = LemonadeLevelPrefabs.Sprite(root, "Sign");
+        fruit.FruitSpriteRenderer = LemonadeLevelPrefabs.Sprite(root, "Fruit");
         return root;
-    }
-
-    static SpriteRenderer Sprite(GameObject parent, string name, string art)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        var r = child.AddComponent<SpriteRenderer>();
-        if (art != null) r.sprite = Resources.Load<Sprite>(art);
-        return r;
     }
 }

@@ -140,11 +140,6 @@ namespace UnityEngine
         public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
         public void SendMessage(string method, object value, SendMessageOptions options) { EngineLoop.SendMessageAll(this, method, value); }
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var tr in transform.SelfAndDescendants().ToList())
-                if (tr.gameObject.activeInHierarchy) EngineLoop.SendMessageAll(tr.gameObject, method, value);
-        }
 
         public static GameObject Find(string name)
         {
@@ -186,7 +181,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
         public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.SendMessage(method, value, options); }
         public void SendMessage(string method, SendMessageOptions options) { _gameObject.SendMessage(method, null, options); }
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.BroadcastMessage(method, value, options); }
     }
 
     public class Behaviour : Component
@@ -229,8 +223,6 @@ namespace UnityEngine
         public void InvokeRepeating(string method, float time, float repeatRate) { EngineLoop.AddInvoke(this, method, time, repeatRate); }
         public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
         public void CancelInvoke(string method) { EngineLoop.CancelInvoke(this, method); }
-        public bool IsInvoking(string method) { return EngineLoop.IsInvoking(this, method); }
-        public bool IsInvoking() { return EngineLoop.IsInvoking(this, null); }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -245,29 +237,10 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public class CustomYieldInstruction : IEnumerator
-    {
-        public virtual bool keepWaiting { get { return false; } }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal float Seconds;
         public WaitForSeconds(float seconds) { Seconds = seconds; }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float _until;
-        public WaitForSecondsRealtime(float time) { _until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < _until; } }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> _p;
-        public WaitUntil(Func<bool> predicate) { _p = predicate; }
-        public override bool keepWaiting { get { return !_p(); } }
     }
 
     /// <summary>The stand-in's player loop: lifetime, messages, Invoke, coroutines, physics steps and destroys.
@@ -408,7 +381,6 @@ namespace UnityEngine
                 case null: return true;
                 case WaitForSeconds _: return Time.time >= c.WaitUntil;
                 case Coroutine other: return other.Done;
-                case CustomYieldInstruction y: return !y.keepWaiting;
                 default: return true;
             }
         }
@@ -425,7 +397,7 @@ namespace UnityEngine
                 if (c.Done) return;
                 if (!more) { c.Stack.Pop(); continue; }
                 var y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { c.Stack.Push(nested); continue; }
+                if (y is IEnumerator nested) { c.Stack.Push(nested); continue; }
                 c.Waiting = y;
                 if (y is WaitForSeconds w) c.WaitUntil = Time.time + w.Seconds;
                 return;
@@ -440,10 +412,6 @@ namespace UnityEngine
         {
             foreach (var i in _invokes.Where(i => i.Owner == (object)owner && (method == null || i.Method == method))) i.Cancelled = true;
             _invokes.RemoveAll(i => i.Cancelled);
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _invokes.Any(i => !i.Cancelled && i.Owner == (object)owner && (method == null || i.Method == method));
         }
 
         internal static void ScheduleDestroy(Object o, float t) { _destroys.Add(new KeyValuePair<Object, float>(o, Time.time + t)); }

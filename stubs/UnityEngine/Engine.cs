@@ -13,16 +13,12 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
-        internal static void Reset() { time = deltaTime = unscaledDeltaTime = unscaledTime = 0; frameCount = 0; timeScale = 1; }
+        internal static void Reset() { time = deltaTime = 0; frameCount = 0; timeScale = 1; }
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt; unscaledTime += dt;
             deltaTime = dt * timeScale; time += deltaTime;
             frameCount++;
         }
@@ -35,7 +31,6 @@ namespace UnityEngine
         public int fingerId;
         public Vector2 position, deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public static class Input
@@ -82,7 +77,7 @@ namespace UnityEngine
             {
                 if (touchCount == 0) return new Touch[0];
                 var phase = !_wasHeld ? TouchPhase.Began : !_held ? TouchPhase.Ended : _cur != _last ? TouchPhase.Moved : TouchPhase.Stationary;
-                return new[] { new Touch { position = _cur, deltaPosition = _cur - _last, phase = phase, tapCount = 1 } };
+                return new[] { new Touch { position = _cur, deltaPosition = _cur - _last, phase = phase } };
             }
         }
     }
@@ -220,7 +215,6 @@ namespace UnityEngine
             }
             return _loaded[key] = o;
         }
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
     }
 
     public static class Debug
@@ -247,13 +241,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } public RequireComponent(Type a, Type b) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
-    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string m) { } }
 
     public struct CharacterInfo { public int advance; }
     public class Font : Object
@@ -306,29 +294,19 @@ namespace UnityEngine
         public Vector2 size = Vector2.one;
     }
 
-    /// <summary>Holds its parameters and the state it was told to play; no clips run.</summary>
+    /// <summary>No clips run.</summary>
     public class Animator : Behaviour
     {
-        public readonly Dictionary<string, object> Parameters = new Dictionary<string, object>();
-        public string State = "";
-        public float speed = 1;
-        public void SetTrigger(string n) { Parameters[n] = true; State = n; }
-        public void SetFloat(string n, float v) { Parameters[n] = v; }
-        public float GetFloat(string n) { return Parameters.TryGetValue(n, out var v) ? (float)v : 0; }
-        public void Play(string state) { State = state; }
-        public void Play(string state, int layer) { State = state; }
-        public void Play(string state, int layer, float t) { State = state; }
+        public void SetTrigger(string n) { }
     }
 
     /// <summary>Holds the clip it was told to play; it counts as playing for the clip's length.</summary>
     public class Animation : Behaviour
     {
-        public string Playing;
         float _until = -1;
         public bool isPlaying { get { return Time.time < _until; } }
         public bool Play() { return Play(""); }
-        public bool Play(string n) { Playing = n; _until = Time.time + 1; return true; }
-        public void Stop() { _until = -1; }
+        public bool Play(string n) { _until = Time.time + 1; return true; }
     }
 
     /// <summary>Holds the settings it is given; no particles.</summary>
@@ -346,15 +324,13 @@ namespace UnityEngine
     }
 
     public class AudioClip : Object { }
-    /// <summary>Holds the clip it plays and for how long; no sound.</summary>
+    /// <summary>No sound.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool loop, mute;
-        /// <summary>The clip playing on its own and the last one-shot: what would be heard.</summary>
-        public AudioClip Playing, LastOneShot;
-        public void Play() { Playing = clip; }
-        public void PlayOneShot(AudioClip c) { LastOneShot = c; }
+        public void Play() { }
+        public void PlayOneShot(AudioClip c) { }
     }
 
     public class Canvas : Behaviour { public int sortingOrder; }

@@ -6,19 +6,16 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity, gravityScale = 1, mass = 1, drag, angularDrag;
+        public float angularVelocity, gravityScale = 1, mass = 1;
         public RigidbodyType2D bodyType;
         public bool simulated = true, freezeRotation;
         bool _sleeping;
         public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
         public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
-        public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }
-        public void AddForce(Vector2 f, ForceMode2D mode) { velocity += f / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1); _sleeping = false; }
         public bool IsSleeping() { return _sleeping; }
         public void Sleep() { _sleeping = true; }
         public void WakeUp() { _sleeping = false; }
@@ -79,8 +76,7 @@ namespace UnityEngine
 
     public class Collision2D
     {
-        public Collider2D collider, otherCollider;
-        public Rigidbody2D rigidbody;
+        public Collider2D collider;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
     }
@@ -133,8 +129,8 @@ namespace UnityEngine
             }
             else
             {
-                if (a) EngineLoop.SendMessageAll(a.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = b, otherCollider = a, rigidbody = b.attachedRigidbody });
-                if (b && a) EngineLoop.SendMessageAll(b.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = a, otherCollider = b, rigidbody = a.attachedRigidbody });
+                if (a) EngineLoop.SendMessageAll(a.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = b });
+                if (b && a) EngineLoop.SendMessageAll(b.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = a });
             }
         }
 
