@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -112,7 +113,7 @@ public class LemonadeLevelTests : GameTest
     [Fact]
     public void ABombLosesEveryFruitOnScreenAndNoneThatIsGone()
     {
-        var seen = new System.Collections.Generic.List<LemonadeFruitBubble>();
+        var seen = new List<LemonadeFruitBubble>();
         PlayBombRoundUntil(() => { seen.AddRange(Bubbles().Except(seen)); return seen.Any(b => !b) && Bubbles().Length > 0; });
         var fruits = Bubbles();
         var lost = LostCrosses();

@@ -300,13 +300,12 @@ namespace UnityEngine
         public void SetTrigger(string n) { }
     }
 
-    /// <summary>Holds the clip it was told to play; it counts as playing for the clip's length.</summary>
+    /// <summary>Once told to play, it counts as playing for a clip's length (one second).</summary>
     public class Animation : Behaviour
     {
         float _until = -1;
         public bool isPlaying { get { return Time.time < _until; } }
-        public bool Play() { return Play(""); }
-        public bool Play(string n) { _until = Time.time + 1; return true; }
+        public bool Play() { _until = Time.time + 1; return true; }
     }
 
     /// <summary>Holds the settings it is given; no particles.</summary>
