@@ -712,9 +712,7 @@ public class SaveLoadController : MonoBehaviour
 		}
 
 		private static void SavePiesSoldOfType(string pieId, int count) {
-				// The per-type key receives the overall sold total plus count, not its own
-				// previous value plus count.
-				PlayerPrefs.SetInt (PiesSoldOnLevelKey + pieId, GetPiesSoldCount () + count);
+				PlayerPrefs.SetInt (PiesSoldOnLevelKey + pieId, GetPiesSoldOfType (pieId) + count);
 		}
 
 		public static int GetPiesSoldOfType(string pieId) {

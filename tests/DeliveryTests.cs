@@ -145,6 +145,8 @@ public class DeliveryTests : GameTest
         Run("click DeliveryList1/PiesContainer/pie1/Button", "wait 4");
         Assert.Equal(ObjectWithTimer.WorkingState, Truck1.State);
         Assert.Equal(2, SaveLoadController.GetPiesSoldCount());
+        Assert.Equal(1, SaveLoadController.GetPiesSoldOfType("pie1"));
+        Assert.Equal(1, SaveLoadController.GetPiesSoldOfType("pie2"));
         Assert.Contains("\"2  hearts\"", Screen("BakerySign"));
     }
 
