@@ -961,9 +961,9 @@ public class SaveLoadController : MonoBehaviour
 
 		public static void SpenFieldLife(int id) {
 				var dateNow = System.DateTime.Now;
-				// GetTimeLeft can be negative, which lets the added restore time count from now
-				// once a previous timer has expired.
-				var saveTime = GetTimeLeft(id, FieldType);
+				// GetTimeLeft goes negative once a previous timer has expired; clamped to 0, the
+				// added restore time then counts from now.
+				var saveTime = Mathf.Max(0, GetTimeLeft(id, FieldType));
 				// The per-field restore time is indexed by id and added on top of the time still
 				// left, so repeated plays push the deadline further out.
 				saveTime += FieldsData.FieldOneCountPlayRestoreTime[id];
