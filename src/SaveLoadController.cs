@@ -68,6 +68,7 @@ public class SaveLoadController : MonoBehaviour
 		public const string DefaultOrderSecondsLeftTimeStamp = "DefaultOrderSecondsLeftTimeStamp";
 		private const int InitCoinsAmount = 10;
 		private const int InitBuxAmount = 5;
+		private const int InitWheatAmount = 10;
 		public const string NoFairType = "noFairType";
 		public const string MediumFairType = "mediumFairType";
 		private const string FairType = "fairType";
@@ -130,7 +131,7 @@ public class SaveLoadController : MonoBehaviour
 		public const string GuavaResource = "GuavaResource";
 
 		public static Dictionary<string, int> ResourcesDictionary = new Dictionary<string, int>{
-		{ WheatResource, 10 },
+		{ WheatResource, InitWheatAmount },
 		{ AppleResource, 0 },
 		{ BananaResource, 0 },
 		{ StrawberryResource, 0 },
@@ -837,9 +838,9 @@ public class SaveLoadController : MonoBehaviour
 				var sets = new List<string>(ResourcesDictionary.Keys);
 				foreach (var key in sets)
 				{
-						// A missing key loads as 0, which overwrites the starting wheat of 10 in
-						// the dictionary initializer.
-						ResourcesDictionary[key] = PlayerPrefs.GetInt(key);
+						// A missing key loads as the starting amount: InitWheatAmount for wheat, 0
+						// for the rest.
+						ResourcesDictionary[key] = PlayerPrefs.GetInt(key, key == WheatResource ? InitWheatAmount : 0);
 				}
 		}
 

@@ -53,7 +53,7 @@ public class FieldLevelTests : GameTest
         Run("click ContinueBtn", "wait 1");
         AtHome();
         Assert.Equal(1, TutorialController.GetTutorialStep());
-        Assert.Equal(1, PlayerPrefs.GetInt("WheatResource"));
+        Assert.Equal(11, PlayerPrefs.GetInt("WheatResource"));
         Assert.Equal(SaveLoadController.InitialLifesCount, SaveLoadController.GetLifesCount());
     }
 
@@ -118,6 +118,7 @@ public class FieldLevelTests : GameTest
         Saved("TutorialStep", 15);
         Saved("MillLevel", 2);
         Saved("TotalBux", 0);
+        Saved("WheatResource", 0);
         Start();
         Run("click Mill/GoFarmingButton", "wait 3");
         Assert.Equal(SaveLoadController.InitialLifesCount - 1, SaveLoadController.GetLifesCount());

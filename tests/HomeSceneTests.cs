@@ -91,6 +91,7 @@ public class HomeSceneTests : GameTest
     [Fact]
     public void TheShopsBuyButtonsReachTheBillingWhichAnswersUnpaidAndTheLikeButtonGivesWheatOnce()
     {
+        Saved("WheatResource", 0);
         StartAfterTutorial(100, 3);
         Run("click coinsField/ShopButton", "wait 1");
         var log = Logged(new[] { 10, 55, 120, 250, 700 }.Select(n => "click ShopPopup/Buy" + n + "BuxButton").ToArray());
@@ -112,6 +113,7 @@ public class HomeSceneTests : GameTest
     [InlineData("GetForBuxxButton", 6, 0, 10)]
     public void ShortOfWheatThePlayerPlaysTheMillWatchesAnAdOrPaysABux(string button, int wheat, int bux, int lives)
     {
+        Saved("WheatResource", 0);
         StartAfterTutorial(100, 1);
         BakeFirstOrder();
         var popup = Screen("NotEnoughResourcesPopup");
@@ -245,6 +247,7 @@ public class HomeSceneTests : GameTest
     [Fact]
     public void WithoutBuxBuyingTheMissingResourceOpensTheShopAndGivesNothing()
     {
+        Saved("WheatResource", 0);
         StartAfterTutorial(100, 0);
         BakeFirstOrder();
         Run("click GetForBuxxButton", "wait 1");
