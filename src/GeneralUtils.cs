@@ -111,12 +111,12 @@ public static class GeneralUtils
     
     public static int FractionalPart(float n)
     {
-        // At most nine fractional digits, and no dot at all for whole numbers, e.g. 2.5 becomes
-        // "2.5" and gives 5.
+        // At most nine fractional digits, and no dot at all for whole numbers; the digits are
+        // padded to nine so leading zeros count, e.g. 2.5 gives 500000000 and 2.05 gives 50000000.
         var asText = n.ToString("#.#########", CultureInfo.InvariantCulture);
         var dotIndex = asText.IndexOf(".");
         if (dotIndex < 0) return 0;
-        return int.Parse(asText.Substring(dotIndex + 1));
+        return int.Parse(asText.Substring(dotIndex + 1).PadRight(9, '0'));
     }
 
     public static int RandomSign()
