@@ -22,7 +22,7 @@ public static partial class Scene
         Home.NotEnoughSlicesPopup = HomePopup<NotEnoughSlicesPopup>();
         HomePopup<NewResourcePopup>();
         HomePopup<UpgradePopup>();
-        HomePopup<ModalPopup>();
+        Add<Text>("Text", HomePopup<ModalPopup>().OkButton.transform);
         HomePopup<SellMorePiesPopup>();
         HomePopup<DeleteProgressPopup>();
         HomePopup<TutorialFinalPopup>();

@@ -53,6 +53,9 @@ public class ModalPopup : Popup {
 
 		PriceText.text = upgradePrice;
 		MainText.text = mainText;
+		if (OKButtonText != "") {
+			OkButton.GetComponentInChildren<Text> ().text = OKButtonText;
+		}
 
 
 		StartCoroutine (updateUpdateText ());
