@@ -59,6 +59,7 @@ public class LoadSceneFader : MonoBehaviour
             this.gameObject.SetActive(true);
             // Keeps its own z so draw depth does not change.
             GetComponentInParent<RectTransform>().transform.position = new Vector3(centerBlackBack.x, centerBlackBack.y, this.transform.position.z);
+            canvasGroup.alpha = 0;
             StartCoroutine("FadeOut");
 
             LoadingImage.SetActive(true);

@@ -72,13 +72,12 @@ public class NewResourcePopup : Popup {
 				string fact;
 				InterestingFacts.FactsDictionary.TryGetValue (_openedResourceKey, out fact);
 
-				// With no fact, the description keeps its old text, but the share message becomes
-				// null.
+				// With no fact, the description keeps its old text and the share message is empty.
 				if (fact != null) {
 					Description.text = fact;
 				}
 
-				_shareMessage = fact;
+				_shareMessage = fact ?? string.Empty;
 				_shareResourceName = resourceName;
 			
 			}

@@ -50,9 +50,11 @@ public class NotEnoughResourcesPopup : Popup {
         switch (result) {
             case ShowResult.Finished:
 
-                // Unlike the bux path, the ad path does not invoke _callBackAction.
                 SaveLoadController.IncreaseResource(_neededResourceKey, _resToGiveCount);
                 ShowResourcesAddedEffect(transform.position, _resToGiveCount, _neededResourceKey);
+                if (_callBackAction != null) {
+                    _callBackAction();
+                }
                 GameAnalytics.NewDesignEvent(AnalyticsEvents.AD_CLICKED + AnalyticsEvents.TO_GET_RESOURCE);
                 break;
         }
@@ -63,8 +65,7 @@ public class NotEnoughResourcesPopup : Popup {
             SaveLoadController.SpendBux(1);
             SaveLoadController.IncreaseResource(_neededResourceKey, _resToGiveCount);
             ShowResourcesAddedEffect(transform.position, _resToGiveCount, _neededResourceKey);
-            // The callback runs only after a bux purchase, after the resource was added, so it
-            // sees the new amount.
+            // The callback runs after the resource was added, so it sees the new amount.
             if (_callBackAction != null) {
                 _callBackAction();
             }
@@ -168,7 +169,7 @@ public class NotEnoughResourcesPopup : Popup {
         var go = Resources.Load<GameObject>("SpendBuxEffect");
         var effectGo =
             Instantiate(go,
-                new Vector3(transform.position.x, transform.position.y, go.transform.position.z),
+                new Vector3(position.x, position.y, go.transform.position.z),
                 Quaternion.identity) as GameObject;
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
