@@ -169,8 +169,8 @@ public class PieInDeliveryList
     }
 
     /// <summary>
-    /// Counts pie types in the truck order already fully delivered; the popup hides when at most
-    /// one type is left, since the pie just started baking fills that last type.
+    /// Counts pie types in the truck order that are full once the pie just started baking is
+    /// counted for its own type; the popup hides when every type is full.
     /// </summary>
     private void HideTransportPopup()
     {
@@ -181,7 +181,7 @@ public class PieInDeliveryList
             int num = 0;
             for (int i = 0; i < OrdersManager.GetPieTypesCountInOrder(orderType); i++)
             {
-                int num2 = SaveLoadController.GetPiesCount("CustomerTransportType" + OrdersManager.GetPieTypeInOrder(orderType + i) + script.TruckId);
+                int num2 = SaveLoadController.GetPiesCount("CustomerTransportType" + OrdersManager.GetPieTypeInOrder(orderType + i) + script.TruckId) + (OrdersManager.GetPieTypeInOrder(orderType + i) == _pieType ? 1 : 0);
                 int pieCountInOrder = OrdersManager.GetPieCountInOrder(orderType + i);
                 if (num2 == pieCountInOrder)
                 {
@@ -189,7 +189,7 @@ public class PieInDeliveryList
                 }
             }
             script.CloseDeliveryList();
-            if (num >= OrdersManager.GetPieTypesCountInOrder(orderType) - 1)
+            if (num >= OrdersManager.GetPieTypesCountInOrder(orderType))
             {
                 script.HidePopup();
             }
