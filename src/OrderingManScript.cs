@@ -233,6 +233,9 @@ public class OrderingManScript : ManScript
 	/// </summary>
 	void OnManSendOrder (IEvent e = null)
 	{
+		if (e != null && ((ManOrderSendEvent)e).Id != _id) {
+			return;
+		}
 
 		var rewardValue = OrdersManager.GetOrderPrice (_orderKey);
 		var rewardCurrency = OrdersManager.GetOrderCurrnecy (_orderKey);

@@ -125,6 +125,26 @@ public class DeliveryTests : GameTest
     }
 
     [Fact]
+    public void AnOrderSentForOneCustomerPaysAndSendsAwayOnlyHim()
+    {
+        foreach (var man in new[] { 1, 2 })
+        {
+            Saved("ManOrderType" + man + "PieTypesCount", 1);
+            Saved("ManOrderType" + man + "0PieTypeKey", "pie1");
+            Saved("ManOrderType" + man + "0PieCountKey", 1);
+            Saved("ManOrderType" + man + "OrderPriceKey", 4 + man);
+            Saved("ManOrderType" + man + "OrderCurrencyKey", "coin");
+        }
+        StartStocked();
+        int coins = SaveLoadController.GetTotalCoins();
+
+        EventsBus.Publish(new ManOrderSendEvent(1));
+        Run("wait 4");
+        Assert.Equal(coins + 5, SaveLoadController.GetTotalCoins());
+        Assert.Equal(1, OrdersManager.GetPieTypesCountInOrder("ManOrderType2"));
+    }
+
+    [Fact]
     public void ATruckOrderOfTwoPiesIsSentOnlyWhenBothHaveArrived()
     {
         Saved("TruckOrderType1PieTypesCount", 2);
