@@ -212,14 +212,12 @@ public class OrderingManScript : ManScript
 					return wheatCount > 0;
 				} else {
 					foreach (KeyValuePair<string, int> pair in PiesData.ResourcesNeededDictionary[firstPieIndex] [1]) {
-						// The loop returns on its first entry, so only the first listed resource
-						// is compared.
-						if (SaveLoadController.ResourcesDictionary [pair.Key] >= pair.Value && wheatCount > 0) {
-							return true;
-						} else {
+						// Every listed resource must be in stock, along with the wheat.
+						if (SaveLoadController.ResourcesDictionary [pair.Key] < pair.Value || wheatCount <= 0) {
 							return false;
 						}
 					}
+					return true;
 				}
 			}
 
