@@ -37,8 +37,9 @@ public class CoinScript : CoinBase {
 
     protected override void CollectAndSaveAllCoins()
     {
-        // Clicks that land on UI are ignored, so the coin is not collected through an open panel.
-        if (EventSystem.current.IsPointerOverGameObject())
+        // Clicks that land on UI are ignored, so the coin is not collected through an open panel,
+        // and so are clicks on a coin already flying to the counter.
+        if (EventSystem.current.IsPointerOverGameObject() || _isCollected)
         {
             return;
         }

@@ -145,6 +145,18 @@ public class DeliveryTests : GameTest
     }
 
     [Fact]
+    public void ACoinTappedTwiceOnItsWayToTheCounterIsCountedOnce()
+    {
+        StartStocked();
+        var coin = new GameObject("DroppedCoin", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(CoinScript)).GetComponent<CoinScript>();
+        coin.CoinValue = 3;
+        int coins = SaveLoadController.GetTotalCoins();
+
+        Run("click DroppedCoin", "click DroppedCoin", "wait 2");
+        Assert.Equal(coins + 3, SaveLoadController.GetTotalCoins());
+    }
+
+    [Fact]
     public void ATruckOrderOfTwoPiesIsSentOnlyWhenBothHaveArrived()
     {
         Saved("TruckOrderType1PieTypesCount", 2);
