@@ -448,7 +448,8 @@ public class TruckScript : ObjectWithTimer
         gameObject.transform.position = _visiblePosition;
         if(GoInAnimation)
             GoInAnimation.SetActive(false);
-        GoOutAnimation.SetActive(false);
+        if (GoOutAnimation)
+            GoOutAnimation.SetActive(false);
         if (GoInEffect)
             GoInEffect.SetActive(false);
         if (GoOutEffect)

@@ -201,6 +201,16 @@ public class DeliveryTests : GameTest
     }
 
     [Fact]
+    public void ATruckWithoutAGoOutAnimationIsSavedOnItsWayWhenTheGamePauses()
+    {
+        StartStocked();
+        Truck1.GoOutAnimation = null;
+        SendTruck1();
+        Run("pause");
+        Assert.Equal(ObjectWithTimer.WorkingState, SaveLoadController.GetState(1, SaveLoadController.TruckType));
+    }
+
+    [Fact]
     public void ANewTruckIsBoughtWithBuxAndWithoutThemTheShopOpensInstead()
     {
         Saved("TutorialStep", 15);
