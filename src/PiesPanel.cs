@@ -27,9 +27,9 @@ public class PiesPanel : MonoBehaviour
 
         EventsBus.AddEventListener(typeof(PiesUpdateEvent), UpdatePies);
 
-        // Sums the world positions of both screen corners and keeps z: corners at x 8 and -2 give
-        // x 6.
-        transform.position = new Vector3(top.x + bottom.x, top.y + bottom.y, transform.position.z);
+        // Centres the panel between the world positions of both screen corners and keeps z:
+        // corners at x 8 and -2 give x 3.
+        transform.position = new Vector3((top.x + bottom.x) / 2, (top.y + bottom.y) / 2, transform.position.z);
     }
 
     private void UpdatePies(IEvent e)

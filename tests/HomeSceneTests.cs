@@ -183,6 +183,7 @@ public class HomeSceneTests : GameTest
         Run("click ResourcesPanelButton", "click PiesPanelButton", "wait 1");
         Assert.False(Active("ResourcesPanel"));
         Assert.Contains("PiesContainer", Screen("PiesPanel"));
+        Assert.Equal((Vector2)LevelCamera.Instance().ViewportToWorldPoint(new Vector3(0.5f, 0.5f)), (Vector2)Commands.Find("PiesPanel").transform.position);
         Run("click PiesPanel/CloseButton", "wait 1");
         Assert.False(Active("PiesPanel"));
 
