@@ -43,6 +43,11 @@ public class OrderList : MonoBehaviour {
         EventsBus.AddEventListener(typeof(ResourcesUpdateEvent), UpdateList);        
     }
 
+    void OnDestroy()
+    {
+        EventsBus.RemoveEventListener(UpdateList);
+    }
+
     protected virtual void OnDeliverButtonClicked()
     {
         PiesDelivered = 0;
