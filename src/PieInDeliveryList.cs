@@ -324,9 +324,8 @@ public class PieInDeliveryList
             _resourceCountText.gameObject.SetActive(false);
             _resourceReadyImage.gameObject.SetActive(false);
         }
-        // The wheat mark checks stock against 1, not the needed amount, so a pie needing 2 with 1
-        // in stock still shows wheat as enough.
-        if (SaveLoadController.ResourcesDictionary["WheatResource"] < 1)
+        // The wheat mark checks stock against the needed amount.
+        if (SaveLoadController.ResourcesDictionary["WheatResource"] < num3)
         {
             _flourReadyImage.sprite = _notEnoughResourcesImage;
             HasEnoughResrources = false;
