@@ -270,8 +270,8 @@ public class TruckScript : ObjectWithTimer
                 print("=== reset ready to deliver" + _visiblePosition.x);
                 _readyToDeliver = false;
                 CoinIcon.gameObject.SetActive(false);
-                UpdateState();
                 OrdersManager.CreateNewOrder(orderName, TruckId, false);
+                UpdateState();
                 return;
             }
 
