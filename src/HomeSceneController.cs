@@ -559,7 +559,6 @@ public class HomeSceneController : MonoBehaviour {
 
     public void OnStartLemonadeLevelClicked(string lemonadeId)
     {
-        Instance().SetSceneLock(gameObject, true);
         if (SaveLoadController.GetLifesCount() < 1)
         {
             MoreSunPopup.Instance().Show();
@@ -567,19 +566,20 @@ public class HomeSceneController : MonoBehaviour {
         }
 
         // The life is spent only once the lives check has passed.
+        Instance().SetSceneLock(gameObject, true);
         EnergyBarGameObject.SpendLife();
         StartLemonadeLevel(lemonadeId);
     }
 
     public void OnStartSlicesClicked(string fruitId)
     {
-        Instance().SetSceneLock(gameObject, true);
         if (SaveLoadController.GetLifesCount() < 1)
         {
             MoreSunPopup.Instance().Show();
             return;
         }
 
+        Instance().SetSceneLock(gameObject, true);
         EnergyBarGameObject.SpendLife();
         StartSlicesLevel(fruitId);
     }

@@ -163,4 +163,24 @@ public class HomePartsTests : GameTest
         Assert.Contains("\"3\"", Screen("EnergyBar"));
         Assert.Equal(1, SaveLoadController.GetTotalBux());
     }
+
+    [Theory]
+    [InlineData("lem0", "LemonadesContainer", "NotEnoughLemonadesPopup")]
+    [InlineData("slice0", "SlicesContainer", "NotEnoughSlicesPopup")]
+    public void WithNoLivesACustomersLevelShowsTheSunPopupAndLeavesTheSceneFree(string drink, string container, string popup)
+    {
+        Saved("TutorialStep", 15);
+        Saved("ManOrderType1PieTypesCount", 1);
+        Saved("ManOrderType10PieTypeKey", drink);
+        Saved("ManOrderType10PieCountKey", 1);
+        Saved("EnergyTypeLifesLeft", 0);
+        Saved("EnergyTypeTimeLeft0", DateTime.Now.AddHours(1).ToBinary());
+        Start();
+        Run("wait 2", "click Man1/OrderPopup/OrderPopupImage", "click " + container + "/" + drink + "/Button", "click ManOrderList/CloseButton", "wait 1");
+        Run("click " + popup + "/PlayFieldButton", "wait 1");
+        Assert.Contains("CancelButton", Screen("MoreSunPopup"));
+
+        Run("click MoreSunPopup/CancelButton", "wait 1", "click FairButton");
+        Assert.Contains("TimerText  \"Fair 04:59\"", Screen("FairButton"));
+    }
 }
