@@ -8,11 +8,7 @@ public class ResourcesPanelButton : MonoBehaviour
 	private static ResourcesPanelButton _instance { get; set; }
     
     private const float TopGap = 4.5f;
-	/// <summary>
-	/// A negative gap moves the panel 5 units right of the corner, partly off screen unless it is
-	/// wider than 10.
-	/// </summary>
-	private const float RightGap = -5.0f;
+	private const float RightGap = 0.0f;
 
 	/// <summary>
 	/// Moves to top right shifted to the same corner.

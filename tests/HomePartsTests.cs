@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The home scene's lives, fair, fair buildings and sale as a player meets them. Time while the game is
+/// <summary>The home scene's lives, fair, fair buildings, sale and resources panel button as a player meets them. Time while the game is
 /// closed passes by moving the saved deadlines and close time back, never by sleeping.</summary>
 public class HomePartsTests : GameTest
 {
@@ -18,6 +18,16 @@ public class HomePartsTests : GameTest
     }
 
     static int FairOrders() { return Enumerable.Range(6, 10).Count(i => OrdersManager.GetPieTypesCountInOrder("ManOrderType" + i) > 0); }
+
+    [Fact]
+    public void TheResourcesPanelButtonStandsInTheTopRightCornerOnScreen()
+    {
+        Saved("TutorialStep", 15);
+        Start();
+        var corner = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(UnityEngine.Screen.width, UnityEngine.Screen.height));
+        var button = (RectTransform)GameObject.Find("ResourcesPanelButton").transform;
+        Assert.Equal(corner.x, button.position.x + button.rect.width / 2, 2);
+    }
 
     [Fact]
     public void ALevelSpendsALifeThatComesBackAfterTheRestoreTimeCountingTheTimeClosed()
