@@ -8,6 +8,11 @@ public class ConfettiContainer : MonoBehaviour
 		EventsBus.AddEventListener(typeof(FairEvent), UpdateState);
 	}
 
+	void OnDestroy ()
+	{
+		EventsBus.RemoveEventListener(UpdateState);
+	}
+
     void Start()
     {
 		// Matches the saved fair state on load, since no event announces a fair that is already

@@ -88,6 +88,16 @@ public class HomePartsTests : GameTest
     }
 
     [Fact]
+    public void AFairStartsForItsCustomersOnceTheConfettiIsGone()
+    {
+        Saved("TutorialStep", 14);
+        Start();
+        UnityEngine.Object.Destroy(GameObject.Find("ConfettiContainer"));
+        Run("wait 1", "click FairButton", "wait 1");
+        Assert.Equal(10, FairOrders());
+    }
+
+    [Fact]
     public void ARunningFairGoesOnAcrossARestartCountingTheTimeClosed()
     {
         Saved("TutorialStep", 14);
