@@ -133,7 +133,7 @@ public class BakeryRatingController : MonoBehaviour
 
         // Each window spans 10 counts and reports again on every heart inside it. Each tier also
         // re-reports the lower achievements. 100 marks them complete, and the results are ignored.
-        if (piesSoldCount >= 10 && piesSoldCount < 30 && HomeSceneController.IsUserLoggedIn)
+        if (piesSoldCount >= 10 && piesSoldCount < 20 && HomeSceneController.IsUserLoggedIn)
         {
             Social.ReportProgress("ACHIEVEMENT_ID_01", 100.0f, new Action<bool>((success) => { }));
         }

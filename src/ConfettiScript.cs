@@ -10,6 +10,7 @@ public class ConfettiScript : MonoBehaviour {
 		gameObject.SetActive(false);
 		rightTopWordPos = HomeSceneController.Instance().GuiCamera.ScreenCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
 		leftBottomWordPos = HomeSceneController.Instance().GuiCamera.ScreenCamera.ScreenToWorldPoint(Vector3.zero);
+		CancelInvoke("startAnim");
 		Invoke("startAnim", Random.Range(0.1f, 1.5f));
 	}
 	private IEnumerator SmoothMovement (Vector3 leftBottomWordPos) {

@@ -146,8 +146,8 @@ public class FairEndedPopup : Popup
 	/// iTween calls this by name on each update. The icon is moved again because the text width
 	/// changes.
 	/// </summary>
-	private void AnimateCoinsUpdate(int newValue) {
-		CoinsEarnedAmountText.text = newValue.ToString ();
+	private void AnimateCoinsUpdate(float newValue) {
+		CoinsEarnedAmountText.text = ((int)newValue).ToString ();
         StartCoroutine(updateUpdateText());
 	}
 

@@ -477,6 +477,7 @@ public class HomeSceneController : MonoBehaviour {
     {
         var piesCoins = GameObject.FindGameObjectsWithTag("RewardCoin");
         var lastCollectedSum = 0;
+        var collectedCount = 0;
 
         Vector3 totalSumPos = new Vector3();
         Vector3 averageCoinsPos = new Vector3();
@@ -488,7 +489,7 @@ public class HomeSceneController : MonoBehaviour {
                 coin.GetComponent<CoinBase>().Collect();
                 lastCollectedSum += coin.GetComponent<CoinBase>().CoinValue;
                 totalSumPos += coin.gameObject.transform.position;
-                averageCoinsPos = totalSumPos/piesCoins.Length;
+                averageCoinsPos = totalSumPos/++collectedCount;
             }
         }
         if (lastCollectedSum > 0)

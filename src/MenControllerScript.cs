@@ -70,7 +70,7 @@ public class MenControllerScript : MonoBehaviour
 		RightWall.transform.position = new Vector3(rightSide.x - 1.5f, RightWall.transform.position.y);
 
 		LeftAwayArea.transform.position = new Vector3(leftSide.x -3, LeftAwayArea.transform.position.y);
-		RightAwayArea.transform.position = new Vector3(rightSide.x + 3, LeftAwayArea.transform.position.y);
+		RightAwayArea.transform.position = new Vector3(rightSide.x + 3, RightAwayArea.transform.position.y);
 
 	}
 

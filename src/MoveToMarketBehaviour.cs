@@ -15,8 +15,8 @@ public class MoveToMarketBehaviour : MoveToPointBehaviour
 
 	void OnTriggerEnter2D (Collider2D pointReached)
 	{
-		if (pointReached.gameObject == _finalMovePoint) {
-			// Enter can fire more than once; listeners are expected to tolerate repeats.
+		if (pointReached.gameObject == _finalMovePoint && !_eventSend) {
+			_eventSend = true;
 			EventsBus.Publish(new ManEnteredMarketPlaceEvent(_manId));
 		}
 	

@@ -58,6 +58,7 @@ public class Scroller : MonoBehaviour
 
     public void Activate()
     {
+        EventsBus.RemoveEventListener(OnScrollToPoint);
         EventsBus.AddEventListener(typeof(ScrollToPointEvent), OnScrollToPoint);
         _toMarketBtnVIsible = false;
         _mapCameraTransform = MapCamera.transform;
@@ -65,6 +66,11 @@ public class Scroller : MonoBehaviour
         _currentYPosition = _lastCameraPosition < -9.08 ? -9.08f : _lastCameraPosition;
         SetCameraYPos(_currentYPosition);
         transform.position = new Vector3(transform.position.x, -9.08f, transform.position.z);
+    }
+
+    private void OnDestroy()
+    {
+        EventsBus.RemoveEventListener(OnScrollToPoint);
     }
 
     private void OnScrollToPoint(IEvent e)
