@@ -120,11 +120,12 @@ public class TutorialLevelPopup : MonoBehaviour
 
 	/// <summary>
 	/// The click lock is released at once, while hiding waits for the shrink tween's completion
-	/// callback.
+	/// callback. A pending OK button is cancelled so it does not come back alone.
 	/// </summary>
 	void Close ()
 	{
 		_isShown = false;
+		CancelInvoke ("ShowOkButton");
 		SoundManager.PlaySound("click");
 		iTween.ScaleTo(this.gameObject, iTween.Hash("x", 0.95f, "y", 0.95f, "time", 0.04f, "easetype", iTween.EaseType.linear, "oncomplete", "OnTweenCompleted", "onCompleteTarget", this.gameObject));
 		BaseLevelController.Instance ().ClickLocked = false;
