@@ -264,6 +264,12 @@ private bool LandedOnPreviousLayer() {
 
 public override void Close(){
 	SetActive(false);
+	// A pour, stream or auto-fill still running is dropped, so the next round takes presses again.
+	Tap.HideFlow();
+	StopCoroutine("WaitForIceCreamFlow");
+	_isIceCreamTapFlowing = false;
+	_isIceCreamLayerFlowing = false;
+	_autoFlowOn = false;
 	// Resetting to -1 makes the next round start again from layer 0.
 	_activeLayerIndex = -1;
 	Layers.Clear();

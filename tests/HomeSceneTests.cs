@@ -268,6 +268,16 @@ public class HomeSceneTests : GameTest
     }
 
     [Fact]
+    public void TheIceCreamGameClosedMidPourPoursAfreshWhenOpenedAgain()
+    {
+        StartAfterTutorial(100, 2);
+        Run("click IceCreamGameButton", "wait 1", "hold RedBtn 0.3", "key escape", "wait 1.5");
+        Run("click IceCreamGameButton", "wait 1", "hold RedBtn 2");
+        Assert.Equal(2, Commands.Find("IceCreamGamePopup/Container").transform.childCount);
+        Assert.True(Layer(0).enabled);
+    }
+
+    [Fact]
     public void ACustomerShortOfLemonadeGetsItForBuxAndPaysForIt()
     {
         Saved("ManOrderType1PieTypesCount", 1);
