@@ -38,8 +38,9 @@ public class Spider : MonoBehaviour
         {
             _moveScript.Pause = true;
         }
-        // Below speed 1 it gets a new random direction at speed 6 (5 × 1.2).
-        if (GetComponent<Rigidbody2D>().velocity.magnitude < 1f)
+        // Unless paused (asleep, tying a circle or the level over), below speed 1 it gets a new
+        // random direction at speed 6 (5 × 1.2).
+        if (!_moveScript.Pause && GetComponent<Rigidbody2D>().velocity.magnitude < 1f)
         {
             KeepMoving();
         }

@@ -58,6 +58,14 @@ public class FieldLevelTests : GameTest
     }
 
     [Fact]
+    public void EscapeBeforeTheTutorialsOkButtonShowsClosesThePopupForGood()
+    {
+        Start();
+        Run("wait 1", "key escape", "wait 2");
+        Assert.DoesNotContain("OkButton", Screen("TutorialLevelPopup"));
+    }
+
+    [Fact]
     public void AFieldLevelSpendsALifeItsWinningsDoubleForABuxAndTheNextStartKeepsThem()
     {
         StartWithField1();
@@ -139,6 +147,21 @@ public class FieldLevelTests : GameTest
         Assert.Equal(0, SaveLoadController.GetTotalBux());
         Run("click ContinueBtn", "wait 1");
         AtHome();
+    }
+
+    [Fact]
+    public void ASpiderOnTheFieldSleepsStillUntilItWakes()
+    {
+        Saved("FieldBuilt2", "True");
+        Saved("FileldProgressLevel2", 2);
+        StartWithField1();
+        Run("click field2/Built/GoFarmingButton", "wait 0.2");
+        var spider = GameObject.Find("Spider").transform;
+        var asleep = spider.position;
+        Run("wait 2.5");
+        Assert.Equal(asleep, spider.position);
+        Run("wait 1");
+        Assert.NotEqual(asleep, spider.position);
     }
 
     [Fact]
