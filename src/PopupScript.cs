@@ -180,6 +180,10 @@ public class PopupScript : MonoBehaviour
         else
         {
             TitleTextField.text = "No more resources to grow";
+            // A loss wins nothing, so there is nothing to list or double.
+            _wonResources = new Dictionary<string, int>();
+            WatchAdButton.interactable = false;
+            DoubleResourcesButton.interactable = false;
 
             SoundManager.PlaySound("levelLost");
         }
@@ -195,8 +199,7 @@ public class PopupScript : MonoBehaviour
         BlackBack.SetActive(true);
 
 
-        // Needs _wonResources, which PrepareWinPopup sets above; on a loss it keeps the value from
-        // an earlier win.
+        // Needs _wonResources, which PrepareWinPopup sets on a win and the loss branch empties.
         PositionResources();
     }
 
@@ -252,7 +255,7 @@ public class PopupScript : MonoBehaviour
             resDouble[res_count.Key] = _wonResources[res_count.Key] * 2;
         }
 
-        PrepareWinPopup(resDouble);
+        PrepareWinPopup(resDouble, 2);
     }
 
     private void OnDoubleResourcesClicked()
@@ -334,7 +337,7 @@ public class PopupScript : MonoBehaviour
         }
     }
 
-    private void PrepareWinPopup(Dictionary<string, int> wonResources)
+    private void PrepareWinPopup(Dictionary<string, int> wonResources, int shownPart = 1)
     {
         _wonResources = wonResources;
         // Slot i is used for the i-th dictionary entry, so more entries than slots in
@@ -358,9 +361,9 @@ public class PopupScript : MonoBehaviour
             var k_v = wonResources.ElementAt(i);
             var resourceName = k_v.Key;
             var resCount = k_v.Value;
-            // The floating effect shows half the listed count, so the doubled call shows the
-            // amount just added.
-            ShowResourcesAddedEffect(ResourcesTextList[i].transform.position, resCount / 2, k_v.Key);
+            // The floating effect shows the amount just added: the count on a win, half of it
+            // when doubled.
+            ShowResourcesAddedEffect(ResourcesTextList[i].transform.position, resCount / shownPart, k_v.Key);
             ResourcesTextList[i].text = resCount.ToString();
             var sprite = Resources.Load<Sprite>("ResourcesWithStroke/" + resourceName);
             ResourcesImagesList[i].sprite = sprite;
@@ -427,6 +430,7 @@ public class PopupScript : MonoBehaviour
     void OnContinueClicked(IEvent e)
     {
         ContinueClickedEvent _e = (ContinueClickedEvent) e;
+        _isShown = false;
         _exit = _e.Exit;
         _replay = _e.Replay;
         LevelEvent le = new LevelEvent();
