@@ -12,6 +12,7 @@ public class ReplayButton : MonoBehaviour
 
     void Start()
     {
+        GetComponent<Button>().onClick.AddListener(OnClicked);
     }
 
     public void SetLifes(int lifes)
