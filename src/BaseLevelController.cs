@@ -166,6 +166,7 @@ public class BaseLevelController : MonoBehaviour
 
         LevelSceneHelper.Init(Camera, TopWall, LevelUiBar.GetComponent<LevelUIBar>().Container);
 
+        ReturnFromLevelButton.onClick.RemoveListener(OnReturnFromLevelClicked);
         ReturnFromLevelButton.onClick.AddListener(OnReturnFromLevelClicked);
         // Concat keeps duplicates, so the bar gets one entry per circle: moving types first, then
         // static ones.
@@ -868,6 +869,7 @@ public class BaseLevelController : MonoBehaviour
                 Destroy(o);
             }
         }
+        ObjectsToRemoveOnLevelEnd.Clear();
 
         // Zeroes the per-type counts so the next level's totals come only from its own setup.
         // _obstaclesCount, the move script types and the speed ranges keep their values.

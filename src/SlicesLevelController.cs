@@ -62,6 +62,7 @@ public class SlicesLevelController : MonoBehaviour {
         _levelEnded = false;
         
         ReturnFromLevelButton.GetComponent<ReturnFromSecondLevelButton>().LevelStart(Camera);
+        ReturnFromLevelButton.onClick.RemoveListener(OnReturnFromLevelClicked);
         ReturnFromLevelButton.onClick.AddListener(OnReturnFromLevelClicked);
         BackGround.LevelStart(Camera, true);
         LevelExitPopup.LevelStart(Camera);
