@@ -34,11 +34,11 @@ public class ReturnFromLevelButton : MonoBehaviour
         if (SaveLoadController.isFieldDoubleResourse(BaseLevelController.Instance().LevelId))
         {
             X2Label.gameObject.SetActive(true);
-            // Placed below the button by its own width plus the button width, then slid in like
+            // Placed below the button by its own height plus the button height, then slid in like
             // the button.
             X2Label.gameObject.transform.position =
                 new Vector3(worldSize.x + X2Label.rectTransform.rect.width / 2,
-                    worldSize.y - X2Label.rectTransform.rect.width - width);
+                    worldSize.y - X2Label.rectTransform.rect.height - height);
             iTween.MoveTo(X2Label.gameObject,
                 iTween.Hash("x", worldSize.x - X2Label.rectTransform.rect.width / 2, "time", .3f, "easetype",
                     iTween.EaseType.linear));

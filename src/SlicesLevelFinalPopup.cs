@@ -195,9 +195,9 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
     }
 
     private void OnLemonadesDoubled() {
-        // The price and icon are dimmed to 70% alpha when fewer than 1 bux remain.
-        DoubleResourcesButton.interactable = SaveLoadController.GetTotalBux() >= 1;
-        if (SaveLoadController.GetTotalBux() < 1) {
+        // The price and icon are dimmed to 70% alpha when fewer than the 2 bux price remain.
+        DoubleResourcesButton.interactable = SaveLoadController.GetTotalBux() >= 2;
+        if (SaveLoadController.GetTotalBux() < 2) {
             BuyPriceText.color = new Color(1, 1, 1, 0.7f);
             BuxImage.color = new Color(1, 1, 1, 0.7f);
         }
