@@ -80,9 +80,9 @@ protected void OnTweenCompleted() {
 }
 
 private void OnTapBtnDown(Color btnColor){
-	// Ignored while a pour, a stream or an auto-fill is running. The layer moves to the tap's x so
-	// it grows centred under the tap.
-	if (!_isIceCreamLayerFlowing && !_autoFlowOn && !_isIceCreamTapFlowing) {
+	// Ignored before the first layer exists and while a pour, a stream or an auto-fill is running.
+	// The layer moves to the tap's x so it grows centred under the tap.
+	if (_activeLayerIndex >= 0 && !_isIceCreamLayerFlowing && !_autoFlowOn && !_isIceCreamTapFlowing) {
 		_currentColor = btnColor;
 		_isIceCreamTapFlowing = true;
 		Tap.StartFlow(btnColor);

@@ -278,6 +278,15 @@ public class HomeSceneTests : GameTest
     }
 
     [Fact]
+    public void AColourButtonPressedWhileTheIceCreamGameOpensPoursNothingYet()
+    {
+        StartAfterTutorial(100, 2);
+        Run("click IceCreamGameButton", "hold RedBtn 0.1", "wait 1", "hold RedBtn 2");
+        Assert.Equal(2, Commands.Find("IceCreamGamePopup/Container").transform.childCount);
+        Assert.True(Layer(0).enabled);
+    }
+
+    [Fact]
     public void ACustomerShortOfLemonadeGetsItForBuxAndPaysForIt()
     {
         Saved("ManOrderType1PieTypesCount", 1);
