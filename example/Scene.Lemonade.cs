@@ -117,6 +117,8 @@ public static partial class Scene
         ResultButtons(popup, "Replay");
         popup.ToBackery = Btn("ToBackery", p);
         Txt("Text", popup.ToBackery.transform, "To bakery");
+        popup.flawlessEffect = Prefab("FlawlessLevelEffect");
+        popup.FlashEffect = Prefab("FlashEffect");
         level.FinalPopup = popup;
 
         level.gameObject.SetActive(false);

@@ -247,7 +247,7 @@ public class LemonadeLevelController : MonoBehaviour {
             won = _fruitSlicedCount / FRUITS_FOR_ONE_LEMONADE;
         }
 
-		FinalPopup.Show(isLostWithoutLemonades, won);
+		FinalPopup.Show(isLostWithoutLemonades, won, _fruitLostCount == 0);
     }
 
     private void OnReturnFromLevelClicked()

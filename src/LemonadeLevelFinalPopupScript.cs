@@ -177,6 +177,18 @@ public class LemonadeLevelFinalPopupScript : MonoBehaviour
                 SaveLoadController.IncreaseLemonade(LemonadeLevelController.Instance().LemonadeID,
                     lemonadesWon);
 
+                if (isFlawless)
+                {
+                    // The streak is saved before ShowFlawlessEffect runs 0.4 s later, so the bonus
+                    // reads the updated streak.
+                    SaveLoadController.SaveFlawlessInARow();
+                    Invoke("ShowFlawlessEffect", 0.4f);
+                }
+                else
+                {
+                    SaveLoadController.ResetFlawlessInARow();
+                }
+
 				if (LemonadeLevelController.Instance().LevelData.CanBeTied)
 					GameAnalytics.NewDesignEvent(AnalyticsEvents.TIED_LEVEL + AnalyticsEvents.LEMONADES_WON + lemonadesWon);
 				if (LemonadeLevelController.Instance().LevelData.CanBeBomb)

@@ -66,6 +66,7 @@ public class LemonadeLevelTests : GameTest
         Run("click LemonadeLevelTutorialPopup/Panel/OkButton");
         Assert.True(SaveLoadController.IsLemonadesLevelExplained());
         Assert.True(Active("LemonadeLevelController/OnLevelTutor/Wait"));
+        var coins = SaveLoadController.GetTotalCoins();
 
         for (int i = 0; i < 600 && !Popup().Contains("Title  \""); i++)
         {
@@ -78,6 +79,11 @@ public class LemonadeLevelTests : GameTest
         Assert.True(Active("WonLemonade3"));
         Assert.Equal(0, LostCrosses());
         Assert.Equal(5, SaveLoadController.GetLemonadesCount("lem0"));
+
+        // No fruit lost: the flawless banner shows and its bonus coin is credited.
+        Run("wait 0.5");
+        Assert.Contains("HeartsCount  \"+1\"", Popup());
+        Assert.Equal(coins + 1, SaveLoadController.GetTotalCoins());
     }
 
     [Fact]
