@@ -106,7 +106,7 @@ public class LemonadeFruitBubble : MonoBehaviour
     protected System.Collections.IEnumerator SmoothMovement()
     {
         
-        while (transform.position.y < SecondLevelSceneHelper.GetLeftTopY() + _radius * 50)
+        while (transform.position.y < SecondLevelSceneHelper.GetLeftTopY() + _radius * 2)
         {
             float acceleration = 0;
             transform.position =
@@ -189,14 +189,14 @@ public class LemonadeFruitBubble : MonoBehaviour
             startPosition = SecondLevelSceneHelper.RightBottomY();
         }
         
-        redCross.transform.position = new Vector3(transform.position.x, startPosition + yOffset);
+        redCross.transform.position = new Vector3(transform.position.x, startPosition + (isUp ? -yOffset : yOffset));
     }
 
     protected void ShowBubbleEffect()
     {
         BubbleEffect(BaloonSpriteRenderer.gameObject);
-        // The fruit circle wobbles with the balloon; both tweens fire the completion callback, so
-        // it can run twice.
+        // The fruit circle wobbles with the balloon; both tweens fire the completion callback, and
+        // the second replaces the cycle the first scheduled.
         BubbleEffect(Fruit.CircleSpriteRenderer.gameObject);
     }
 
@@ -206,11 +206,12 @@ public class LemonadeFruitBubble : MonoBehaviour
         iTween.ScaleTo(target, iTween.Hash("x", initScale.x - 0.2f, "y", initScale.y + 0.2f, "time", 0.4f, "easetype", iTween.EaseType.easeInOutCubic));
         iTween.ScaleTo(target, iTween.Hash("x", initScale.x + 0.2f, "y", initScale.y - 0.2f, "time", 0.4f, "easetype", iTween.EaseType.easeInOutCubic, "delay", 0.4f ));        
         iTween.ScaleTo(target, iTween.Hash("x", initScale.x - 0.1f, "y", initScale.y + 0.1f, "time", 0.4f, "easetype", iTween.EaseType.easeInOutCubic, "delay", 0.8f ));
-        iTween.ScaleTo(target, iTween.Hash("x", initScale.x, "y", initScale.y, "time", 0.4f, "easetype", iTween.EaseType.easeInOutCubic, "delay", 1.0f, "oncomplete", "OnBubbleEffectComplete", "onCompleteTarget", gameObject ));
+        iTween.ScaleTo(target, iTween.Hash("x", initScale.x, "y", initScale.y, "time", 0.4f, "easetype", iTween.EaseType.easeInOutCubic, "delay", 1.2f, "oncomplete", "OnBubbleEffectComplete", "onCompleteTarget", gameObject ));
     }
     
     protected void OnBubbleEffectComplete()
     {
+        CancelInvoke("ShowBubbleEffect");
         Invoke("ShowBubbleEffect", Random.Range(0, 2.0f));
     }
     
