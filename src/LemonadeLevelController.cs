@@ -175,10 +175,8 @@ public class LemonadeLevelController : MonoBehaviour {
 		
 		Spawner.LevelStart(fruitsCount, DifficultyLevel, LevelData);
 
-		ReturnFromLevelButton.onClick.AddListener(() =>
-		{
-			OnReturnFromLevelClicked();
-		});
+		ReturnFromLevelButton.onClick.RemoveListener(OnReturnFromLevelClicked);
+		ReturnFromLevelButton.onClick.AddListener(OnReturnFromLevelClicked);
 
 		ShowSunSpend();
     }
