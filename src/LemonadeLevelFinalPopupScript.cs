@@ -351,8 +351,8 @@ public class LemonadeLevelFinalPopupScript : MonoBehaviour
 
 	private void OnLemonadesDoubled()
 	{
-		DoubleResourcesButton.interactable = SaveLoadController.GetTotalBux() >= 1;
-		if (SaveLoadController.GetTotalBux() < 1)
+		DoubleResourcesButton.interactable = SaveLoadController.GetTotalBux() >= 2;
+		if (SaveLoadController.GetTotalBux() < 2)
 		{
 			BuyPriceText.color = new Color(1f,1f,1f ,0.7f);
 			BuxImage.color = new Color(1f,1f,1f ,0.7f);
