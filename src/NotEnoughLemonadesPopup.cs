@@ -135,7 +135,7 @@ public class NotEnoughLemonadesPopup : Popup {
         var go = Resources.Load<GameObject>("SpendBuxEffect");
         var effectGo =
             Instantiate(go,
-                new Vector3(transform.position.x, transform.position.y, go.transform.position.z),
+                new Vector3(position.x, position.y, go.transform.position.z),
                 Quaternion.identity) as GameObject;
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
