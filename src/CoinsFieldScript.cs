@@ -101,14 +101,14 @@ public class CoinsFieldScript : MonoBehaviour
         }
     }
 
-    private void AnimateCoinsUpdate(int newValue)
+    private void AnimateCoinsUpdate(float newValue)
     {
-        CoinsTextField.text = newValue.ToString();
+        CoinsTextField.text = ((int)newValue).ToString();
     }
 
-    private void AnimateBuxUpdate(int newValue)
+    private void AnimateBuxUpdate(float newValue)
     {
-        BuxTextField.text = newValue.ToString();
+        BuxTextField.text = ((int)newValue).ToString();
     }
 	
 }

@@ -138,9 +138,9 @@ public class LemonadeBombBubble : MonoBehaviour
         iTween.ScaleTo(target, iTween.Hash("x", initScale.x - 0.2f, "y", initScale.y + 0.2f, "time", 0.4f, "easetype", iTween.EaseType.easeInOutCubic));
         iTween.ScaleTo(target, iTween.Hash("x", initScale.x + 0.2f, "y", initScale.y - 0.2f, "time", 0.4f, "easetype", iTween.EaseType.easeInOutCubic, "delay", 0.4f ));        
         iTween.ScaleTo(target, iTween.Hash("x", initScale.x - 0.1f, "y", initScale.y + 0.1f, "time", 0.4f, "easetype", iTween.EaseType.easeInOutCubic, "delay", 0.8f ));
-        // The last step starts at 1.0 s while the third runs until 1.2 s, so the two overlap; on
-        // completion the wobble repeats after up to 2 s.
-        iTween.ScaleTo(target, iTween.Hash("x", initScale.x, "y", initScale.y, "time", 0.4f, "easetype", iTween.EaseType.easeInOutCubic, "delay", 1.0f, "oncomplete", "OnBubbleEffectComplete", "onCompleteTarget", gameObject ));
+        // The last step starts at 1.2 s, when the third ends; on completion the wobble repeats
+        // after up to 2 s.
+        iTween.ScaleTo(target, iTween.Hash("x", initScale.x, "y", initScale.y, "time", 0.4f, "easetype", iTween.EaseType.easeInOutCubic, "delay", 1.2f, "oncomplete", "OnBubbleEffectComplete", "onCompleteTarget", gameObject ));
     }
     
     protected void OnBubbleEffectComplete()

@@ -27,9 +27,9 @@ public partial class ResourcesPanel : MonoBehaviour
         // ignored.
         EventsBus.AddEventListener(typeof(FieldEvent), UpdateResources);
 
-        // This is the same placement as the pies panel: the sum of both corners' world positions,
-        // with z unchanged.
-        transform.position = new Vector3(top.x + bottom.x, top.y + bottom.y, transform.position.z);
+        // This is the same placement as the pies panel: midway between both corners' world
+        // positions, with z unchanged.
+        transform.position = new Vector3((top.x + bottom.x) / 2, (top.y + bottom.y) / 2, transform.position.z);
     }
 
     private void UpdateResources(IEvent e)

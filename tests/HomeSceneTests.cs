@@ -180,10 +180,12 @@ public class HomeSceneTests : GameTest
         Run("click ResourcesPanelButton", "wait 1");
         Assert.Contains("WheatResource\n      OpenedImage  image:ResourcesWithStroke/WheatResource\n      ClosedImage\n      CountText  \"7\"",
             Screen("ResourcesPanel"));
+        var centre = (Vector2)LevelCamera.Instance().ViewportToWorldPoint(new Vector3(0.5f, 0.5f));
+        Assert.Equal(centre, (Vector2)Commands.Find("ResourcesPanel").transform.position);
         Run("click ResourcesPanelButton", "click PiesPanelButton", "wait 1");
         Assert.False(Active("ResourcesPanel"));
         Assert.Contains("PiesContainer", Screen("PiesPanel"));
-        Assert.Equal((Vector2)LevelCamera.Instance().ViewportToWorldPoint(new Vector3(0.5f, 0.5f)), (Vector2)Commands.Find("PiesPanel").transform.position);
+        Assert.Equal(centre, (Vector2)Commands.Find("PiesPanel").transform.position);
         Run("click PiesPanel/CloseButton", "wait 1");
         Assert.False(Active("PiesPanel"));
 
