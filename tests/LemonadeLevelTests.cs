@@ -140,7 +140,10 @@ public class LemonadeLevelTests : GameTest
         for (int i = 0; i < 200 && falling; i++)
         {
             SliceRipeFruit();
+            var others = Bubbles();
             Run("wait 0.1");
+            // Another fruit that falls out unsliced meanwhile is lost as usual.
+            lost += others.Count(b => !b && !b.Fruit.isSliced);
         }
         Assert.False(falling);
         Assert.Equal(lost, LostCrosses());
