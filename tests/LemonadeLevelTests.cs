@@ -8,9 +8,11 @@ using Xunit;
 /// <summary>The lemonade level as a player meets it: started from the counter, ripe fruit sliced with drags.</summary>
 public class LemonadeLevelTests : GameTest
 {
-    /// <summary>Starts the game, runs the commands given, then opens the apple lemonade level.</summary>
+    /// <summary>Starts the game, runs the commands given, then opens the apple lemonade level. No customer order
+    /// comes during the test, so the random pick of the customer to order leaves each round the same.</summary>
     void StartAppleLemonade(params string[] first)
     {
+        Saved(SaveLoadController.DefaultOrderSecondsLeftTimeStamp, System.DateTime.Now.AddHours(1).ToBinary());
         Saved("TutorialStep", 15);
         Saved("FieldBuilt1", "True");
         Saved("FieldBuilt3", "True");
