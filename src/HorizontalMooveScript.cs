@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 /// <summary>
-/// Moves at unit speed along x. After a hit, it keeps the bounced direction and uses a new speed.
+/// Moves along x, at unit speed at first. After a hit, it keeps the bounced direction and uses a new speed.
 /// </summary>
 public class HorizontalMooveScript : CircleMoveScript
 {
@@ -36,8 +36,7 @@ public class HorizontalMooveScript : CircleMoveScript
 
     protected void MooveHorizontally()
     {
-        // The fixed speed of 1 here overrides the _speed chosen after a bounce.
-        GetComponent<Rigidbody2D>().velocity = new Vector2(_direction, 0);
+        GetComponent<Rigidbody2D>().velocity = new Vector2(_direction * _speed, 0);
     }
 
     protected void OnCollisionEnter2D(Collision2D col)

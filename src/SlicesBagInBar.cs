@@ -45,7 +45,7 @@ public class SlicesBagInBar : MonoBehaviour {
         // then return to the scale read here.
         iTween.ScaleTo(go, iTween.Hash("x", scale.x + 0.2f, "y", scale.y + 0.2f, "time", 0.1f, "easetype", iTween.EaseType.linear));
         iTween.ScaleTo(go, iTween.Hash("x", scale.x - 0.2f, "y", scale.y - 0.2f, "time", 0.1f, "easetype", iTween.EaseType.linear, "delay", 0.1f));
-        iTween.ScaleTo(go, iTween.Hash("x", scale.x + 0.1f, "y", scale.x + 0.1f, "time", 0.1f, "easetype", iTween.EaseType.linear, "delay", 0.2f));
+        iTween.ScaleTo(go, iTween.Hash("x", scale.x + 0.1f, "y", scale.y + 0.1f, "time", 0.1f, "easetype", iTween.EaseType.linear, "delay", 0.2f));
         iTween.ScaleTo(go, iTween.Hash("x", scale.x, "y", scale.y, "time", 0.1f, "easetype", iTween.EaseType.linear, "delay", 0.3f));
     }
 
