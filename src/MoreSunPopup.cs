@@ -41,9 +41,9 @@ public class MoreSunPopup : Popup {
 		}
 		SetActive (true);
 		// The price 5 is fixed here and again in OnFastenClicked. Change both together.
-		BuyPriceText.text = "Buy 10 for " + 5;
+		BuyPriceText.text = "Buy 10 for " + BuxPricesData.BuySunBuxPrice;
 		// The balance is checked again on click because it can change while the popup is open.
-		BuyButtonButton.interactable = SaveLoadController.GetTotalBux () >= 5;
+		BuyButtonButton.interactable = SaveLoadController.GetTotalBux () >= BuxPricesData.BuySunBuxPrice;
 		BuyButtonButton.onClick.RemoveAllListeners();
 		BuyButtonButton.onClick.AddListener (OnFastenClicked);
 
@@ -53,14 +53,14 @@ public class MoreSunPopup : Popup {
 		CancelButton.onClick.RemoveAllListeners ();
 		CancelButton.onClick.AddListener (Close);
 
-		StartCoroutine (updateUpdateText ());
+		StartCoroutine (PlaceBuxImageBesidePrice ());
 		// The ad button's state is set only when the popup opens. An ad that becomes ready later
 		// won't enable it.
 		WatchAdButton.interactable = ADManager.IsReady();
 
 	}
 
-	private IEnumerator updateUpdateText(){
+	private IEnumerator PlaceBuxImageBesidePrice(){
 		yield return new WaitForSeconds (0.01f);
 
 		float xPos = BuyPriceText.rectTransform.anchoredPosition.x + BuyPriceText.rectTransform.localScale.x * BuyPriceText.rectTransform.rect.width / 2;
@@ -72,10 +72,10 @@ public class MoreSunPopup : Popup {
 	private void OnFastenClicked() {
 		
 		// With too few bux, nothing is spent or granted, but the popup still closes.
-		if (SaveLoadController.GetTotalBux () >= 5) {
+		if (SaveLoadController.GetTotalBux () >= BuxPricesData.BuySunBuxPrice) {
 
-			SaveLoadController.SpendBux (5);
-			ShowSpendBux (transform.position, 5);
+			SaveLoadController.SpendBux (BuxPricesData.BuySunBuxPrice);
+			ShowSpendBux (transform.position, BuxPricesData.BuySunBuxPrice);
 
 			HomeSceneController.Instance ().AddLife (10);
 
@@ -114,27 +114,27 @@ public class MoreSunPopup : Popup {
 
 		// The effect prefab is loaded from Resources by name on every call. It spawns at the buy
 		// button, keeping the prefab's z.
-		GameObject param = (GameObject)Resources.Load("SpendBuxEffect");
+		GameObject effectPrefab = (GameObject)Resources.Load("SpendBuxEffect");
 
-		GameObject lil = (GameObject)Instantiate(param, 
-			new Vector3 (BuyButtonButton.transform.position.x, BuyButtonButton.transform.position.y, param.transform.position.z), 
+		GameObject effect = Instantiate(effectPrefab, 
+			new Vector3 (BuyButtonButton.transform.position.x, BuyButtonButton.transform.position.y, effectPrefab.transform.position.z), 
 			Quaternion.identity);
-		lil.GetComponent<CollectedValueTextEffect> ().EffectTime = 2f;
-		Text spendBuxText = lil.GetComponentInChildren<Text>();
+		effect.GetComponent<CollectedValueTextEffect> ().EffectTime = 2f;
+		Text spendBuxText = effect.GetComponentInChildren<Text>();
 		spendBuxText.text = "- " + count;
 	}
 
 	private void ShowResourcesAddedEffect(Vector3 position, int count){
 
-		GameObject param = (GameObject)Resources.Load("SunAddEffect");
+		GameObject effectPrefab = (GameObject)Resources.Load("SunAddEffect");
 
-		GameObject lil = (GameObject)Instantiate(param, 
-			new Vector3 (position.x, position.y, param.transform.position.z), 
+		GameObject effect = Instantiate(effectPrefab, 
+			new Vector3 (position.x, position.y, effectPrefab.transform.position.z), 
 			Quaternion.identity);
-		lil.GetComponent<CollectedValueTextEffect> ().EffectTime = 2f;
-		lil.GetComponentInChildren<Text>().color = Color.white;
-		lil.GetComponentInChildren<Text>().fontSize = 96;
-		Text coinAddedText = lil.GetComponentInChildren<Text>();
+		effect.GetComponent<CollectedValueTextEffect> ().EffectTime = 2f;
+		effect.GetComponentInChildren<Text>().color = Color.white;
+		effect.GetComponentInChildren<Text>().fontSize = 96;
+		Text coinAddedText = effect.GetComponentInChildren<Text>();
 		coinAddedText.text = "+" + count;
 	}
 }
