@@ -96,7 +96,7 @@ public class NotEnoughLemonadesPopup : Popup {
 
         SetActive(true);
 
-        StartCoroutine(updateUpdateText());
+        StartCoroutine(PlaceBuxImageBesidePrice());
 
 
         WatchAdButton.gameObject.SetActive(true);
@@ -109,7 +109,7 @@ public class NotEnoughLemonadesPopup : Popup {
     /// Waits a frame so the Text has its final width, then places the bux icon just right of the
     /// label's right edge.
     /// </summary>
-    private IEnumerator updateUpdateText() {
+    private IEnumerator PlaceBuxImageBesidePrice() {
         yield return new WaitForSeconds(0.01f);
 
         // Right edge of the text = center x + scaled half width, e.g. 10 + 1 * 40 / 2 = 30.
@@ -136,7 +136,7 @@ public class NotEnoughLemonadesPopup : Popup {
         var effectGo =
             Instantiate(go,
                 new Vector3(position.x, position.y, go.transform.position.z),
-                Quaternion.identity) as GameObject;
+                Quaternion.identity);
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         effectGo.GetComponentInChildren<Text>().text = "- " + count;
@@ -147,7 +147,7 @@ public class NotEnoughLemonadesPopup : Popup {
         var effectGo =
             Instantiate(go,
                 new Vector3(position.x, position.y, go.transform.position.z),
-                Quaternion.identity) as GameObject;
+                Quaternion.identity);
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         // Reads _neededLemonadeKey when the effect runs, so a later Show with another key changes

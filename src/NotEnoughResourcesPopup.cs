@@ -61,8 +61,8 @@ public class NotEnoughResourcesPopup : Popup {
     }
 
     private void OnGetForBuxClicked() {
-        if (SaveLoadController.GetTotalBux() >= 1) {
-            SaveLoadController.SpendBux(1);
+        if (SaveLoadController.GetTotalBux() >= BuxPricesData.BuyResourceBuxPrice) {
+            SaveLoadController.SpendBux(BuxPricesData.BuyResourceBuxPrice);
             SaveLoadController.IncreaseResource(_neededResourceKey, _resToGiveCount);
             ShowResourcesAddedEffect(transform.position, _resToGiveCount, _neededResourceKey);
             // The callback runs after the resource was added, so it sees the new amount.
@@ -71,7 +71,7 @@ public class NotEnoughResourcesPopup : Popup {
             }
 
             GameAnalytics.NewDesignEvent(AnalyticsEvents.BUX_SPENT + AnalyticsEvents.TO_GET_RESOURCE);
-            ShowNumberEffect(GetForBuxxButton.transform.position, 1);
+            ShowNumberEffect(GetForBuxxButton.transform.position, BuxPricesData.BuyResourceBuxPrice);
         }
         else {
             ShopPopup.Instance().Show();
@@ -93,8 +93,8 @@ public class NotEnoughResourcesPopup : Popup {
         ResourceImage.sprite = sprite;
 
         // Must agree with _resToGiveCount (6) and the price of 1.
-        BuyPriceText.text = "Get 6 for " + 1;
-        if (SaveLoadController.GetTotalBux() < 1) {
+        BuyPriceText.text = "Get 6 for " + BuxPricesData.BuyResourceBuxPrice;
+        if (SaveLoadController.GetTotalBux() < BuxPricesData.BuyResourceBuxPrice) {
             BuyPriceText.color = new Color(1, 1, 1, 0.7f);
             BuxImage.color = new Color(1, 1, 1, 0.7f);
         }
@@ -116,7 +116,7 @@ public class NotEnoughResourcesPopup : Popup {
         // The play button is disabled when that field cannot be played yet.
         PlayFieldButton.interactable = HomeSceneController.Instance().CanPlayField(_fieldId);
 
-        StartCoroutine(updateUpdateText());
+        StartCoroutine(PlaceBuxImageBesidePrice());
 
         // Before tutorial step 4, only the play option is shown; ad and bux buttons are hidden.
         if (TutorialController.GetTutorialStep() < 4) {
@@ -144,7 +144,7 @@ public class NotEnoughResourcesPopup : Popup {
     }
 
 
-    private IEnumerator updateUpdateText() {
+    private IEnumerator PlaceBuxImageBesidePrice() {
         yield return new WaitForSeconds(0.01f);
 
         var xPos = BuyPriceText.rectTransform.anchoredPosition.x +
@@ -170,7 +170,7 @@ public class NotEnoughResourcesPopup : Popup {
         var effectGo =
             Instantiate(go,
                 new Vector3(position.x, position.y, go.transform.position.z),
-                Quaternion.identity) as GameObject;
+                Quaternion.identity);
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         effectGo.GetComponentInChildren<Text>().text = "- " + count;
@@ -181,7 +181,7 @@ public class NotEnoughResourcesPopup : Popup {
         var effectGo =
             Instantiate(go,
                 new Vector3(position.x, position.y, go.transform.position.z),
-                Quaternion.identity) as GameObject;
+                Quaternion.identity);
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         effectGo.GetComponentInChildren<SpriteRenderer>().sprite =

@@ -54,10 +54,10 @@ public class NotEnoughSlicesPopup : Popup {
     private void OnGetForBuxClicked() {
         // Price here is 2 bux, unlike 1 in the other popups; keep this check, SpendBux, the effect
         // number and the label in step.
-        if (SaveLoadController.GetTotalBux() >= 2) {
-            SaveLoadController.SpendBux(2);
+        if (SaveLoadController.GetTotalBux() >= BuxPricesData.BuyResourceSlicePrice) {
+            SaveLoadController.SpendBux(BuxPricesData.BuyResourceSlicePrice);
             GiveSlice();
-            ShowNumberEffect(GetForBuxxButton.transform.position, 2);
+            ShowNumberEffect(GetForBuxxButton.transform.position, BuxPricesData.BuyResourceSlicePrice);
         }
         else {
             ShopPopup.Instance().Show();
@@ -76,9 +76,9 @@ public class NotEnoughSlicesPopup : Popup {
         var sprite = HomeSceneController.Instance().SlicesSpritesDictionary[neededSlicesKey];
         ResourceImage.sprite = sprite;
 
-        BuyPriceText.text = "Get 3 for " + 2;
+        BuyPriceText.text = "Get 3 for " + BuxPricesData.BuyResourceSlicePrice;
         // Dimmed when unaffordable; clicking then opens the shop instead of buying.
-        if (SaveLoadController.GetTotalBux() < 2) {
+        if (SaveLoadController.GetTotalBux() < BuxPricesData.BuyResourceSlicePrice) {
             BuyPriceText.color = new Color(1, 1, 1, 0.7f);
             BuxImage.color = new Color(1, 1, 1, 0.7f);
         }
@@ -89,7 +89,7 @@ public class NotEnoughSlicesPopup : Popup {
 
         SetActive(true);
 
-        StartCoroutine(updateUpdateText());
+        StartCoroutine(PlaceBuxImageBesidePrice());
 
 
         WatchAdButton.gameObject.SetActive(true);
@@ -100,7 +100,7 @@ public class NotEnoughSlicesPopup : Popup {
     /// <summary>
     /// Runs a frame later so the text width is final before the bux icon is placed beside it.
     /// </summary>
-    private IEnumerator updateUpdateText() {
+    private IEnumerator PlaceBuxImageBesidePrice() {
         yield return new WaitForSeconds(0.01f);
 
         var xPos = BuyPriceText.rectTransform.anchoredPosition.x +
@@ -125,7 +125,7 @@ public class NotEnoughSlicesPopup : Popup {
         var effectGo =
             Instantiate(go,
                 new Vector3(position.x, position.y, go.transform.position.z),
-                Quaternion.identity) as GameObject;
+                Quaternion.identity);
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         effectGo.GetComponentInChildren<Text>().text = "- " + count;
@@ -136,7 +136,7 @@ public class NotEnoughSlicesPopup : Popup {
         var effectGo =
             Instantiate(go,
                 new Vector3(position.x, position.y, go.transform.position.z),
-                Quaternion.identity) as GameObject;
+                Quaternion.identity);
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         print("===== key "+ neededSlicesKey);
