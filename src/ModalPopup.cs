@@ -58,12 +58,12 @@ public class ModalPopup : Popup {
 		}
 
 
-		StartCoroutine (updateUpdateText ());
+		StartCoroutine (PlaceCoinImageBesidePrice ());
 
 
 	}
 
-	private IEnumerator updateUpdateText(){
+	private IEnumerator PlaceCoinImageBesidePrice(){
 		// The short wait lets the text layout settle before its width is measured.
 		yield return new WaitForSeconds (0.01f);
 
