@@ -72,8 +72,7 @@ public class Popup : MonoBehaviour {
     private void Start()
     {
         // Open position is the screen center in GUI camera space, read once at Start.
-        var worldPoint = HomeSceneController.Instance().GuiCamera.ScreenCamera.ViewportToWorldPoint(new Vector3(0.5f,0.5f));
-        _openedPosition = worldPoint;
+        _openedPosition = HomeSceneController.Instance().GuiCamera.ScreenCamera.ViewportToWorldPoint(new Vector3(0.5f,0.5f));
         _closedPosition = new Vector3(-50, -50, transform.position.z);
     }
 

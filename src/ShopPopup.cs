@@ -62,7 +62,7 @@ public class ShopPopup : Popup
     private void ShowResourcesAddedEffect(Vector3 position, int count, string resKey)
     {
         var collectedEffect = (GameObject)Resources.Load("ResourcesAddEffect", typeof(GameObject));
-        var effect = (GameObject)Instantiate(collectedEffect, new Vector3(0.63f, position.y, collectedEffect.transform.position.z), Quaternion.identity);
+        var effect = Instantiate(collectedEffect, new Vector3(0.63f, position.y, collectedEffect.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
         effect.GetComponentInChildren<SpriteRenderer>().sprite = Resources.Load<Sprite>("LevelPopupIcons/" + resKey);
         effect.GetComponentInChildren<UnityEngine.UI.Text>().color = Color.white;
