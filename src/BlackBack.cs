@@ -25,16 +25,16 @@ public class BlackBack : MonoBehaviour
         var tk2dCamera = HomeSceneController.Instance().Camera.GetComponent<tk2dCamera>();
 
         // Divides by the tk2d zoom factor. Without that camera the factor is 1.
-        var res = tk2dCamera == null ? 1.0f : 1.0f / tk2dCamera.ZoomFactor;
+        var zoomScale = tk2dCamera == null ? 1.0f : 1.0f / tk2dCamera.ZoomFactor;
 
         var width = max.x - min.x;
         var height = max.y - min.y;
-        var tk2dsprite = GetComponent<RectTransform>();
-        var sprWidth = tk2dsprite.rect.width;
-        var sprHeight = tk2dsprite.rect.height;
+        var ownRectTransform = GetComponent<RectTransform>();
+        var sprWidth = ownRectTransform.rect.width;
+        var sprHeight = ownRectTransform.rect.height;
 
-        var scaleX = res * width / sprWidth;
-        var scaleY = res * height / sprHeight;
+        var scaleX = zoomScale * width / sprWidth;
+        var scaleY = zoomScale * height / sprHeight;
 
         // The larger scale covers both axes and crops the other. For example, scaleX 2 and scaleY
         // 3 give 3.

@@ -18,7 +18,7 @@ public class BlockingBack : MonoBehaviour {
 
     tk2dCamera camera = HomeSceneController.Instance().Camera.GetComponent<tk2dCamera>();
     // A zoom of 2 gives a factor of 1. Without a tk2dCamera the factor stays 2.
-    float orthoSize = camera == null ? 2f: 2f / camera.ZoomFactor;
+    float zoomScale = camera == null ? 2f: 2f / camera.ZoomFactor;
     float screenHeight = end.y - start.y;
     float screenWidth = end.x - start.x;
 
@@ -26,8 +26,8 @@ public class BlockingBack : MonoBehaviour {
     float spriteWidth = ownRectTransform.rect.width;
     float spriteHeight = ownRectTransform.rect.height;
 
-    float widthScale = orthoSize * screenWidth / spriteWidth;
-    float heightScale = orthoSize * screenHeight / spriteHeight;
+    float widthScale = zoomScale * screenWidth / spriteWidth;
+    float heightScale = zoomScale * screenHeight / spriteHeight;
 
     // The larger scale wins so both axes are covered and the other overflows the screen, e.g.
     // widthScale 3 and heightScale 2 give 3.

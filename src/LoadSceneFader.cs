@@ -41,8 +41,8 @@ public class LoadSceneFader : MonoBehaviour
         float changeY =scale* screenHeight / imgHeight;
         // Max makes the image cover the whole screen, cropping the longer side; e.g. a 10×6 screen
         // over a 5×5 image gives 2 and 1.2, so s = 2.
-        float s = Mathf.Max(changeY, changeX);
-        GetComponent<RectTransform>().localScale = new Vector3(s, s, 1);     
+        float scaleToFill = Mathf.Max(changeY, changeX);
+        GetComponent<RectTransform>().localScale = new Vector3(scaleToFill, scaleToFill, 1);     
         canvasGroup = GetComponent<CanvasGroup>();
          
         LoadingImage.SetActive(false);
@@ -53,17 +53,17 @@ public class LoadSceneFader : MonoBehaviour
 
         if (active)
         {
-            var centerBlackBack = HomeSceneController.Instance().Camera.ScreenCamera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f));
+            var screenCenter = HomeSceneController.Instance().Camera.ScreenCamera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f));
             // Must be active before StartCoroutine; Unity cannot start a coroutine on an inactive
             // object.
             this.gameObject.SetActive(true);
             // Keeps its own z so draw depth does not change.
-            GetComponentInParent<RectTransform>().transform.position = new Vector3(centerBlackBack.x, centerBlackBack.y, this.transform.position.z);
+            GetComponentInParent<RectTransform>().transform.position = new Vector3(screenCenter.x, screenCenter.y, this.transform.position.z);
             canvasGroup.alpha = 0;
             StartCoroutine("FadeOut");
 
             LoadingImage.SetActive(true);
-            LoadingImage.transform.position = new Vector2(centerBlackBack.x, centerBlackBack.y); 
+            LoadingImage.transform.position = new Vector2(screenCenter.x, screenCenter.y); 
         }
         else
         {
