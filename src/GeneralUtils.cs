@@ -21,10 +21,10 @@ public static class GeneralUtils
         var rnd = new System.Random();
         for (var i = array.Length - 1; i >= 0; --i)
         {
-            var random = rnd.Next(0, i + 1);
+            var swapIndex = rnd.Next(0, i + 1);
             var temp = array[i];
-            array[i] = array[random];
-            array[random] = temp;
+            array[i] = array[swapIndex];
+            array[swapIndex] = temp;
         }
         // Assigns a new dictionary to the caller's variable; other references to the old one keep
         // the old order.
@@ -71,10 +71,10 @@ public static class GeneralUtils
         {
             // Next(0, count) already returns less than count; the modulo leaves the value
             // unchanged.
-            var rn = random.Next(0, count) % count;
+            var swapIndex = random.Next(0, count) % count;
             count--;
-            var value = list[rn];
-            list[rn] = list[count];
+            var value = list[swapIndex];
+            list[swapIndex] = list[count];
             list[count] = value;
         }
         return list;
@@ -93,9 +93,9 @@ public static class GeneralUtils
         gameObject.GetComponent<UnityEngine.SpriteRenderer>().color = new UnityEngine.Color(1f, 1f, 1f, alpha);
     }
 
-    public static void setAlpha(this Button gameObject, float alpha)
+    public static void setAlpha(this Button button, float alpha)
     {
-        gameObject.GetComponent<UnityEngine.UI.Image>().color = new UnityEngine.Color(1f, 1f, 1f, alpha);
+        button.GetComponent<UnityEngine.UI.Image>().color = new UnityEngine.Color(1f, 1f, 1f, alpha);
     }
 
     public static string ExtractIdFromLevelName(string loadedLevelName)
