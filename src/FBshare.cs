@@ -23,9 +23,9 @@ public class FBshare : MonoBehaviour {
 		GameAnalyticsSDK.GameAnalytics.NewDesignEvent(AnalyticsEvents.VIRAL + AnalyticsEvents.SHARED_NEW_RES);
     }
 
-    private static string SpaceHere(string val)
+    private static string SpaceHere(string text)
     {
-		print ("=====1 " + val.Replace ("%20", " "));
-        return WWW.EscapeURL(val.Replace("%20", " "));
+		print ("=====1 " + text.Replace ("%20", " "));
+        return WWW.EscapeURL(text.Replace("%20", " "));
     }
 }

@@ -38,12 +38,12 @@ public class NewResourcePopup : Popup {
 		
 	private void UpdateResources(IEvent e)
 	{
-		FieldEvent evnt = (FieldEvent)e;
+		FieldEvent fieldEvent = (FieldEvent)e;
 
-		if (evnt.Type == "buildType" ||
-			evnt.Type == "upgradeType") {
+		if (fieldEvent.Type == "buildType" ||
+			fieldEvent.Type == "upgradeType") {
 			ShareBtn.onClick.RemoveAllListeners ();
-			_fieldId = evnt.Id;
+			_fieldId = fieldEvent.Id;
 			int level = SaveLoadController.GetFieldProgressLevel (_fieldId);
 			// The opened resource is the field's resource at its current level. For example, level
 			// 1 picks the second key in that field's list.
