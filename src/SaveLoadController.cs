@@ -284,9 +284,9 @@ public class SaveLoadController : MonoBehaviour
 
         System.DateTime now = System.DateTime.Now;
         long binaryTime = Convert.ToInt64(PlayerPrefs.GetString(DefaultOrderSecondsLeftTimeStamp));
-        System.DateTime someTime = System.DateTime.FromBinary(binaryTime);
+        System.DateTime deadline = System.DateTime.FromBinary(binaryTime);
         // Deadline minus now: positive while time remains, negative once the deadline has passed.
-        TimeSpan differenceBetweenDates = someTime.Subtract(now);
+        TimeSpan differenceBetweenDates = deadline.Subtract(now);
         float difference = GeneralUtils.DoubleToFloat(differenceBetweenDates.TotalSeconds);
         // The result is clamped to 0 here, unlike GetTimeLeft, which returns negative values.
         return difference < 0 ? 0 : difference;
@@ -835,8 +835,8 @@ public class SaveLoadController : MonoBehaviour
 		{
 				// The keys are copied first because assigning through the indexer while
 				// enumerating the dictionary's Keys would invalidate the enumerator.
-				var sets = new List<string>(ResourcesDictionary.Keys);
-				foreach (var key in sets)
+				var resourceKeys = new List<string>(ResourcesDictionary.Keys);
+				foreach (var key in resourceKeys)
 				{
 						// A missing key loads as the starting amount: InitWheatAmount for wheat, 0
 						// for the rest.
@@ -954,9 +954,9 @@ public class SaveLoadController : MonoBehaviour
 
     public static void SaveFieldState(GameObject field, int id)
     {
-        FieldScript fs = field.GetComponent<FieldScript>();
-        PlayerPrefs.SetString(FieldBuilt + id, fs.IsBuilt.ToString());
-        PlayerPrefs.SetInt(FieldProgressLevel + id, fs.CurrentLevel);
+        FieldScript fieldScript = field.GetComponent<FieldScript>();
+        PlayerPrefs.SetString(FieldBuilt + id, fieldScript.IsBuilt.ToString());
+        PlayerPrefs.SetInt(FieldProgressLevel + id, fieldScript.CurrentLevel);
 				PlayerPrefs.Save();
     }
 
@@ -977,8 +977,8 @@ public class SaveLoadController : MonoBehaviour
 
     public static void SaveMillState(GameObject mill)
     {
-        MillScript fs = mill.GetComponent<MillScript>();
-        PlayerPrefs.SetInt(MillLevel, fs.CurrentLevel);
+        MillScript millScript = mill.GetComponent<MillScript>();
+        PlayerPrefs.SetInt(MillLevel, millScript.CurrentLevel);
 				PlayerPrefs.Save();
     }
 
@@ -1126,10 +1126,10 @@ public class SaveLoadController : MonoBehaviour
 
 				System.DateTime now = System.DateTime.Now;
 				long binaryTime = Convert.ToInt64(PlayerPrefs.GetString(GAIM_CLOSE_TIME));
-				System.DateTime someTime = System.DateTime.FromBinary(binaryTime);
+				System.DateTime closeTime = System.DateTime.FromBinary(binaryTime);
 				// Now minus close time, the opposite order to the deadline getters. This gives
 				// elapsed seconds, which are not clamped.
-				TimeSpan differenceBetweenDates = now.Subtract(someTime);
+				TimeSpan differenceBetweenDates = now.Subtract(closeTime);
 				return GeneralUtils.DoubleToFloat(differenceBetweenDates.TotalSeconds);
 		}
 
@@ -1195,8 +1195,8 @@ public class SaveLoadController : MonoBehaviour
 
         System.DateTime now = System.DateTime.Now;
 				long binaryTime = Convert.ToInt64(PlayerPrefs.GetString(type + TimeLeft + id));
-        System.DateTime someTime = System.DateTime.FromBinary(binaryTime);
-        TimeSpan differenceBetweenDates = someTime.Subtract(now);
+        System.DateTime deadline = System.DateTime.FromBinary(binaryTime);
+        TimeSpan differenceBetweenDates = deadline.Subtract(now);
         return GeneralUtils.DoubleToFloat(differenceBetweenDates.TotalSeconds);
     }
 
