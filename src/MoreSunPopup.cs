@@ -40,7 +40,6 @@ public class MoreSunPopup : Popup {
 			HomeSceneController.Instance ().CloseAllWindows ();
 		}
 		SetActive (true);
-		// The price 5 is fixed here and again in OnFastenClicked. Change both together.
 		BuyPriceText.text = "Buy 10 for " + BuxPricesData.BuySunBuxPrice;
 		// The balance is checked again on click because it can change while the popup is open.
 		BuyButtonButton.interactable = SaveLoadController.GetTotalBux () >= BuxPricesData.BuySunBuxPrice;

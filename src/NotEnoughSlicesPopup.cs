@@ -52,8 +52,7 @@ public class NotEnoughSlicesPopup : Popup {
     }
 
     private void OnGetForBuxClicked() {
-        // Price here is 2 bux, unlike 1 in the other popups; keep this check, SpendBux, the effect
-        // number and the label in step.
+        // Price here is 2 bux, unlike 1 in the other popups.
         if (SaveLoadController.GetTotalBux() >= BuxPricesData.BuyResourceSlicePrice) {
             SaveLoadController.SpendBux(BuxPricesData.BuyResourceSlicePrice);
             GiveSlice();
