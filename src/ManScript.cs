@@ -70,10 +70,10 @@ public class ManScript : MonoBehaviour
 
         // The integer Random.Range excludes its upper bound, so the +1 lets the highest unlocked
         // skin be picked. For example, a maximum of 7 gives a skin from 1 to 7.
-        var order = UnityEngine.Random.Range(1, ManSkinData.GetMaxSkinIndex()+1);
-        ManSprite.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("PeopleSkins/man" + order);
-        LegsController.SetCustomerSkin(order);
-        return order;
+        var skinIndex = UnityEngine.Random.Range(1, ManSkinData.GetMaxSkinIndex()+1);
+        ManSprite.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("PeopleSkins/man" + skinIndex);
+        LegsController.SetCustomerSkin(skinIndex);
+        return skinIndex;
     }
 
     public void SetSortingOrder(int order) {

@@ -8,7 +8,7 @@ public class ManSkinData {
     public static Dictionary<int, bool> SkinMaleGenderDictionary;
 
         static ManSkinData() {
-            var dictionary =
+            SkinMaleGenderDictionary =
                 new Dictionary<int, bool>
                     {
                         {1, false},
@@ -24,7 +24,6 @@ public class ManSkinData {
                         {11, true},
                         {12, true},
                     };
-            SkinMaleGenderDictionary = dictionary;
         }
 
 
