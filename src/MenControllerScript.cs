@@ -409,12 +409,12 @@ public class MenControllerScript : MonoBehaviour
 	{
 		// The highest customer gets -100 and is drawn furthest back. With three customers the
 		// orders are -100, -99 and -98, and child canvases match.
-		var result = _menList.OrderByDescending(o => o.transform.position.y).ToList();
+		var menByHeight = _menList.OrderByDescending(o => o.transform.position.y).ToList();
 	
-		for (var i = 0 ; i < result.Count; i++)
+		for (var i = 0 ; i < menByHeight.Count; i++)
 		{
-			result[i].GetComponent<ManScript>().SetSortingOrder(-100 + i);
-			var canvases = result[i].GetComponentsInChildren<Canvas>();
+			menByHeight[i].GetComponent<ManScript>().SetSortingOrder(-100 + i);
+			var canvases = menByHeight[i].GetComponentsInChildren<Canvas>();
 			foreach (var canvas in canvases)
 			{
 				canvas.sortingOrder = -100 + i;

@@ -280,16 +280,16 @@ public class OrderingManScript : ManScript
 
 	private void DropCoin (int rewardValue)
 	{
-		var _coinReward = (GameObject)Resources.Load ("CoinReward");
-		GameObject coin = (GameObject)Instantiate (_coinReward, new Vector3 (this.transform.position.x, this.transform.position.y, _coinReward.transform.position.z), Quaternion.identity);
+		var coinRewardPrefab = (GameObject)Resources.Load ("CoinReward");
+		GameObject coin = Instantiate (coinRewardPrefab, new Vector3 (this.transform.position.x, this.transform.position.y, coinRewardPrefab.transform.position.z), Quaternion.identity);
 
 		coin.GetComponent<CoinBase> ().CoinValue = rewardValue;
 	}
 
 	private void DropHeart ()
 	{		
-		var _heartReward = (GameObject)Resources.Load ("HeartReward");
-		GameObject heart = (GameObject)Instantiate (_heartReward, new Vector3 (this.transform.position.x, this.transform.position.y, _heartReward.transform.position.z), Quaternion.identity);
+		var heartRewardPrefab = (GameObject)Resources.Load ("HeartReward");
+		GameObject heart = Instantiate (heartRewardPrefab, new Vector3 (this.transform.position.x, this.transform.position.y, heartRewardPrefab.transform.position.z), Quaternion.identity);
 
 		heart.GetComponent<HeartReward> ().Collect ();
 	}
@@ -299,8 +299,8 @@ public class OrderingManScript : ManScript
 	/// </summary>
 	private void DropBux (int rewardValue)
 	{
-		var _coinReward = (GameObject)Resources.Load ("CoinReward");
-		GameObject coin = (GameObject)Instantiate (_coinReward, new Vector3 (this.transform.position.x, this.transform.position.y, _coinReward.transform.position.z), Quaternion.identity);
+		var coinRewardPrefab = (GameObject)Resources.Load ("CoinReward");
+		GameObject coin = Instantiate (coinRewardPrefab, new Vector3 (this.transform.position.x, this.transform.position.y, coinRewardPrefab.transform.position.z), Quaternion.identity);
 
 		coin.GetComponent<CoinBase> ().CoinValue = rewardValue;
 		coin.GetComponent<CoinReward> ().isBux = true;
@@ -523,15 +523,15 @@ public class OrderingManScript : ManScript
 	void ShowTextEmptions (string emotion)
 	{		
 		GameObject emotionTextPrefab = Resources.Load<GameObject> ("ManEmotion");
-		GameObject textInstance = (GameObject)Instantiate(emotionTextPrefab, new Vector3 (this.transform.position.x - 0.3f, this.transform.position.y + TextEmotionOffset, emotionTextPrefab.transform.position.z), Quaternion.identity);
+		GameObject textInstance = Instantiate(emotionTextPrefab, new Vector3 (this.transform.position.x - 0.3f, this.transform.position.y + TextEmotionOffset, emotionTextPrefab.transform.position.z), Quaternion.identity);
 		textInstance.transform.SetParent (this.transform);
 		textInstance.GetComponentInChildren<Text> ().text = emotion;
 	}
 
 	void ManImageEmotion ()
 	{		
-		GameObject emotionObj = Resources.Load<GameObject> ("ManImageEmotion");
-		GameObject emotionInstance = (GameObject)Instantiate(emotionObj, new Vector3 (this.transform.position.x, this.transform.position.y + 0.15f, emotionObj.transform.position.z), Quaternion.identity);
+		GameObject emotionPrefab = Resources.Load<GameObject> ("ManImageEmotion");
+		GameObject emotionInstance = Instantiate(emotionPrefab, new Vector3 (this.transform.position.x, this.transform.position.y + 0.15f, emotionPrefab.transform.position.z), Quaternion.identity);
 		Transform emotionInstanceImage = emotionInstance.transform.Find ("Emotion");
 
 		emotionInstanceImage.gameObject.GetComponent<Image> ().sprite = Resources.Load<Sprite> ("ManEmotions/" + Random.Range(1, 8));
