@@ -165,9 +165,9 @@ public class OrderList : MonoBehaviour {
             var sliceGameObject = SlicesContainer.transform.Find("slice" + i);
             if (sliceGameObject)
             {
-                var lemInDList = new SliceBagInDeliveryList("slice" + i, sliceGameObject.gameObject, EnoughRes,
+                var sliceInDList = new SliceBagInDeliveryList("slice" + i, sliceGameObject.gameObject, EnoughRes,
                     NotEnoughRes, SellItButtonSprite, GetItButtonSprite);
-                SlicesInDeliveryListDictionary.Add("slice" + i, lemInDList);
+                SlicesInDeliveryListDictionary.Add("slice" + i, sliceInDList);
                 sliceGameObject.gameObject.SetActive(false);
             }
         }

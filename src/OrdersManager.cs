@@ -192,9 +192,9 @@ public class OrdersManager : MonoBehaviour
 		
 		int price = 1;
 
-		List<string> availableLemonades = new List<string>{"slice0", "slice1", "slice2"};
+		List<string> availableSlices = new List<string>{"slice0", "slice1", "slice2"};
 
-		string lemonade = availableLemonades[Random.Range(0, availableLemonades.Count)];
+		string slice = availableSlices[Random.Range(0, availableSlices.Count)];
 
 		string pieKey = orderKey + 0;
 
@@ -240,7 +240,7 @@ public class OrdersManager : MonoBehaviour
 			PlayerPrefs.SetString(orderKey + OrderCurrencyKey, "coin");
 		}
 		
-		PlayerPrefs.SetString(pieKey + PieTypeKey, lemonade);
+		PlayerPrefs.SetString(pieKey + PieTypeKey, slice);
 		PlayerPrefs.SetInt(pieKey + PieCountKey, 1);
 		PlayerPrefs.SetInt(orderKey + OrderPriceKey, price);
 		
@@ -346,14 +346,14 @@ public class OrdersManager : MonoBehaviour
 		}
 		
 		// Set order price
-		int f = 1;
+		int truckPriceFactor = 1;
 		int price = 1;
 		if (truckOrder)
 		{
-			f *= 5;
+			truckPriceFactor *= 5;
 			// Truck price is types × 5 × (id + 1), with extra multipliers for the big trucks. For
 			// example, id 5 with 4 types gives 4×5×6×6 = 720.
-			price = pieTypesOfTruck * f * (id + 1);
+			price = pieTypesOfTruck * truckPriceFactor * (id + 1);
 			if (id == 4)
 			{
 				price *= 3;
@@ -474,8 +474,7 @@ public class OrdersManager : MonoBehaviour
 		// that are already on order today.
 		for (int i = 1; i <= maxIndex; i++)
 		{
-			string p = GetPieTypeInOrder(OrdersManager.ManOrderType + i + "0");
-			todaysPies.Add(p);
+			todaysPies.Add(GetPieTypeInOrder(OrdersManager.ManOrderType + i + "0"));
 		}
 		
 		string pieId = null;
@@ -566,13 +565,10 @@ public class OrdersManager : MonoBehaviour
 	
 	private static string GetForcedPieId(int currentLevel)
 	{
-        string pieId;
-        
         // If no pie exists on the next level, FirstOrDefault yields key 0, which gives "pie0".
         var pieNumber = PiesData.PieLevelDictionary.FirstOrDefault(x => x.Value == (currentLevel + 1)).Key;
 			
-        pieId = "pie" + pieNumber;
-		return pieId;
+		return "pie" + pieNumber;
 	}
 	
 	private static int setPiesForTransportOrder(int currentLevel, int maxPiesInOrder, string orderKey, bool forceNextLevel = false)
