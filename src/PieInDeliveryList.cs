@@ -111,20 +111,20 @@ public class PieInDeliveryList
         // Taps do nothing once the saved pie count for this customer already meets the order.
         if (SaveLoadController.GetPiesCount(_pieKey) < _pieNeededCount)
         {
-            var result = hasEnoughResource(_pieId);
+            var shortage = hasEnoughResource(_pieId);
             // A non-empty key names the first short ingredient: locked ones open the field that
             // grows them, unlocked ones show the shortage popup.
-            if (result.resKey.Length != 0)
+            if (shortage.resKey.Length != 0)
             {
-                if (!result.isOpened) 
+                if (!shortage.isOpened) 
                 {                    
-                    int i = System.Convert.ToInt32(FieldsData.GetFiedlKeyByResourceKey(result.resKey));  
-                    HomeSceneController.Instance().ShowFieldForceBuild(i);
+                    int fieldId = System.Convert.ToInt32(FieldsData.GetFiedlKeyByResourceKey(shortage.resKey));  
+                    HomeSceneController.Instance().ShowFieldForceBuild(fieldId);
                 }
 
                 else
                 {
-                    HomeSceneController.Instance().NotEnoughResourcesPopup.Show(result.resKey, null);
+                    HomeSceneController.Instance().NotEnoughResourcesPopup.Show(shortage.resKey, null);
                 }
             }
             else
@@ -155,10 +155,10 @@ public class PieInDeliveryList
         }
         foreach (KeyValuePair<int, Dictionary<string, int>> entry in PiesData.ResourcesNeededDictionary[pieId])
         {
-            foreach (KeyValuePair<string, int> entry2 in entry.Value)
+            foreach (KeyValuePair<string, int> resource in entry.Value)
             {
-                HomeSceneController.Instance().SowResourcesSpendForBake(entry2.Key, position);
-                SaveLoadController.DecreaseRsource(entry2.Key, entry2.Value);
+                HomeSceneController.Instance().SowResourcesSpendForBake(resource.Key, position);
+                SaveLoadController.DecreaseRsource(resource.Key, resource.Value);
                 position = 0.5f;
             }
         }
@@ -176,22 +176,22 @@ public class PieInDeliveryList
     {
         if (_customerGameObject.GetComponent<TruckScript>())
         {
-            TruckScript script = _customerGameObject.GetComponent<TruckScript>();
-            string orderType = "TruckOrderType" + script.TruckId;
-            int num = 0;
+            TruckScript truck = _customerGameObject.GetComponent<TruckScript>();
+            string orderType = "TruckOrderType" + truck.TruckId;
+            int fullPieTypesCount = 0;
             for (int i = 0; i < OrdersManager.GetPieTypesCountInOrder(orderType); i++)
             {
-                int num2 = SaveLoadController.GetPiesCount("CustomerTransportType" + OrdersManager.GetPieTypeInOrder(orderType + i) + script.TruckId) + (OrdersManager.GetPieTypeInOrder(orderType + i) == _pieType ? 1 : 0);
+                int piesCount = SaveLoadController.GetPiesCount("CustomerTransportType" + OrdersManager.GetPieTypeInOrder(orderType + i) + truck.TruckId) + (OrdersManager.GetPieTypeInOrder(orderType + i) == _pieType ? 1 : 0);
                 int pieCountInOrder = OrdersManager.GetPieCountInOrder(orderType + i);
-                if (num2 == pieCountInOrder)
+                if (piesCount == pieCountInOrder)
                 {
-                    num++;
+                    fullPieTypesCount++;
                 }
             }
-            script.CloseDeliveryList();
-            if (num >= OrdersManager.GetPieTypesCountInOrder(orderType))
+            truck.CloseDeliveryList();
+            if (fullPieTypesCount >= OrdersManager.GetPieTypesCountInOrder(orderType))
             {
-                script.HidePopup();
+                truck.HidePopup();
             }
         }
     }
@@ -210,12 +210,12 @@ public class PieInDeliveryList
     /// </summary>
     private EnoughResData hasEnoughResource(int pieId)
     {
-        int num = 0;
+        int groupIndex = 0;
         bool isOpened;
         EnoughResData resData;
-        while (num < PiesData.ResourcesNeededDictionary[pieId].Count)
+        while (groupIndex < PiesData.ResourcesNeededDictionary[pieId].Count)
         {
-            foreach (KeyValuePair<string, int> entry in PiesData.ResourcesNeededDictionary[pieId][num])
+            foreach (KeyValuePair<string, int> entry in PiesData.ResourcesNeededDictionary[pieId][groupIndex])
             {
                 isOpened = SaveLoadController.IsResourceAvailable(entry.Key);
                 if (entry.Value > SaveLoadController.ResourcesDictionary[entry.Key])
@@ -234,7 +234,7 @@ public class PieInDeliveryList
                     return resData;
                 }
             }
-            num++;
+            groupIndex++;
         }
         resData = new EnoughResData();
         resData.resKey = string.Empty;
@@ -272,10 +272,10 @@ public class PieInDeliveryList
         _flourCountText.gameObject.SetActive(true);
         _flourReadyImage.gameObject.SetActive(true);
         _equialSign.gameObject.SetActive(true);
-        int num2 = SaveLoadController.ResourcesDictionary["WheatResource"];
+        int wheatCount = SaveLoadController.ResourcesDictionary["WheatResource"];
         // Group 0 is assumed to hold wheat; its count shows as stock/needed, e.g. "4/2".
-        int num3 = PiesData.ResourcesNeededDictionary[_pieId][0]["WheatResource"];
-        _flourCountText.text = num2.ToString() + "/" + num3.ToString();
+        int wheatNeeded = PiesData.ResourcesNeededDictionary[_pieId][0]["WheatResource"];
+        _flourCountText.text = wheatCount.ToString() + "/" + wheatNeeded.ToString();
         // Only one second-group ingredient has a slot; if that group held several, the last one
         // would overwrite the text and sprite.
         if (PiesData.ResourcesNeededDictionary[_pieId].Count == 2)
@@ -295,10 +295,10 @@ public class PieInDeliveryList
                 _resourceCountText.gameObject.SetActive(true);
                 _resourceReadyImage.gameObject.SetActive(true);
                 _resourceImage.sprite = Resources.Load<Sprite>("ResourcesWithStroke/" + entry.Key);
-                int num4 = SaveLoadController.ResourcesDictionary[entry.Key];
-                int val = entry.Value;
-                _resourceCountText.text = num4.ToString() + "/" + val.ToString();
-                if (num4 < val)
+                int resourceCount = SaveLoadController.ResourcesDictionary[entry.Key];
+                int resourceNeeded = entry.Value;
+                _resourceCountText.text = resourceCount.ToString() + "/" + resourceNeeded.ToString();
+                if (resourceCount < resourceNeeded)
                 {
                     _resourceReadyImage.sprite = _notEnoughResourcesImage;
                     HasEnoughResrources = false;
@@ -325,7 +325,7 @@ public class PieInDeliveryList
             _resourceReadyImage.gameObject.SetActive(false);
         }
         // The wheat mark checks stock against the needed amount.
-        if (SaveLoadController.ResourcesDictionary["WheatResource"] < num3)
+        if (SaveLoadController.ResourcesDictionary["WheatResource"] < wheatNeeded)
         {
             _flourReadyImage.sprite = _notEnoughResourcesImage;
             HasEnoughResrources = false;
