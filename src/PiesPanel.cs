@@ -47,11 +47,10 @@ public class PiesPanel : MonoBehaviour
         // so Add cannot collide.
         foreach (string pieName in SaveLoadController.PiesDictionary.Keys)
         {
-            Transform tr = PiesContainer.transform.Find(pieName);
-            if (tr)
+            Transform pieTransform = PiesContainer.transform.Find(pieName);
+            if (pieTransform)
             {
-                PieInPanel pip = new PieInPanel(pieName, tr.gameObject);
-                PiesDictionary.Add(pieName, pip);
+                PiesDictionary.Add(pieName, new PieInPanel(pieName, pieTransform.gameObject));
             }
         }
     }

@@ -15,15 +15,14 @@ public class PiesPanelButton : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		// Screen width and height map to the top-right corner in world space despite the variable
-		// name.
-		Vector3 bottomRight = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+		// Screen width and height map to the top-right corner in world space.
+		Vector3 topRight = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
 		RectTransform rt = (RectTransform)transform;
 		float height = rt.rect.height;
 		float width = rt.rect.width;
 		// Centres the panel against that corner, then moves it down by TopGap.
-		float y = bottomRight.y - (height / 2) - TopGap;
-		float x = bottomRight.x - (width / 2) - RightGap;
+		float y = topRight.y - (height / 2) - TopGap;
+		float x = topRight.x - (width / 2) - RightGap;
 		transform.position = new Vector3(x, y);
 	}
 
