@@ -46,20 +46,20 @@ public class RatingProgressPopup : Popup
 
         int curentRating = SaveLoadController.GetBakeryRating();
         int piesSoldCount = SaveLoadController.GetPiesSoldCount();
-        int currentIndex = -1;
-        int passedIndex = -1;
+        int nextRatingPiesSold = -1;
+        int currentRatingPiesSold = -1;
         foreach (KeyValuePair<int, int> keyValuePair in RatingData.PiesSoldRatingDictionary)
         {
             if (keyValuePair.Value == curentRating + 1)
             {
-                currentIndex = keyValuePair.Key;
+                nextRatingPiesSold = keyValuePair.Key;
             }
             if (keyValuePair.Value == curentRating)
             {
-                passedIndex = keyValuePair.Key;
+                currentRatingPiesSold = keyValuePair.Key;
             }
         }
-        if (currentIndex == -1)
+        if (nextRatingPiesSold == -1)
         {
             PiesCountTextField.text =  piesSoldCount.ToString();
         }

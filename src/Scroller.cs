@@ -99,8 +99,7 @@ public class Scroller : MonoBehaviour
             ScrollToPoint();
             return;
         }
-        var touch = touches[0];
-        ProcessTouch(touch);
+        ProcessTouch(touches[0]);
     }
 
     private void ProcessTouch(InputUtils.TouchInfo touch)

@@ -29,9 +29,9 @@ public class ShopHouseBtn : MonoBehaviour
 
     private void onFieldEvent(IEvent e)
     {
-        FieldEvent fe = (FieldEvent) e;
+        FieldEvent fieldEvent = (FieldEvent) e;
         // Only builds can make an explanation due, so other field events are ignored.
-        if (fe.Type == "buildType")
+        if (fieldEvent.Type == "buildType")
         {
             if (SaveLoadController.IsFieldBuilt(3) && !SaveLoadController.IsLemonadesLevelExplained())
             {
