@@ -87,7 +87,7 @@ public class SliceBagInDeliveryList
         GliveSliceToCustomer(_sliceId);
     }
 
-    private void GliveSliceToCustomer(int pieId)
+    private void GliveSliceToCustomer(int sliceId)
     {
         if (_customerGameObject.GetComponent<OrderingManScript>())
         {
@@ -129,11 +129,11 @@ public class SliceBagInDeliveryList
             _sliceKey = "CustomerTransportType" + _sliceType + _customerGameObject.GetComponent<TruckScript>().TruckId;
         }
         
-        int totalPieCount = SaveLoadController.GetSlicesCount(_sliceType);
+        int slicesCount = SaveLoadController.GetSlicesCount(_sliceType);
         // Shows the stock against a need of one, e.g. "3/1" when three slices are held.
-        _sliceCount.text = totalPieCount + "/1";
+        _sliceCount.text = slicesCount + "/1";
 
-        if (totalPieCount < 1)
+        if (slicesCount < 1)
         {
             _resourceReadyImage.sprite = _notEnoughResourcesImage;
             HasEnoughResrources = false;
@@ -155,7 +155,7 @@ public class SliceBagInDeliveryList
 
         // Ready means at least one slice is in stock, the same test that sets the resource flags
         // above.
-        IsReady = totalPieCount >= 1;
+        IsReady = slicesCount >= 1;
         _redyText.SetActive(false);
     }
 

@@ -25,7 +25,7 @@ public class SliceInStock : MonoBehaviour
     {
         UpdateSprite();
 
-        if (!isLemonadeAvailable())
+        if (!isSliceAvailable())
         {
             SliceCount.text = "0";
         }
@@ -37,7 +37,7 @@ public class SliceInStock : MonoBehaviour
 
     public void UpdateSprite()
     {
-        if (!isLemonadeAvailable())
+        if (!isSliceAvailable())
         {
             SliceImage.color = new Color32(0, 0, 0, 130);
         }
@@ -47,7 +47,7 @@ public class SliceInStock : MonoBehaviour
         }
     }
 
-    bool isLemonadeAvailable()
+    bool isSliceAvailable()
     {
         if (Key == SliceKey.slice0)
         {
