@@ -96,8 +96,8 @@ public class StoveScript : MonoBehaviour
         }
 
                
-        GameObject _cloudEffect = (GameObject)Resources.Load("CloudEffectPie");
-        GameObject cloudEffect = (GameObject)Instantiate(_cloudEffect, new Vector3(0, 0, 0), Quaternion.identity);
+        GameObject cloudEffectPrefab = (GameObject)Resources.Load("CloudEffectPie");
+        GameObject cloudEffect = Instantiate(cloudEffectPrefab, new Vector3(0, 0, 0), Quaternion.identity);
         cloudEffect.transform.parent = _pieImage.transform.parent;
         cloudEffect.transform.localPosition = new Vector3(_pieImage.transform.localPosition.x, _pieImage.transform.localPosition.y, _pieImage.transform.localPosition.z - 1f);
 
@@ -131,7 +131,7 @@ public class StoveScript : MonoBehaviour
         _pieImage.gameObject.SetActive(false);
         
         DropResource.GetComponent<DropResource>().ColletctDelay = 0;
-        GameObject pie = (GameObject)Instantiate(DropResource, new Vector3(_pieImage.transform.position.x, _pieImage.transform.position.y, DropResource.transform.position.z), Quaternion.identity);
+        GameObject pie = Instantiate(DropResource, new Vector3(_pieImage.transform.position.x, _pieImage.transform.position.y, DropResource.transform.position.z), Quaternion.identity);
 
 		pie.GetComponent<DropResource> ().Customer = _customerGameObject;
 		pie.GetComponent<DropResource> ().PieKey = _pieToBakeId;

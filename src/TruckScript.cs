@@ -176,11 +176,10 @@ public class TruckScript : ObjectWithTimer
             CoinIcon.gameObject.SetActive(false);
         }
 
-        // Despite its name this is true when the truck is not working.
-        var isWorking = State != WorkingState;
-        if (OrderPopupImage.gameObject.activeSelf != isWorking)
+        var isNotWorking = State != WorkingState;
+        if (OrderPopupImage.gameObject.activeSelf != isNotWorking)
         {
-            OrderPopupImage.gameObject.SetActive(isWorking && !_readyToDeliver && !_deliveryListOpened);
+            OrderPopupImage.gameObject.SetActive(isNotWorking && !_readyToDeliver && !_deliveryListOpened);
         }
         
 
@@ -328,11 +327,11 @@ public class TruckScript : ObjectWithTimer
     }
     void DropHeart(int count)
     {
-        var coinPrefab = (GameObject)Resources.Load("HeartReward");
+        var heartPrefab = (GameObject)Resources.Load("HeartReward");
         for (int i = 0; i < count; i++)
         {
-            var rewardGameObject = (GameObject) Instantiate(coinPrefab,
-                new Vector3(transform.position.x, transform.position.y, coinPrefab.transform.position.z),
+            var rewardGameObject = Instantiate(heartPrefab,
+                new Vector3(transform.position.x, transform.position.y, heartPrefab.transform.position.z),
                 Quaternion.identity);
             rewardGameObject.GetComponent<HeartReward>().Collect();
         }
@@ -346,15 +345,14 @@ public class TruckScript : ObjectWithTimer
         // For example 125 seconds left shows as "00:02:05"; hours above 23 are not shown since
         // only the Hours part is used.
         TimeSpan t = TimeSpan.FromSeconds(SecondsLeft);
-        var hms = String.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds);
-        ProgressText.text = hms;
+        ProgressText.text = String.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds);
         SetTransportSprites();
     }
 
     private void DropCoin(int rewardValue)
     {
         var coinPrefab = (GameObject)Resources.Load("CoinReward");
-        var rewardGameObject = (GameObject)Instantiate(coinPrefab, new Vector3(transform.position.x, transform.position.y, coinPrefab.transform.position.z), Quaternion.identity);
+        var rewardGameObject = Instantiate(coinPrefab, new Vector3(transform.position.x, transform.position.y, coinPrefab.transform.position.z), Quaternion.identity);
         
         rewardGameObject.GetComponent<CoinBase>().CoinValue = rewardValue;
         if (TutorialController.GetTutorialStep() == 5)
@@ -468,8 +466,8 @@ public class TruckScript : ObjectWithTimer
 	
 	public void SowPieReceivedEffect(int pieKey)
 	{
-		GameObject _addPieEffect = Resources.Load <GameObject> ("PieAddEffect");
-		var addPieEffect = (GameObject)Instantiate(_addPieEffect, new Vector3(transform.position.x, transform.position.y, _addPieEffect.transform.position.z), 
+		GameObject addPieEffectPrefab = Resources.Load <GameObject> ("PieAddEffect");
+		var addPieEffect = Instantiate(addPieEffectPrefab, new Vector3(transform.position.x, transform.position.y, addPieEffectPrefab.transform.position.z), 
 			Quaternion.identity);
 		
 		addPieEffect.GetComponent<CollectedValueTextEffect>().EffectTime =2f;
@@ -498,7 +496,7 @@ public class TruckScript : ObjectWithTimer
 	{
 		var truckOrderName = "TruckOrderType" + TruckId;
 
-		int orderIsNotReady = 0;	
+		int readyPieTypesCount = 0;	
 
 		for (int i = 0; i < OrdersManager.GetPieTypesCountInOrder(truckOrderName); i++) 
 		{
@@ -507,12 +505,12 @@ public class TruckScript : ObjectWithTimer
 				
 			if (piesProducts == piesOrdersPieCount) 
 			{ 
-				orderIsNotReady ++;
+				readyPieTypesCount ++;
 			}
 		}
 		CloseDeliveryList ();
 
-		if (orderIsNotReady == OrdersManager.GetPieTypesCountInOrder(truckOrderName) - 1) 
+		if (readyPieTypesCount == OrdersManager.GetPieTypesCountInOrder(truckOrderName) - 1) 
 		{	
 			HidePopup ();
 		}
