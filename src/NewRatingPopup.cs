@@ -98,8 +98,8 @@ public class NewRatingPopup : Popup {
 		int rating = SaveLoadController.GetBakeryRating();
 		if(BakeriesRatingData.RatingTruckDictionary.ContainsKey(rating))
 		{
-			int trId = BakeriesRatingData.RatingTruckDictionary [rating];
-			NewVehiclePopup.Instance().Show("New vehicle!", trId);
+			int truckId = BakeriesRatingData.RatingTruckDictionary [rating];
+			NewVehiclePopup.Instance().Show("New vehicle!", truckId);
 		}
 	}
 
@@ -138,8 +138,7 @@ public class NewRatingPopup : Popup {
 			ResourceReward.SetActive (false);
 			// The skin sprite is loaded from Resources as "PeopleAvatars/man" + rewardValue, e.g.
 			// "man7".
-			Sprite image = Resources.Load<Sprite>("PeopleAvatars/man" + rewardValue);
-			CustomerSkinImage.sprite = image;
+			CustomerSkinImage.sprite = Resources.Load<Sprite>("PeopleAvatars/man" + rewardValue);
 			CustomerSkinRewardGameObject.SetActive (true);
 			FairReward.SetActive (false);
 			break;
