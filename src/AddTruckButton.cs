@@ -27,7 +27,7 @@ public class AddTruckButton : MonoBehaviour {
 	}
 
 	public void UpdateState (IEvent e = null) {
-		var showButton = 5 > SaveLoadController.GetOpenedTrucksCount();
+		var showButton = HomeSceneController.MaxTrucksCount > SaveLoadController.GetOpenedTrucksCount();
 		gameObject.SetActive(showButton);
 		if (!showButton) {
 			return;
@@ -36,7 +36,7 @@ public class AddTruckButton : MonoBehaviour {
 		// The new vehicle id maps to a rating key, and that key maps to a pies-sold threshold; if
 		// either lookup fails the label keeps its old text.
 		var newTransportId = SaveLoadController.GetOpenedTrucksCount() + 1;
-		if (newTransportId <= 5) {
+		if (newTransportId <= HomeSceneController.MaxTrucksCount) {
 			var keyForRatingDictyonary = -1;
 			foreach (var entry in BakeriesRatingData.RatingTruckDictionary) {
 				if (entry.Value == newTransportId) {
