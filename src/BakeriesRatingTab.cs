@@ -32,13 +32,13 @@ public class BakeriesRatingTab : MonoBehaviour {
         // placeholder, shown as -1 with no title.
         for (int i = 0; i < BakeriesRatingFields.Count; i++)
         {
-            var highestBakeryKeyValue = BakeryRatingController.Instance().GetHighestRatedBakery(ratingTempList);
-            ratingTempList.Remove(highestBakeryKeyValue);
+            var highestBakery = BakeryRatingController.Instance().GetHighestRatedBakery(ratingTempList);
+            ratingTempList.Remove(highestBakery);
 
-            BakeriesRatingFields[i].Title.text = (i + 1) + " " + highestBakeryKeyValue.Title;
-            BakeriesRatingFields[i].Rating.text = highestBakeryKeyValue.Rating.ToString();
+            BakeriesRatingFields[i].Title.text = (i + 1) + " " + highestBakery.Title;
+            BakeriesRatingFields[i].Rating.text = highestBakery.Rating.ToString();
 
-            if (highestBakeryKeyValue.isUser)
+            if (highestBakery.isUser)
             {
                 BakeriesRatingFields[i].Title.color = new Color32(255, 255, 255, 255);
                 BakeriesRatingFields[i].Rating.color = new Color32(255, 255, 255, 255);

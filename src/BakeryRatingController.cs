@@ -358,7 +358,7 @@ public class BakeryRatingController : MonoBehaviour
     /// unless a later one is the user, so the player ranks above made-up bakeries with the same
     /// rating.
     /// </summary>
-    public BakeriesRatingData.BakeryData GetHighestRatedBakery(List<BakeriesRatingData.BakeryData> ratingsDict)
+    public BakeriesRatingData.BakeryData GetHighestRatedBakery(List<BakeriesRatingData.BakeryData> ratings)
     {
         BakeriesRatingData.BakeryData highestBakery = new BakeriesRatingData.BakeryData()
         {
@@ -366,7 +366,7 @@ public class BakeryRatingController : MonoBehaviour
             Rating = -1
         };
 
-        foreach (BakeriesRatingData.BakeryData bakeryData in ratingsDict)
+        foreach (BakeriesRatingData.BakeryData bakeryData in ratings)
         {
 
             if (bakeryData.Rating >= highestBakery.Rating)
@@ -434,10 +434,10 @@ public class BakeryRatingController : MonoBehaviour
 
         for (int i = 0; i < 10; i++)
         {
-            var highestBakeryKeyValue = Instance().GetHighestRatedBakery(ratingTempList);
-            ratingTempList.Remove(highestBakeryKeyValue);
+            var highestBakery = Instance().GetHighestRatedBakery(ratingTempList);
+            ratingTempList.Remove(highestBakery);
 
-            if (highestBakeryKeyValue.isUser)
+            if (highestBakery.isUser)
             {
                 return i + 1;
             }
@@ -454,14 +454,11 @@ public class BakeryRatingController : MonoBehaviour
     {
         int rating = SaveLoadController.GetBakeryRating();
 
-        foreach (KeyValuePair<int, int> je in BakeriesRatingData.PiesSoldRatingDictionary)
+        foreach (KeyValuePair<int, int> entry in BakeriesRatingData.PiesSoldRatingDictionary)
         {
-            if (je.Value == rating + 1)
+            if (entry.Value == rating + 1)
             {
-                int piesForNewRating = je.Key;
-                int diff = piesForNewRating - piesSold;
-
-                return diff;
+                return entry.Key - piesSold;
             }
         }
         return 0;
