@@ -27,7 +27,7 @@ public class BuyNewBuildingPopup : Popup
     public Text Speed;
     public Text Capacity;
 
-    int _truckKey;
+    int _buildingKey;
 
     /// <summary>
     /// Looks up the scene instance lazily and returns null if none exists.
@@ -59,7 +59,7 @@ public class BuyNewBuildingPopup : Popup
         Speed.text = speed.ToString() + " coins/min";
         Capacity.text = capacity.ToString() + " coins\ncapacity";
         BuyPriceText.text = "Buy " + BuxPricesData.AddBuildingPriceDyctionary[buildingKey];
-        _truckKey = buildingKey;
+        _buildingKey = buildingKey;
         // An unaffordable price is dimmed to 70% alpha, but the button stays clickable and
         // OnBuyClicked sends the player to the shop.
         if (SaveLoadController.GetTotalBux() < BuxPricesData.AddBuildingPriceDyctionary[buildingKey])
@@ -100,12 +100,12 @@ public class BuyNewBuildingPopup : Popup
     void UpdateHeartsNeededText(int id)
     {
         int hearts = -1;
-        foreach (var obj in BakeriesRatingData.RatingBuildingDictionary)
+        foreach (var entry in BakeriesRatingData.RatingBuildingDictionary)
         {
 
-            if (obj.Value == id)
+            if (entry.Value == id)
             {
-                hearts = obj.Key;
+                hearts = entry.Key;
 
             }
         }
@@ -113,12 +113,12 @@ public class BuyNewBuildingPopup : Popup
         if (hearts == -1)
             return;
 
-        foreach (var obj in BakeriesRatingData.PiesSoldRatingDictionary)
+        foreach (var entry in BakeriesRatingData.PiesSoldRatingDictionary)
         {
-            if (obj.Value == hearts)
+            if (entry.Value == hearts)
             {
                 // Example: threshold 50 with 35 pies sold gives "get 15 hearts".
-                ExplanationText.text = "Buy it now or get " + (obj.Key - SaveLoadController.GetPiesSoldCount()) + " hearts";
+                ExplanationText.text = "Buy it now or get " + (entry.Key - SaveLoadController.GetPiesSoldCount()) + " hearts";
           
             }
 
@@ -138,11 +138,11 @@ public class BuyNewBuildingPopup : Popup
     void OnBuyClicked()
     {
         // The balance is checked again at click time because it may have changed since Show.
-        if (SaveLoadController.GetTotalBux() >= BuxPricesData.AddBuildingPriceDyctionary[_truckKey])
+        if (SaveLoadController.GetTotalBux() >= BuxPricesData.AddBuildingPriceDyctionary[_buildingKey])
         {
-            SaveLoadController.SpendBux(BuxPricesData.AddBuildingPriceDyctionary[_truckKey]);
-           HomeSceneController.Instance().AddNewBuilding(_truckKey);
-            ShowNumberEffect(transform.position, BuxPricesData.AddBuildingPriceDyctionary[_truckKey]);
+            SaveLoadController.SpendBux(BuxPricesData.AddBuildingPriceDyctionary[_buildingKey]);
+           HomeSceneController.Instance().AddNewBuilding(_buildingKey);
+            ShowNumberEffect(transform.position, BuxPricesData.AddBuildingPriceDyctionary[_buildingKey]);
 			GameAnalyticsSDK.GameAnalytics.NewDesignEvent(AnalyticsEvents.BUX_SPENT + AnalyticsEvents.TO_BUY_BUILDING);
         }
         else
@@ -156,9 +156,9 @@ public class BuyNewBuildingPopup : Popup
 
     void ShowNumberEffect(Vector3 position, int count)
     {
-        GameObject tmpEffect = Resources.Load<GameObject>("SpendBuxEffect");
+        GameObject effectPrefab = Resources.Load<GameObject>("SpendBuxEffect");
         // Keeps the prefab's own z so the effect stays at its designed depth.
-        GameObject effect = Instantiate(tmpEffect, new Vector3(position.x, position.y, tmpEffect.transform.position.z), Quaternion.identity) as GameObject;
+        GameObject effect = Instantiate(effectPrefab, new Vector3(position.x, position.y, effectPrefab.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         effect.GetComponentInChildren<Text>().text = "- " + count;
     }

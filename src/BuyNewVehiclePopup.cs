@@ -73,22 +73,22 @@ public class BuyNewVehiclePopup : Popup
         // Finds the rating that unlocks this truck, then the pies-sold threshold for it. When
         // several entries match, the last one wins.
         int hearts = -1;
-        foreach (var obj in BakeriesRatingData.RatingTruckDictionary)
+        foreach (var entry in BakeriesRatingData.RatingTruckDictionary)
         {
 
-            if (obj.Value == truckKey)
+            if (entry.Value == truckKey)
             {
-                hearts = obj.Key;
+                hearts = entry.Key;
 
             }
         }
 
-        foreach (var obj in BakeriesRatingData.PiesSoldRatingDictionary)
+        foreach (var entry in BakeriesRatingData.PiesSoldRatingDictionary)
         {
-            if (obj.Value == hearts)
+            if (entry.Value == hearts)
             {
                 // Example: threshold 80 with 60 pies sold gives "get 20 hearts".
-                ExplanationText.text = "Buy it now or get " + (obj.Key - SaveLoadController.GetPiesSoldCount()) + " hearts";
+                ExplanationText.text = "Buy it now or get " + (entry.Key - SaveLoadController.GetPiesSoldCount()) + " hearts";
      
             }
 
@@ -143,8 +143,8 @@ public class BuyNewVehiclePopup : Popup
 
     void ShowNumberEffect(Vector3 position, int count)
     {
-        GameObject tmpEffect = Resources.Load<GameObject>("SpendBuxEffect");
-        GameObject effect = Instantiate(tmpEffect, new Vector3(position.x, position.y, tmpEffect.transform.position.z), Quaternion.identity) as GameObject;
+        GameObject effectPrefab = Resources.Load<GameObject>("SpendBuxEffect");
+        GameObject effect = Instantiate(effectPrefab, new Vector3(position.x, position.y, effectPrefab.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         effect.GetComponentInChildren<Text>().text = "- " + count;
     }
