@@ -101,16 +101,14 @@ public class CoinReward : CoinBase
     private void AddCloudEffect()
     {
         var cloudEffectPrefab = (GameObject)Resources.Load("CloudEffect"); 
-        var spawnPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-
-        var spawnedEffect = ((GameObject)Instantiate(cloudEffectPrefab, spawnPos, Quaternion.identity));
+        Instantiate(cloudEffectPrefab, transform.position, Quaternion.identity);
     }
 
     private void AddBurstCoins(int count)
     {
         for (int i = 0; i < count; i++)
         {
-            GameObject dummyBurstCoin = (GameObject)Instantiate(DummyBurstCoin,
+            GameObject dummyBurstCoin = Instantiate(DummyBurstCoin,
                 new Vector3(transform.position.x + Random.Range(-1f, 1f), transform.position.y + Random.Range(-1f, 1f), DummyBurstCoin.transform.position.z), 
                 Quaternion.identity);
 
@@ -127,8 +125,8 @@ public class CoinReward : CoinBase
         Vector3 pointScreen = HomeSceneController.Instance().Camera.ScreenCamera.WorldToScreenPoint(new Vector3(transform.position.x, transform.position.y));
         Vector3 pointWorld = HomeSceneController.Instance().GuiCamera.ScreenCamera.ScreenToWorldPoint(pointScreen);
 
-        GameObject k = (GameObject)Instantiate(_collectedValueTextField, new Vector3(pointWorld.x, pointWorld.y), Quaternion.identity);
-        k.GetComponentInChildren<Text>().text = "+ " + CoinValue;
+        GameObject valueText = Instantiate(_collectedValueTextField, new Vector3(pointWorld.x, pointWorld.y), Quaternion.identity);
+        valueText.GetComponentInChildren<Text>().text = "+ " + CoinValue;
     }
 
 

@@ -51,9 +51,8 @@ public class CoinScript : CoinBase {
         SaveLoadController.AddCoins(CoinValue);
         Collect();
         // Spawns the floating "+value" label at the coin's x and y, using the prefab's own z.
-        var sGameObjectPath = "CollectedValue";
-        var pGameObject = Resources.Load<GameObject>(sGameObjectPath);
-        var valueGameObject = (GameObject)Instantiate(pGameObject, new Vector3(transform.position.x, transform.position.y, pGameObject.transform.position.z), Quaternion.identity);
+        var valuePrefab = Resources.Load<GameObject>("CollectedValue");
+        var valueGameObject = Instantiate(valuePrefab, new Vector3(transform.position.x, transform.position.y, valuePrefab.transform.position.z), Quaternion.identity);
         valueGameObject.GetComponentInChildren<UnityEngine.UI.Text>().text = "+" + CoinValue;        
     }
 }

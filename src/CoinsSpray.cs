@@ -21,7 +21,7 @@ public class CoinsSpray : MonoBehaviour
         {
 
             var randomPosition = new Vector2(Random.Range(-offSetRange, offSetRange), Random.Range(-offSetRange, offSetRange));
-            var spawnedCoin = Instantiate(CoinPrefab, (Vector2)transform.position + randomPosition, Quaternion.identity);
+            Instantiate(CoinPrefab, (Vector2)transform.position + randomPosition, Quaternion.identity);
 
         }
 
