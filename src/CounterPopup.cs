@@ -141,7 +141,7 @@ public class CounterPopup : Popup
 	public void OnPlumButtonclicked()
 	{
 
-		HomeSceneController.Instance().OnStartSlicesClicked("slice0");
+		HomeSceneController.Instance().OnStartSlicesClicked(SaveLoadController.PLUM_SLICE_ID);
 
         Close();
     }
@@ -149,14 +149,14 @@ public class CounterPopup : Popup
 	public void OnCranberryButtonclicked()
 	{
 
-		HomeSceneController.Instance().OnStartSlicesClicked("slice1");
+		HomeSceneController.Instance().OnStartSlicesClicked(SaveLoadController.CRANBERRY_SLICE_ID);
 
 		Close();
 	}
 
 	public void OnCarrotButtonclicked()
 	{
-		HomeSceneController.Instance().OnStartSlicesClicked("slice2");
+		HomeSceneController.Instance().OnStartSlicesClicked(SaveLoadController.CARROT_SLICE_ID);
 
 		Close();
 	}
@@ -166,7 +166,7 @@ public class CounterPopup : Popup
 	{
 		// Banana unlocks at 15 lemonades sold and strawberry at 30. Example: 20 sold shows banana
 		// only.
-		if (SaveLoadController.GetLemonadesSoldCount() >= 15) 
+		if (SaveLoadController.GetLemonadesSoldCount() >= SaveLoadController.BANANA_LEM_AVAILABLE_FROM) 
 		{
 			BananaLemonadeButton.gameObject.SetActive (true);
 
@@ -180,7 +180,7 @@ public class CounterPopup : Popup
 
 		}
 
-		if (SaveLoadController.GetLemonadesSoldCount() >= 30) 
+		if (SaveLoadController.GetLemonadesSoldCount() >= SaveLoadController.STRAWBERRY_LEM_AVAILABLE_FROM) 
 		{
 			StrawberryLemonadeButton.gameObject.SetActive (true);
 
@@ -209,7 +209,7 @@ public class CounterPopup : Popup
 	public void OnAppleButtonClicked()
 	{
 		
-		HomeSceneController.Instance().OnStartLemonadeLevelClicked("lem0");
+		HomeSceneController.Instance().OnStartLemonadeLevelClicked(SaveLoadController.APPLE_LEMONADE_ID);
 
 		// Only hides the arrows. The explained flag is not set in this class.
 		if (SaveLoadController.IsFieldBuilt (3)) 
@@ -226,14 +226,14 @@ public class CounterPopup : Popup
 
 	public void OnBananaButtonclicked()
 	{
-		HomeSceneController.Instance().OnStartLemonadeLevelClicked("lem1");
+		HomeSceneController.Instance().OnStartLemonadeLevelClicked(SaveLoadController.BANANA_LEMONADE_ID);
 
         Close();
 	}
 
 	public void OnStrawberryButtonclicked()
 	{
-		HomeSceneController.Instance().OnStartLemonadeLevelClicked("lem2");
+		HomeSceneController.Instance().OnStartLemonadeLevelClicked(SaveLoadController.STRAWBERRY_LEMONADE_ID);
 
         Close();
 	}

@@ -52,9 +52,9 @@ public class LemonadeInInStock : MonoBehaviour {
 		if(Key == Lemonadekey.lem0){
 			return SaveLoadController.IsFieldBuilt (3);
 		}else if(Key == Lemonadekey.lem1){
-			return SaveLoadController.GetLemonadesSoldCount() >= 15;
+			return SaveLoadController.GetLemonadesSoldCount() >= SaveLoadController.BANANA_LEM_AVAILABLE_FROM;
 		}else if(Key == Lemonadekey.lem2){
-			return SaveLoadController.GetLemonadesSoldCount() >= 30;
+			return SaveLoadController.GetLemonadesSoldCount() >= SaveLoadController.STRAWBERRY_LEM_AVAILABLE_FROM;
 		}
 
 		return false;
