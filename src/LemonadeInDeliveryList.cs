@@ -64,11 +64,11 @@ public class LemonadeInDeliveryList
         else
         {
             HomeSceneController.Instance().CloseAllWindows();
-            GiveLemonade((_lemondaeId));
+            GiveLemonade(_lemondaeId);
         }
     }
 
-    private void GiveLemonade(int pieId)
+    private void GiveLemonade(int lemonadeId)
     {
         if (_customerGameObject.GetComponent<OrderingManScript>())
         {
@@ -82,9 +82,9 @@ public class LemonadeInDeliveryList
         _sellButton.interactable = !_isSelling;
     }
 
-    public void Update(string lemoNadeType, GameObject customerGameObject)
+    public void Update(string lemonadeType, GameObject customerGameObject)
     {
-        _lemonadeType = lemoNadeType;
+        _lemonadeType = lemonadeType;
         // The type string is expected to start with a three-character prefix such as "lem",
         // followed by a number. Anything else throws FormatException.
         _lemondaeId = System.Convert.ToInt32(_lemonadeType.Substring(3));
@@ -97,17 +97,17 @@ public class LemonadeInDeliveryList
         {
             // A customer with OrderingManScript takes the man key. If it also has TruckScript, the
             // truck key overwrites it.
-            _lemonadeKey = "CustomerManType" + _lemonadeType + _customerGameObject.GetComponent<OrderingManScript>().Id;
+            _lemonadeKey = SaveLoadController.CUSTOMER_MAN_TYPE + _lemonadeType + _customerGameObject.GetComponent<OrderingManScript>().Id;
             _isManOrder = true;
         }
         if (_customerGameObject.GetComponent<TruckScript>())
         {
-            _lemonadeKey = "CustomerTransportType" + _lemonadeType + _customerGameObject.GetComponent<TruckScript>().TruckId;
+            _lemonadeKey = SaveLoadController.CUSTOMER_TRANSPORT_TYPE + _lemonadeType + _customerGameObject.GetComponent<TruckScript>().TruckId;
         }
-        int _resourceCount = SaveLoadController.GetLemonadesCount(_lemonadeType);
+        int lemonadeCount = SaveLoadController.GetLemonadesCount(_lemonadeType);
         // Each order needs exactly one lemonade, so the count is shown against 1.
-        _lemonadesCount.text = "" + _resourceCount + "/" + 1;
-        if (_resourceCount < 1)
+        _lemonadesCount.text = "" + lemonadeCount + "/" + 1;
+        if (lemonadeCount < 1)
         {
             _resourceReadyImage.sprite = _notEnoughResourcesImage;
             HasEnoughResrources = false;
@@ -124,7 +124,7 @@ public class LemonadeInDeliveryList
         {
             _sellButton.GetComponent<Image>().sprite = GetItSprite;
         }
-        IsReady = _resourceCount >= 1;
+        IsReady = lemonadeCount >= 1;
         _redyText.SetActive(false);
     }
     public void SetActive(bool active)
