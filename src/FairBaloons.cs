@@ -50,8 +50,8 @@ public class FairBaloons : MonoBehaviour
 
 	private void SpawnBalloon()
 	{
-		Vector3 arrow = SpawnPositions[UnityEngine.Random.Range(0, SpawnPositions.Count)];
+		Vector3 spawnPosition = SpawnPositions[UnityEngine.Random.Range(0, SpawnPositions.Count)];
 		
-		Instantiate( FairBalloon, arrow, Quaternion.identity);
+		Instantiate( FairBalloon, spawnPosition, Quaternion.identity);
 	}
 }

@@ -10,7 +10,7 @@ public class FairBtn : MonoBehaviour
 	{
 		// Takes the world position of the top-right screen corner so the button can be anchored
 		// there.
-		Vector3 screenSize = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+		Vector3 topRightCorner = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
 		
 		var rectTransform = (RectTransform) transform;
 		
@@ -18,8 +18,8 @@ public class FairBtn : MonoBehaviour
 		var width = rectTransform.rect.width;
 		
 		// Places the centre half a size inside the corner, with TopGap below the top edge.
-		var yOffset = screenSize.y - height / 2 - TopGap;
-		var xOffset = screenSize.x - width / 2;
+		var yOffset = topRightCorner.y - height / 2 - TopGap;
+		var xOffset = topRightCorner.x - width / 2;
 		
 		transform.position = new Vector3(xOffset, yOffset);
 		

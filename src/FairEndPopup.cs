@@ -7,10 +7,10 @@ public class FairEndPopup : MonoBehaviour {
     void Awake()
     {
         //显示正确的位置
-        Vector3 newPosition = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
-        Vector3 newPosition2 = LevelCamera.Instance().ScreenToWorldPoint(Vector3.zero);
+        Vector3 topRightCorner = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+        Vector3 bottomLeftCorner = LevelCamera.Instance().ScreenToWorldPoint(Vector3.zero);
 
-        transform.position = new Vector3(newPosition.x + newPosition2.x, newPosition.y + newPosition2.y, transform.position.z);
+        transform.position = new Vector3(topRightCorner.x + bottomLeftCorner.x, topRightCorner.y + bottomLeftCorner.y, transform.position.z);
         // Clearing first keeps Close registered exactly once.
         OkButton.onClick.RemoveAllListeners();
         OkButton.onClick.AddListener(Close);
