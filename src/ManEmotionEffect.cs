@@ -28,8 +28,8 @@ public class ManEmotionEffect : MonoBehaviour {
 
 	private void MoveToGuiLayer() {
 		Vector3 screenposition = HomeSceneController.Instance().Camera.ScreenCamera.WorldToScreenPoint(transform.position);
-		Vector3 mouseToGameCoordinates = HomeSceneController.Instance().GuiCamera.ScreenCamera.ScreenToWorldPoint(screenposition);
-		transform.position = mouseToGameCoordinates;
+		Vector3 guiPosition = HomeSceneController.Instance().GuiCamera.ScreenCamera.ScreenToWorldPoint(screenposition);
+		transform.position = guiPosition;
 		gameObject.layer = 5;
 	}
 
