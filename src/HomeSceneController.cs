@@ -183,7 +183,7 @@ public class HomeSceneController : MonoBehaviour {
     {
         GooglePlayGames.PlayGamesPlatform.Activate();
 
-        var FieldsGO = GameObject.FindGameObjectWithTag("FieldsGameObject");
+        var fieldsParent = GameObject.FindGameObjectWithTag("FieldsGameObject");
 
         PieSpritesDictionary.Clear();
 
@@ -208,16 +208,16 @@ public class HomeSceneController : MonoBehaviour {
 
         // The fields parent is pinned before field positions are read, because
         // SetMaxScrollPosition derives the scroll limit from the tenth field's y.
-        if (FieldsGO != null)
+        if (fieldsParent != null)
         {
-            FieldsGO.transform.position = new Vector2(FieldsGO.transform.position.x, 8.03f);
+            fieldsParent.transform.position = new Vector2(fieldsParent.transform.position.x, 8.03f);
         }
 
         FieldList = new List<GameObject>(GameObject.FindGameObjectsWithTag("field"));
         // Sorts numerically on the text after the first five characters, so a name like "field10"
         // gives 10 and comes after 9 rather than after 1 as in string order. Any name without an
         // integer there makes int.Parse throw.
-        FieldList = FieldList.OrderBy(tile => int.Parse(tile.gameObject.name.Substring(5))).ToList<GameObject>();
+        FieldList = FieldList.OrderBy(field => int.Parse(field.gameObject.name.Substring(5))).ToList<GameObject>();
 
         EventsBus.AddEventListener(typeof (FieldEvent), OnFieldEvent);
         EventsBus.AddEventListener(typeof (PiesUpdateEvent), OnPiesSoldCountUpdated);
@@ -271,18 +271,18 @@ public class HomeSceneController : MonoBehaviour {
     {
         // Step 3 reveals the truck panel hidden in PrepareScene, step 9 asks for the bakery name,
         // and step 13 shows the first fair building as buildable.
-        var Event = (TutorialStepUpdated)e;
-        if (Event.StepID == 3)
+        var stepEvent = (TutorialStepUpdated)e;
+        if (stepEvent.StepID == 3)
         {
             TurcksPanel.SetActive(true);
         }
         else
-        if (Event.StepID == 9)
+        if (stepEvent.StepID == 9)
         {
             EnterBakeryNamePopup.Instance().Show();
         }
         else
-        if (Event.StepID == 13)
+        if (stepEvent.StepID == 13)
         {
             BuildingList[0].SetUnbuildImage();
         }
@@ -322,9 +322,9 @@ public class HomeSceneController : MonoBehaviour {
 
         // All buildings are reset to unbuilt, then the first N are built and resumed; N must not
         // exceed BuildingList.Count.
-        foreach (var build in BuildingList)
+        foreach (var building in BuildingList)
         {
-            build.SetUnbuildImage();
+            building.SetUnbuildImage();
         }
 
         for (int i = 0; i < BakeryRatingController.Instance().GetMaxOpenedBuildingId(); i++)
@@ -336,22 +336,19 @@ public class HomeSceneController : MonoBehaviour {
         SaleControllerInstance.ActivateTimers();
 
         // Exactly ten fields are expected; FieldList[i - 1] is field number i.
-        for (int i = 1; i <= 10; i++)
+        for (int i = 1; i <= SaveLoadController.MaxFields; i++)
         {
-            var field = FieldList[i - 1].GetComponent<FieldScript>();
-
-            field.OnSceneActivate();
+            FieldList[i - 1].GetComponent<FieldScript>().OnSceneActivate();
         }
-        var stove = Stove.GetComponent<StoveScript>();
-        stove.Activate();
+        Stove.GetComponent<StoveScript>().Activate();
 
         // Every truck is hidden first so that only the first GetOpenedTrucksCount trucks end up
         // visible.
-        foreach (var tr in TrucksList)
+        foreach (var truck in TrucksList)
         {
-            if (tr.activeSelf)
+            if (truck.activeSelf)
             {
-                tr.SetActive(false);
+                truck.SetActive(false);
             }
         }
 
@@ -363,9 +360,7 @@ public class HomeSceneController : MonoBehaviour {
                 TrucksList[i].SetActive(true);
             }
 
-            var trucks = TrucksList[i].GetComponent<TruckScript>();
-
-            trucks.Activate();
+            TrucksList[i].GetComponent<TruckScript>().Activate();
 
             // The add button sits 3 units right of the last opened truck; with 2 opened it lands
             // at TrucksList[1].x + 3.
@@ -425,29 +420,29 @@ public class HomeSceneController : MonoBehaviour {
     public void SowResourcesSpendForBake(string resKey, float resGap)
     {
         GameObject resSpendEffectPref = Resources.Load<GameObject>("ResourcesAddEffect");
-        GameObject resEffect = (GameObject)Instantiate(resSpendEffectPref, new Vector3(Stove.transform.position.x + resGap, Stove.transform.position.y, resSpendEffectPref.transform.position.z), Quaternion.identity);
+        GameObject resEffect = Instantiate(resSpendEffectPref, new Vector3(Stove.transform.position.x + resGap, Stove.transform.position.y, resSpendEffectPref.transform.position.z), Quaternion.identity);
         resEffect.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
         resEffect.GetComponentInChildren<SpriteRenderer>().sprite = Resources.Load<Sprite>("ResourcesWithStroke/" + resKey);
         resEffect.GetComponentInChildren<Text>().color = Color.white;
         resEffect.GetComponentInChildren<Text>().fontSize = 96;
         resEffect.GetComponentInChildren<Text>().text = "-2";
-        if (resKey == "WheatResource")
+        if (resKey == SaveLoadController.WheatResource)
             resEffect.GetComponentInChildren<Text>().text = "-1";
     }
 
     void DropResourcesFromField()
     {
-        var fieldGO = new Vector3();
+        var dropPosition = new Vector3();
 
         // Field id 0 is the mill, so its rewards drop from the mill; every other field's drop from
         // the stove.
         if (SaveLoadController.LastPlayedFieldId == 0)
         {
-            fieldGO = Mill.transform.position;
+            dropPosition = Mill.transform.position;
         }
         else
         {
-            fieldGO = Stove.transform.position;
+            dropPosition = Stove.transform.position;
         }
 
         foreach (var resKey in SaveLoadController.ResourcesToDrop)
@@ -456,14 +451,12 @@ public class HomeSceneController : MonoBehaviour {
             // spawner sets its own value first because the last one written persists.
             this.DropResource.GetComponent<DropResource>().ColletctDelay = 1f;
             var droppedResource =
-                (GameObject)
                 Instantiate(this.DropResource,
-                            new Vector3(fieldGO.x, fieldGO.y, this.DropResource.transform.position.z),
+                            new Vector3(dropPosition.x, dropPosition.y, this.DropResource.transform.position.z),
                             Quaternion.identity);
 
             droppedResource.GetComponent<DropResource>().NeedMoveToGuiLayer = false;
-            var sprite = Resources.Load<Sprite>("LevelPopupIcons/" + resKey);
-            droppedResource.GetComponent<SpriteRenderer>().sprite = sprite;
+            droppedResource.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("LevelPopupIcons/" + resKey);
         }
         // The queue is emptied so each reward drops only once.
         SaveLoadController.ResourcesToDrop = new List<string>();
@@ -510,12 +503,11 @@ public class HomeSceneController : MonoBehaviour {
 
     void ShowAddCoinsTextEffect(Vector3 coinsGroupCenter, int coinsValue)
     {
-        var currentPos =
-            (GameObject)
+        var valueText =
             Instantiate(CollectedValueTextField,
                         new Vector3(coinsGroupCenter.x, coinsGroupCenter.y, CollectedValueTextField.transform.position.z),
                         Quaternion.identity);
-        currentPos.GetComponentInChildren<Text>().text = "+ " + coinsValue;
+        valueText.GetComponentInChildren<Text>().text = "+ " + coinsValue;
     }
 
 
@@ -529,9 +521,9 @@ public class HomeSceneController : MonoBehaviour {
     {
         // Only "clickType" is handled; the "updateType" event published after a level is ignored
         // here.
-        var Event = (FieldEvent)e;
+        var fieldEvent = (FieldEvent)e;
 
-        if (Event.Type == "clickType")
+        if (fieldEvent.Type == "clickType")
         {
             // With no lives left, the more-suns popup is shown and no level starts.
             if (SaveLoadController.GetLifesCount() < 1)
@@ -543,17 +535,17 @@ public class HomeSceneController : MonoBehaviour {
             {
                 // Id 0 is the mill, which applies its own tutorial gating and spends the life
                 // itself.
-                if (Event.Id == 0)
+                if (fieldEvent.Id == 0)
                 {
                     OnMillClicked();
                     return;
                 }
 
-                SaveLoadController.LastPlayedFieldId = Event.Id;
+                SaveLoadController.LastPlayedFieldId = fieldEvent.Id;
 
                 // A life is spent before the field level starts.
                 EnergyBarGameObject.SpendLife();
-                StartPlayFieldScene(Event.Id);
+                StartPlayFieldScene(fieldEvent.Id);
             }
         }
     }
@@ -617,20 +609,20 @@ public class HomeSceneController : MonoBehaviour {
             return false;
         }
 
-        var trScript = TrucksList[truckId - 1];
+        var truck = TrucksList[truckId - 1];
 
-        if (!trScript.activeSelf)
+        if (!truck.activeSelf)
         {
-            trScript.SetActive(true);
+            truck.SetActive(true);
         }
 
-        trScript.GetComponent<TruckScript>().Activate();
+        truck.GetComponent<TruckScript>().Activate();
 
         SaveLoadController.SaveOpenedTrucksCount(trucksCount + 1);
 
         TruckAddButton.GetComponent<AddTruckButton>().UpdateState();
 
-        TruckAddButton.transform.position = new Vector3(trScript.transform.position.x + 3f,
+        TruckAddButton.transform.position = new Vector3(truck.transform.position.x + 3f,
                                                             TruckAddButton.transform.position.y,
                                                             TruckAddButton.transform.position.z);
         return true;
@@ -667,10 +659,10 @@ public class HomeSceneController : MonoBehaviour {
     /// <summary>
     /// The argument is a numeric level id, not a scene name.
     /// </summary>
-    void StartPlayFieldScene(int sceneName)
+    void StartPlayFieldScene(int levelId)
     {
         Instance().SetSceneLock(gameObject, true);
-        StartLevel(Convert.ToInt32(sceneName));
+        StartLevel(levelId);
     }
 
     /// <summary>
@@ -739,7 +731,7 @@ public class HomeSceneController : MonoBehaviour {
         SoundManager.PlayMusic("main");
     }
 
-    public void StartSlicesLevel(string lemonadeId)
+    public void StartSlicesLevel(string fruitId)
     {
         SoundManager.PlayMusic("level");
 
@@ -751,7 +743,7 @@ public class HomeSceneController : MonoBehaviour {
         SecondLevelCanvas.blocksRaycasts = true;
         SecondLevelCamera.SetActive(true);
         SlicesLevelCntrl.gameObject.SetActive(true);
-        SlicesLevelCntrl.StartLevel(lemonadeId);
+        SlicesLevelCntrl.StartLevel(fruitId);
     }
 
     public void ReturnFromSlicesLevel()
@@ -828,7 +820,7 @@ public class HomeSceneController : MonoBehaviour {
         }
 
         // Field numbers 1-10 are passed to the saver.
-        for (int i = 1; i <= 10; i++)
+        for (int i = 1; i <= SaveLoadController.MaxFields; i++)
         {
             SaveLoadController.SaveFieldState(FieldList[i - 1], i);
         }
@@ -979,7 +971,6 @@ public class HomeSceneController : MonoBehaviour {
     {
         this.DropResource.GetComponent<DropResource>().ColletctDelay = 0f;
         var droppedLemonade =
-                (GameObject)
                 Instantiate(this.DropResource,
                             new Vector3(Counter.transform.position.x, Counter.transform.position.y, this.DropResource.transform.position.z),
                             Quaternion.identity);
@@ -988,8 +979,7 @@ public class HomeSceneController : MonoBehaviour {
         droppedLemonade.GetComponent<DropResource>().PieKey = lemonadeKey;
         droppedLemonade.GetComponent<DropResource>().NeedMoveToGuiLayer = false;
         droppedLemonade.transform.localScale = new Vector2(0.7f, 0.7f);
-        var sprite = Instance().LemondesSpritesDictionary["lem" + lemonadeKey];
-        droppedLemonade.GetComponent<SpriteRenderer>().sprite = sprite;
+        droppedLemonade.GetComponent<SpriteRenderer>().sprite = Instance().LemondesSpritesDictionary["lem" + lemonadeKey];
     }
 
     /// <summary>
@@ -999,7 +989,6 @@ public class HomeSceneController : MonoBehaviour {
     {
         this.DropResource.GetComponent<DropResource>().ColletctDelay = 0f;
         var droppedSlice =
-               (GameObject)
                Instantiate(this.DropResource,
                            new Vector3(Counter.transform.position.x, Counter.transform.position.y, this.DropResource.transform.position.z),
                            Quaternion.identity);
@@ -1008,7 +997,6 @@ public class HomeSceneController : MonoBehaviour {
         droppedSlice.GetComponent<DropResource>().PieKey = sliceKey;
         droppedSlice.GetComponent<DropResource>().NeedMoveToGuiLayer = false;
         droppedSlice.transform.localScale = new Vector2(0.7f, 0.7f);
-        var sprite = SlicesSpritesDictionary["slice" + sliceKey];
-        droppedSlice.GetComponent<SpriteRenderer>().sprite = sprite;
+        droppedSlice.GetComponent<SpriteRenderer>().sprite = SlicesSpritesDictionary["slice" + sliceKey];
     }
 }
