@@ -104,8 +104,7 @@ public class FieldScript : MonoBehaviour
         BuildButton.onClick.AddListener(() => OnBuildClicked());
         UpgradeButton.onClick.AddListener(() => OnUpgradeClicked());
 
-        bool isBuilt = SaveLoadController.IsFieldBuilt(_id);
-        SetVisibility(isBuilt);
+        SetVisibility(SaveLoadController.IsFieldBuilt(_id));
 
     }
 
@@ -429,10 +428,10 @@ public class FieldScript : MonoBehaviour
     {
         // An unbought plot shows the locked text until the previous plot's rating is done, and the
         // build button only after it.
-        bool setActive = !RatingData.isPreviousFieldRatingDone(Id);
-        if (UnbuildText.gameObject.activeSelf != setActive)
+        bool showUnbuildText = !RatingData.isPreviousFieldRatingDone(Id);
+        if (UnbuildText.gameObject.activeSelf != showUnbuildText)
         {
-            UnbuildText.gameObject.SetActive(setActive);
+            UnbuildText.gameObject.SetActive(showUnbuildText);
         }
         if (RatingData.isPreviousFieldRatingDone(Id))
         {
@@ -608,11 +607,11 @@ public class FieldScript : MonoBehaviour
         GameObject prefab = Resources.Load<GameObject>("SpendCoinEffect");
         // The world position is taken through the screen into the GUI camera's space so the effect
         // shows over the plot; the prefab keeps its own depth.
-        Vector3 tmpScreenPos = HomeSceneController.Instance().Camera.
+        Vector3 screenPos = HomeSceneController.Instance().Camera.
             ScreenCamera.WorldToScreenPoint(new Vector3(position.x, position.y));
-        Vector3 tmpGUIPos = HomeSceneController.Instance().GuiCamera.ScreenCamera.ScreenToWorldPoint(tmpScreenPos);
-        GameObject effect = (GameObject)Instantiate(prefab, 
-            new Vector3(tmpGUIPos.x, tmpGUIPos.y, prefab.transform.position.z), Quaternion.identity);
+        Vector3 guiPos = HomeSceneController.Instance().GuiCamera.ScreenCamera.ScreenToWorldPoint(screenPos);
+        GameObject effect = Instantiate(prefab, 
+            new Vector3(guiPos.x, guiPos.y, prefab.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         effect.GetComponentInChildren<Text>().text = "- " + count;
     }
