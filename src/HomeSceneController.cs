@@ -656,9 +656,6 @@ public class HomeSceneController : MonoBehaviour {
         }
     }
 
-    /// <summary>
-    /// The argument is a numeric level id, not a scene name.
-    /// </summary>
     void StartPlayFieldScene(int levelId)
     {
         Instance().SetSceneLock(gameObject, true);
