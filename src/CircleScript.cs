@@ -145,7 +145,7 @@ public class CircleScript : MonoBehaviour {
 	GameObject resourceDrop { get; set; }
 
 	protected virtual void Awake () {
-		GrowPause = 3;
+		GrowPause = GrowPauseConst;
 		Init();
 	}
 
@@ -184,10 +184,10 @@ public class CircleScript : MonoBehaviour {
 	void TurnSpikes(bool on){
 		foreach(var circle in BaseLevelController.Instance().InstantiatedCirclesList){
 			if(circle){
-				CircleScript casted = circle.GetComponent<CircleScript>();
-				if(casted){
+				CircleScript circleScript = circle.GetComponent<CircleScript>();
+				if(circleScript){
 					// Skips growing circles and this one, so only the obstacles show spikes.
-					if(!casted.IsGrowing && casted != this){
+					if(!circleScript.IsGrowing && circleScript != this){
 						circle.GetComponent<CircleScript>().SpikesBorder.gameObject.SetActive(on);
 						circle.GetComponent<CircleScript>().NormalBorder.gameObject.SetActive(!on);
 					}
@@ -439,7 +439,7 @@ public class CircleScript : MonoBehaviour {
 	/// <summary>
 	/// True when the circle is at its starting state.
 	/// </summary>
-	public bool isBiggerThenInitSize(){
+	public bool isAtInitSize(){
 		return _spriteState == _initSpriteSize;
 	}
 
@@ -472,7 +472,7 @@ public class CircleScript : MonoBehaviour {
 	void ShowNumberEffect(Vector3 position, int count){
 
 		GameObject prefab = Resources.Load<GameObject>("CollectedValueLevel"); 
-		GameObject value = (GameObject)Instantiate(prefab, new Vector3(position.x, position.y, prefab.transform.position.z), Quaternion.identity);
+		GameObject value = Instantiate(prefab, new Vector3(position.x, position.y, prefab.transform.position.z), Quaternion.identity);
 		value.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
 		value.GetComponentInChildren<Text>().color = Color.gray;
 		if(count > 0) {

@@ -65,7 +65,7 @@ public class HadgeHog : MonoBehaviour
             return;
         }
         CircleScript circleScript = col.gameObject.GetComponent<CircleScript>();
-        if (circleScript && (!circleScript.isBiggerThenInitSize()) && (!circleScript.IsTied))
+        if (circleScript && (!circleScript.isAtInitSize()) && (!circleScript.IsTied))
         {
             GetComponent<Animator>().SetTrigger("hit");
             circleScript.ResetSize();
