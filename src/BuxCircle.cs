@@ -5,7 +5,7 @@ public class BuxCircle : CircleScript {
 	bool _isCollected;
 
 	protected void Awake () {
-		GrowPause = 3;
+		GrowPause = GrowPauseConst;
 		ResourceType = "BuxResource"; 
 		Init();
 	}

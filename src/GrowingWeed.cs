@@ -92,7 +92,7 @@ public class GrowingWeed : WeedCircle
             GrowPause--;
             if (GrowPause <= 0)
             {
-                GrowPause = 3;
+                GrowPause = GrowPauseConst;
             }
             MoveTouchCircle();
             // Holding resets the counter so growing waits three steps after release.
