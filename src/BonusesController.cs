@@ -67,7 +67,7 @@ public class BonusesController : MonoBehaviour {
 
 	static void ShowCollectedValueText(int coins, Vector3 position){
 		GameObject collectedValuePrefab = Resources.Load<GameObject>("CollectedValue");
-		GameObject value = (GameObject)Instantiate(collectedValuePrefab, new Vector3(position.x, position.y, collectedValuePrefab.transform.position.z), Quaternion.identity);
+		GameObject value = Instantiate(collectedValuePrefab, new Vector3(position.x, position.y, collectedValuePrefab.transform.position.z), Quaternion.identity);
 		value.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
 		value.GetComponentInChildren<UnityEngine.UI.Text>().text = "+ " + coins;
 		value.GetComponentInChildren<UnityEngine.UI.Text>().color = Color.red;		

@@ -88,7 +88,7 @@ public class LemonadeBombBubble : MonoBehaviour
 
         // The blast is parented to this bubble's parent, so it outlives the Destroy below.
         EventsBus.Publish(new BombBlownEvent());
-        var blast = Instantiate(BombEffect, transform.position, Quaternion.identity) as GameObject;
+        var blast = Instantiate(BombEffect, transform.position, Quaternion.identity);
         blast.transform.parent = gameObject.transform.parent;
 
         Destroy(gameObject);

@@ -189,7 +189,7 @@ public class LemonadeFruit : MonoBehaviour
 
     protected void AddSliceBurst(Vector3 direction)
     {
-        var burst = Instantiate(Burst, transform.position, Quaternion.identity) as GameObject;
+        var burst = Instantiate(Burst, transform.position, Quaternion.identity);
         // Effects are parented two levels up so they outlive the bubble being destroyed.
         burst.transform.parent = transform.parent.parent;
 
@@ -203,7 +203,7 @@ public class LemonadeFruit : MonoBehaviour
     {
         for (int i = 0; i < 15; i++)
         {
-            GameObject drop = (GameObject)Instantiate(JuiceDrop,
+            GameObject drop = Instantiate(JuiceDrop,
                 new Vector3(transform.position.x + Random.Range(-1.0f, 1.0f), transform.position.y + Random.Range(-1.0f, 1.0f),
                     JuiceDrop.transform.position.z), Quaternion.identity);
 
@@ -216,7 +216,7 @@ public class LemonadeFruit : MonoBehaviour
 
     protected void AddSplash()
     {
-        var splash = Instantiate(Splash, transform.position, Quaternion.identity) as GameObject;
+        var splash = Instantiate(Splash, transform.position, Quaternion.identity);
         splash.transform.parent = transform.parent.parent;
     }
 
