@@ -205,8 +205,7 @@ private void CancelAutoFlow() {
 private float GetCurrentLayerWidth() {
 	GameObject layer = Layers[_activeLayerIndex];
 	RectTransform layerRect = (RectTransform)layer.transform;
-	float width = layerRect.rect.width;
-	return width;
+	return layerRect.rect.width;
 }
 
 private void addLayer() {
@@ -214,7 +213,7 @@ private void addLayer() {
 
 	// A new layer starts 1 wide and stays hidden until colour is poured into it. Index n sits n
 	// layer heights above the template.
-	GameObject newLayer = (GameObject)Instantiate(Layer);
+	GameObject newLayer = Instantiate(Layer);
 	newLayer.transform.parent = Container.transform;
 	RectTransform layerRect = (RectTransform)newLayer.transform;
 
