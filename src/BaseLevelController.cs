@@ -170,9 +170,8 @@ public class BaseLevelController : MonoBehaviour
         ReturnFromLevelButton.onClick.AddListener(OnReturnFromLevelClicked);
         // Concat keeps duplicates, so the bar gets one entry per circle: moving types first, then
         // static ones.
-        var resourceTypes = _defaultCirlceTypesList.Concat(_staticCirlceTypesList);
-        var uniqueResoucesList = resourceTypes.ToList();
-        LevelUiBar.GetComponent<LevelUIBar>().Init(uniqueResoucesList, 0);
+        var resourceTypes = _defaultCirlceTypesList.Concat(_staticCirlceTypesList).ToList();
+        LevelUiBar.GetComponent<LevelUIBar>().Init(resourceTypes, 0);
         _wonResources = new Dictionary<string, int>();
         _leftBottomWordPos = Camera.ScreenToWorldPoint(Vector3.zero);
         _rightTopWordPos = Camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
@@ -220,16 +219,14 @@ public class BaseLevelController : MonoBehaviour
     /// </summary>
     void TestCirclesPlacement(string type, int count)
     {
-        var fullCount = count;
-
         _freePositionsList = new List<Vector3>();
         _freePositionsList = FindFreePositions(type);
 
-        for (int i = 0; i < fullCount; i++)
+        for (int i = 0; i < count; i++)
         {
-            var c = (GameObject)Instantiate(Resources.Load(TestCirclesUrl + type));
-            c.transform.position = GetRandomPosition();
-            InstantiatedCirclesList.Add(c);
+            var testCircle = (GameObject)Instantiate(Resources.Load(TestCirclesUrl + type));
+            testCircle.transform.position = GetRandomPosition();
+            InstantiatedCirclesList.Add(testCircle);
         }
 
     }
@@ -350,10 +347,10 @@ public class BaseLevelController : MonoBehaviour
 
             // Every script the switch adds must be a CircleMoveScript or derive from it. Otherwise
             // this returns null and the next line throws.
-            CircleMoveScript script1 = resourceCircle.GetComponent<CircleMoveScript>();
-            script1.Speed = Random.Range(CircleStartSpeed.MinMagnitude, CircleStartSpeed.MaxMagnitude);
-            script1.MaxMagnitude = CircleMagnitude.MaxMagnitude;
-            script1.MinMagnitude = CircleMagnitude.MinMagnitude;
+            CircleMoveScript moveScript = resourceCircle.GetComponent<CircleMoveScript>();
+            moveScript.Speed = Random.Range(CircleStartSpeed.MinMagnitude, CircleStartSpeed.MaxMagnitude);
+            moveScript.MaxMagnitude = CircleMagnitude.MaxMagnitude;
+            moveScript.MinMagnitude = CircleMagnitude.MinMagnitude;
 
             // Types are drawn without replacement from the list built in OnLevelStart. Once that
             // list is empty, the circle gets an empty ResourceType.
@@ -645,10 +642,10 @@ public class BaseLevelController : MonoBehaviour
             coin.transform.SetParent(LevelScene.transform);
             // Coins, bonuses and bux get the plain CircleMoveScript and the shared speed range.
             coin.AddComponent<CircleMoveScript>();
-            CircleMoveScript script1 = coin.GetComponent<CircleMoveScript>();
-            script1.Speed = Random.Range(CircleStartSpeed.MinMagnitude, CircleStartSpeed.MaxMagnitude);
-            script1.MaxMagnitude = CircleMagnitude.MaxMagnitude;
-            script1.MinMagnitude = CircleMagnitude.MinMagnitude;
+            CircleMoveScript moveScript = coin.GetComponent<CircleMoveScript>();
+            moveScript.Speed = Random.Range(CircleStartSpeed.MinMagnitude, CircleStartSpeed.MaxMagnitude);
+            moveScript.MaxMagnitude = CircleMagnitude.MaxMagnitude;
+            moveScript.MinMagnitude = CircleMagnitude.MinMagnitude;
 
             coin.transform.position = GetRandomPosition();
             InstantiatedCirclesList.Add(coin);
@@ -666,10 +663,10 @@ public class BaseLevelController : MonoBehaviour
             var resourseBonus = (GameObject)Instantiate(Resources.Load("Bonuses/TapBonus/" + resourceType));
             resourseBonus.transform.SetParent(LevelScene.transform);
             resourseBonus.AddComponent<CircleMoveScript>();
-            CircleMoveScript script1 = resourseBonus.GetComponent<CircleMoveScript>();
-            script1.Speed = Random.Range(CircleStartSpeed.MinMagnitude, CircleStartSpeed.MaxMagnitude);
-            script1.MaxMagnitude = CircleMagnitude.MaxMagnitude;
-            script1.MinMagnitude = CircleMagnitude.MinMagnitude;
+            CircleMoveScript moveScript = resourseBonus.GetComponent<CircleMoveScript>();
+            moveScript.Speed = Random.Range(CircleStartSpeed.MinMagnitude, CircleStartSpeed.MaxMagnitude);
+            moveScript.MaxMagnitude = CircleMagnitude.MaxMagnitude;
+            moveScript.MinMagnitude = CircleMagnitude.MinMagnitude;
 
             resourseBonus.transform.position = GetRandomPosition();
             InstantiatedCirclesList.Add(resourseBonus);
@@ -684,10 +681,10 @@ public class BaseLevelController : MonoBehaviour
         var coin = (GameObject)Instantiate(Resources.Load("Circles/BuxCircle"));
         coin.transform.SetParent(LevelScene.transform);
         coin.AddComponent<CircleMoveScript>();
-        CircleMoveScript script1 = coin.GetComponent<CircleMoveScript>();
-        script1.Speed = Random.Range(CircleStartSpeed.MinMagnitude, CircleStartSpeed.MaxMagnitude);
-        script1.MaxMagnitude = CircleMagnitude.MaxMagnitude;
-        script1.MinMagnitude = CircleMagnitude.MinMagnitude;
+        CircleMoveScript moveScript = coin.GetComponent<CircleMoveScript>();
+        moveScript.Speed = Random.Range(CircleStartSpeed.MinMagnitude, CircleStartSpeed.MaxMagnitude);
+        moveScript.MaxMagnitude = CircleMagnitude.MaxMagnitude;
+        moveScript.MinMagnitude = CircleMagnitude.MinMagnitude;
 
         coin.transform.position = GetRandomPosition();
         InstantiatedCirclesList.Add(coin);
@@ -798,18 +795,18 @@ public class BaseLevelController : MonoBehaviour
 
     void onCircleGrown(IEvent e)
     {
-        CircleEvent event1 = (CircleEvent)e;
-        if (event1.isResource)
+        CircleEvent circleEvent = (CircleEvent)e;
+        if (circleEvent.isResource)
         {
-            if (event1.isLost)
+            if (circleEvent.isLost)
             {
                 _hasLostCircles = true;
-                LevelUiBar.GetComponent<LevelUIBar>().SetResourceLost(event1.Type);
+                LevelUiBar.GetComponent<LevelUIBar>().SetResourceLost(circleEvent.Type);
             }
             else
             {
                 CirclesReady++;
-                LevelUiBar.GetComponent<LevelUIBar>().SetResourceAsWin(event1.Type);
+                LevelUiBar.GetComponent<LevelUIBar>().SetResourceAsWin(circleEvent.Type);
 
                 // Example: three grown circles of one type on a doubled field add 6 to that type's
                 // saved and won totals, but only three entries to ResourcesToDrop.
@@ -818,16 +815,16 @@ public class BaseLevelController : MonoBehaviour
                 {
                     countOfResourcesToAdd = 2;
                 }
-                SaveLoadController.IncreaseResource(event1.Type, countOfResourcesToAdd);
-                SaveLoadController.ResourcesToDrop.Add(event1.Type);
+                SaveLoadController.IncreaseResource(circleEvent.Type, countOfResourcesToAdd);
+                SaveLoadController.ResourcesToDrop.Add(circleEvent.Type);
 
-                if (!_wonResources.ContainsKey(event1.Type))
+                if (!_wonResources.ContainsKey(circleEvent.Type))
                 {
-                    _wonResources.Add(event1.Type, countOfResourcesToAdd);
+                    _wonResources.Add(circleEvent.Type, countOfResourcesToAdd);
                 }
                 else
                 {
-                    _wonResources[event1.Type] += countOfResourcesToAdd;
+                    _wonResources[circleEvent.Type] += countOfResourcesToAdd;
                 }
             }
         }
@@ -972,25 +969,25 @@ public class BaseLevelController : MonoBehaviour
 
     private void onLevelEvent(IEvent e)
     {
-        LevelEvent event1 = e as LevelEvent;
-        if (event1 == null)
+        LevelEvent levelEvent = e as LevelEvent;
+        if (levelEvent == null)
         {
             return;
         }
 
         // The flags are checked independently, so one event can trigger several actions, in the
         // order lost, exit, replay.
-        if (event1.LevelLost)
+        if (levelEvent.LevelLost)
         {
             PauseAllMovingCircles();
             ShowEndPopup(false, null);
         }
 
-        if (event1.Exit)
+        if (levelEvent.Exit)
         {
             exit();
         }
-        if (event1.Replay)
+        if (levelEvent.Replay)
         {
             RestartLevel();
         }
