@@ -29,7 +29,7 @@ public class DiagonalMooveScript : CircleMoveScript
         {
             if (!_changingDirection)
             {
-                MooveHorizontally();
+                MoveDiagonally();
             }
             else
             {
@@ -40,7 +40,7 @@ public class DiagonalMooveScript : CircleMoveScript
         this.MagnitudeTrace = GetComponent<Rigidbody2D>().velocity.magnitude;
     }
 
-    protected void MooveHorizontally()
+    protected void MoveDiagonally()
     {
         GetComponent<Rigidbody2D>().velocity = new Vector2(_directionX, _directionY);
     }
