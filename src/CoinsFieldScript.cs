@@ -50,8 +50,7 @@ public class CoinsFieldScript : MonoBehaviour
 
     public void Hide()
     {
-        Hashtable moveParams = iTween.Hash("y", _hiddenPositionY, "time", 1);
-        iTween.MoveTo(gameObject, moveParams);
+        iTween.MoveTo(gameObject, iTween.Hash("y", _hiddenPositionY, "time", 1));
         _hidden = true;
     }
 

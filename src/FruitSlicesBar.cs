@@ -22,9 +22,9 @@ public class FruitSlicesBar : MonoBehaviour {
         }
     }
     void Awake() {
-        RectTransform transform = (RectTransform)this.transform;
-        _height = transform.rect.height;
-        _width = transform.rect.width;
+        RectTransform rectTransform = (RectTransform)this.transform;
+        _height = rectTransform.rect.height;
+        _width = rectTransform.rect.width;
         _initScale = gameObject.transform.localScale;
     }
 
@@ -48,8 +48,7 @@ public class FruitSlicesBar : MonoBehaviour {
         // A pending Hide is cancelled, so quick repeated slices keep the bar out until 2.5 s after
         // the last one.
         CancelInvoke();
-        Hashtable param = iTween.Hash("x", ShownPosition.x, "time", 0.3f, "easetype", iTween.EaseType.linear);
-        iTween.MoveTo(gameObject, param);
+        iTween.MoveTo(gameObject, iTween.Hash("x", ShownPosition.x, "time", 0.3f, "easetype", iTween.EaseType.linear));
         switch (glassId) {
             case 1: Bag1.JuiceRecieved(state); break;
             case 2: Bag2.JuiceRecieved(state); break;
@@ -60,8 +59,7 @@ public class FruitSlicesBar : MonoBehaviour {
     }
 
     private void Hide() {
-        Hashtable param = iTween.Hash("x", _hiddenPosition.x, "time", 0.3f, "easetype", iTween.EaseType.linear);
-        iTween.MoveTo(gameObject, param);
+        iTween.MoveTo(gameObject, iTween.Hash("x", _hiddenPosition.x, "time", 0.3f, "easetype", iTween.EaseType.linear));
     }
 
     public void LevelEnd() {
