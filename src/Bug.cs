@@ -62,9 +62,9 @@ public class Bug : MonoBehaviour
             iTween.Stop(gameObject);
             // The circle's colliders are switched off while carried so nothing else can collide
             // with it; onDefited turns them back on.
-            foreach (CircleCollider2D cl in _cachedCircle.GetComponents<CircleCollider2D>())
+            foreach (CircleCollider2D circleCollider in _cachedCircle.GetComponents<CircleCollider2D>())
             {
-                cl.enabled = false;
+                circleCollider.enabled = false;
             }
             iTween.MoveTo(gameObject, iTween.Hash(
                 "x", _cachedCircle.transform.position.x,
@@ -187,9 +187,9 @@ public class Bug : MonoBehaviour
     /// </summary>
     private void onDefited() {
         if (_cachedCircle) {
-            foreach (CircleCollider2D cl in _cachedCircle.GetComponents<CircleCollider2D>())
+            foreach (CircleCollider2D circleCollider in _cachedCircle.GetComponents<CircleCollider2D>())
             {
-                cl.enabled = true;
+                circleCollider.enabled = true;
             }
             if (_cachedCircle.GetComponent<CircleMoveScript>()) {
                 _cachedCircle.GetComponent<CircleMoveScript>().Pause = false;
