@@ -199,9 +199,7 @@ public class FieldsData : MonoBehaviour
 	/// </summary>
 	public static bool isEnoughMoneyForUpgradeOrBuild (int currentLevel)
 	{
-		int counter = 0;
-		for (int n=1; n<11; n++) {
-			counter++;
+		for (int n=1; n<=MaxFieldsCount; n++) {
 			if (SaveLoadController.IsFieldBuilt (n)) {
 				// A built field's level must be 1 or 2 here; level 0 has no upgrade entry and
 				// throws.
