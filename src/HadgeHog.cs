@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Roams after a 3 second sleep and shrinks back any circle it hits that is not above initial size
-/// and not tied, then sleeps 5 seconds.
+/// Roams after a 3 second sleep and shrinks back any circle it hits that has grown from its initial
+/// size and is not tied, then sleeps 5 seconds.
 /// </summary>
 public class HadgeHog : MonoBehaviour
 {
