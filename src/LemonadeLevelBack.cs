@@ -31,10 +31,8 @@ public class LemonadeLevelBack : MonoBehaviour
 
         Vector3 topCorner = camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
 
-        // The names are swapped: "height" holds the world width and "width" the world height, so
-        // the ratios are still correct.
-        float height = topCorner.x - bottomCorner.x;
-        float width = topCorner.y - bottomCorner.y;
+        float width = topCorner.x - bottomCorner.x;
+        float height = topCorner.y - bottomCorner.y;
 
         var spriteRenderer = GetComponent<SpriteRenderer>();
         
@@ -42,9 +40,9 @@ public class LemonadeLevelBack : MonoBehaviour
 
         var sHeight = spriteRenderer.bounds.size.y;
 
-        var widthRatio = height / sWidth;
+        var widthRatio = width / sWidth;
 
-        var heightRatio = width / sHeight;
+        var heightRatio = height / sHeight;
 
         // The larger ratio is used so the background covers the whole screen and crops the
         // overflow; a 10x20 view on a 10x10 sprite gives a scale of 2.
