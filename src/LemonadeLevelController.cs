@@ -272,11 +272,11 @@ public class LemonadeLevelController : MonoBehaviour {
 	private void ShowSunSpend()
 	{
 		var prefab = Resources.Load<GameObject>("SpendSunEffectLevel");
-		var obj = (GameObject) Instantiate(prefab,
+		var effect = Instantiate(prefab,
 			new Vector3(SecondLevelSceneHelper.GetCenter().x,SecondLevelSceneHelper.GetCenter().y + 2f, prefab.transform.position.z), 
 			Quaternion.identity);
-		obj.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
-		obj.GetComponentInChildren<Text>().text = "- " + 1;
+		effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
+		effect.GetComponentInChildren<Text>().text = "- " + 1;
 	}
 
 	private void Update()

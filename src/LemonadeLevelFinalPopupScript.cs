@@ -267,7 +267,7 @@ public class LemonadeLevelFinalPopupScript : MonoBehaviour
     /// </summary>
     private void ShowFlawlessEffect()
     {
-        flawlessEffetGO = (GameObject) Instantiate(flawlessEffect,
+        flawlessEffetGO = Instantiate(flawlessEffect,
             new Vector3(transform.position.x, transform.position.y+3, flawlessEffect.transform.position.z), Quaternion.identity);
 	    flawlessEffetGO.transform.SetParent(transform);
         var text = _flowlessVictoryWords[Random.Range(0, _flowlessVictoryWords.Count)];
@@ -310,22 +310,22 @@ public class LemonadeLevelFinalPopupScript : MonoBehaviour
 	private void ShowResourcesAddedEffect(Vector3 position, int count)
 	{
 		var prefab = Resources.Load<GameObject>("ResourcesAddEffectLevel");
-		var obj = (GameObject) Instantiate(prefab,
+		var effect = Instantiate(prefab,
 			new Vector3(position.x,position.y, prefab.transform.position.z), Quaternion.identity);
-		obj.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
-		obj.GetComponentInChildren<SpriteRenderer>().sprite = HomeSceneController.Instance().LemondesSpritesDictionary[LemonadeLevelController.Instance().LemonadeID];
-		obj.GetComponentInChildren<Text>().color = Color.white;
-		obj.GetComponentInChildren<Text>().fontSize = 96;
-		obj.GetComponentInChildren<Text>().text = "+" + count;
+		effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
+		effect.GetComponentInChildren<SpriteRenderer>().sprite = HomeSceneController.Instance().LemondesSpritesDictionary[LemonadeLevelController.Instance().LemonadeID];
+		effect.GetComponentInChildren<Text>().color = Color.white;
+		effect.GetComponentInChildren<Text>().fontSize = 96;
+		effect.GetComponentInChildren<Text>().text = "+" + count;
 	}
 
 	private void ShowSpendBuxEffect(Vector3 position, int count)
 	{
 		var prefab = Resources.Load<GameObject>("SpendBuxEffectLevel");
-		var obj = (GameObject) Instantiate(prefab,
+		var effect = Instantiate(prefab,
 			new Vector3(position.x,position.y, prefab.transform.position.z), Quaternion.identity);
-		obj.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
-		obj.GetComponentInChildren<Text>().text = "- " + count;
+		effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
+		effect.GetComponentInChildren<Text>().text = "- " + count;
 	}
 
 	private void OnWatchAdClicked()
