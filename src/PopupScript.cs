@@ -225,7 +225,7 @@ public class PopupScript : MonoBehaviour
     /// </summary>
     void ShowFlawlessEffect()
     {
-        flawlessEffetGO = (GameObject) Instantiate(flawlessEffect,
+        flawlessEffetGO = Instantiate(flawlessEffect,
             new Vector3(transform.position.x, transform.position.y + 3, flawlessEffect.transform.position.z),
             Quaternion.identity);
         flawlessEffetGO.transform.SetParent(transform);
@@ -249,10 +249,10 @@ public class PopupScript : MonoBehaviour
     void DoubleResources()
     {
         var resDouble = new Dictionary<string, int>();
-        foreach (var res_count in _wonResources)
+        foreach (var wonResource in _wonResources)
         {
-            SaveLoadController.IncreaseResource(res_count.Key, _wonResources[res_count.Key]);
-            resDouble[res_count.Key] = _wonResources[res_count.Key] * 2;
+            SaveLoadController.IncreaseResource(wonResource.Key, _wonResources[wonResource.Key]);
+            resDouble[wonResource.Key] = _wonResources[wonResource.Key] * 2;
         }
 
         PrepareWinPopup(resDouble, 2);
@@ -293,7 +293,7 @@ public class PopupScript : MonoBehaviour
     void ShowResourcesAddedEffect(Vector3 position, int count, string resKey)
     {
         var resParticle = Resources.Load<GameObject>("ResourcesAddEffectLevel");
-        var effect = (GameObject) Instantiate(resParticle,
+        var effect = Instantiate(resParticle,
             new Vector3(position.x, position.y, resParticle.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
         effect.GetComponentInChildren<SpriteRenderer>().sprite =
@@ -306,7 +306,7 @@ public class PopupScript : MonoBehaviour
     private void ShowSpendBuxEffect(Vector3 position, int count)
     {
         var resParticle = Resources.Load<GameObject>("SpendBuxEffectLevel");
-        var effect = (GameObject) Instantiate(resParticle,
+        var effect = Instantiate(resParticle,
             new Vector3(position.x, position.y, resParticle.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
         effect.GetComponentInChildren<Text>().text = "- " + count;
@@ -358,12 +358,12 @@ public class PopupScript : MonoBehaviour
         {
             ResourcesImagesList[i].enabled = true;
             ResourcesTextList[i].enabled = true;
-            var k_v = wonResources.ElementAt(i);
-            var resourceName = k_v.Key;
-            var resCount = k_v.Value;
+            var wonResource = wonResources.ElementAt(i);
+            var resourceName = wonResource.Key;
+            var resCount = wonResource.Value;
             // The floating effect shows the amount just added: the count on a win, half of it
             // when doubled.
-            ShowResourcesAddedEffect(ResourcesTextList[i].transform.position, resCount / shownPart, k_v.Key);
+            ShowResourcesAddedEffect(ResourcesTextList[i].transform.position, resCount / shownPart, wonResource.Key);
             ResourcesTextList[i].text = resCount.ToString();
             var sprite = Resources.Load<Sprite>("ResourcesWithStroke/" + resourceName);
             ResourcesImagesList[i].sprite = sprite;
@@ -429,10 +429,10 @@ public class PopupScript : MonoBehaviour
     /// </summary>
     void OnContinueClicked(IEvent e)
     {
-        ContinueClickedEvent _e = (ContinueClickedEvent) e;
+        ContinueClickedEvent continueEvent = (ContinueClickedEvent) e;
         _isShown = false;
-        _exit = _e.Exit;
-        _replay = _e.Replay;
+        _exit = continueEvent.Exit;
+        _replay = continueEvent.Replay;
         LevelEvent le = new LevelEvent();
         le.Exit = _exit;
         le.Replay = _replay;

@@ -164,7 +164,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
 
     private void ShowResourcesAddedEffect(Vector3 position, int count) {
         GameObject effectPrefab = Resources.Load<GameObject>("ResourcesAddEffectLevel");
-        GameObject effect = (GameObject)Instantiate(effectPrefab, new Vector3(position.x, position.y, effectPrefab.transform.position.z), Quaternion.identity);
+        GameObject effect = Instantiate(effectPrefab, new Vector3(position.x, position.y, effectPrefab.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         effect.GetComponentInChildren<Text>().color = Color.white;
         effect.GetComponentInChildren<Text>().fontSize = 96;
@@ -173,7 +173,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
 
     private void ShowSpendBuxEffect(Vector3 position, int count) {
         GameObject effectPrefab = Resources.Load<GameObject>("SpendBuxEffectLevel");
-        GameObject effect = (GameObject)Instantiate(effectPrefab, new Vector3(position.x, position.y, effectPrefab.transform.position.z), Quaternion.identity);
+        GameObject effect = Instantiate(effectPrefab, new Vector3(position.x, position.y, effectPrefab.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         effect.GetComponentInChildren<Text>().text = "- " + count;
     }
