@@ -463,7 +463,7 @@ public class LevelController : BaseLevelController
                 // Above level 10 each moving weed has a 50% chance to grow.
                 if (currentGameLevel > 10)
                 {
-                    increaceSize = UnityEngine.Random.Range(0, 2) > 0 ? true : false;
+                    increaceSize = UnityEngine.Random.Range(0, 2) > 0;
                 }
 
                 this.AddWeeds(1, w, maxMagnitude, minMagnitude, moveScriptTypeToAdd, false, increaceSize, false);
@@ -476,8 +476,8 @@ public class LevelController : BaseLevelController
 
         List<int> weedTypes = new List<int>() { 0, 1 };
 
-        int index_anim = UnityEngine.Random.Range(0, weedTypes.Count);
-        int weedType_anim = weedTypes[index_anim];
+        int weedTypeIndex = UnityEngine.Random.Range(0, weedTypes.Count);
+        int weedType = weedTypes[weedTypeIndex];
 
         int maxCount = 4;
         if (currentGameLevel > 14)
@@ -496,15 +496,15 @@ public class LevelController : BaseLevelController
         // The upper bound is exclusive: the base case gives exactly 4 weeds, and level 26 or
         // higher gives 4 to 6.
         int weedCount = UnityEngine.Random.Range(4, maxCount);
-        this.AddWeeds(weedCount, weedType_anim, 5, 3, string.Empty, true, false, true);
+        this.AddWeeds(weedCount, weedType, 5, 3, string.Empty, true, false, true);
 }
 
     public void AddRemovableObstacles(int currentGameLevel)
     {
         List<int> weedTypes = new List<int>() { 0, 1 };
 
-        int index_anim = UnityEngine.Random.Range(0, weedTypes.Count);
-        int weedType_anim = weedTypes[index_anim];
+        int weedTypeIndex = UnityEngine.Random.Range(0, weedTypes.Count);
+        int weedType = weedTypes[weedTypeIndex];
         int maxCount = 5;
 
         // The pop hint is shown once. Setting step 15 stops it from showing again.
@@ -530,7 +530,7 @@ public class LevelController : BaseLevelController
         // The upper bound is exclusive: the base case gives 4 weeds, and level 26 or higher gives
         // 4 to 9.
         int weedCount = UnityEngine.Random.Range(4, maxCount);
-        this.AddWeeds(weedCount, weedType_anim, 5, 3, string.Empty, false, false, true);
+        this.AddWeeds(weedCount, weedType, 5, 3, string.Empty, false, false, true);
     }
 
     public int GetWeedCountForFieldLevel(int currentGameLevel, int selectedFieldLevel, bool hasStaticResource)
@@ -620,8 +620,8 @@ public class LevelController : BaseLevelController
         }
 
 
-        int index_anim = UnityEngine.Random.Range(0, moveScripts.Count);
-        return moveScripts[index_anim];
+        int moveScriptIndex = UnityEngine.Random.Range(0, moveScripts.Count);
+        return moveScripts[moveScriptIndex];
     }
 
     /// <summary>
@@ -631,7 +631,7 @@ public class LevelController : BaseLevelController
     private void ShowSunSpend()
     {
         GameObject textEffectPrefab = UnityEngine.Resources.Load<GameObject>("SpendSunEffectLevel");
-        UnityEngine.GameObject textEffect = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(
+        UnityEngine.GameObject textEffect = UnityEngine.Object.Instantiate(
            textEffectPrefab,
            new Vector3(LevelSceneHelper.GetCenter().x, LevelSceneHelper.GetCenter().y + 2, textEffectPrefab.transform.position.z),
            Quaternion.identity);
