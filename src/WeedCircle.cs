@@ -51,8 +51,8 @@ public class WeedCircle : CircleScript
         // The count is raised before instantiating, and the clone is tracked in
         // InstantiatedCirclesList.
         BaseLevelController.Instance().DuplicatedRemovableWeedsCount++;
-        GameObject go = Instantiate(this.gameObject) as GameObject;
-        BaseLevelController.Instance().InstantiatedCirclesList.Add(go);
+        GameObject clone = Instantiate(this.gameObject);
+        BaseLevelController.Instance().InstantiatedCirclesList.Add(clone);
     }
    
     protected override void OnMouseDown() 
@@ -104,8 +104,7 @@ public class WeedCircle : CircleScript
         if (IsClonable) {
             state = "Clonable";
         }
-        Sprite sprite = Resources.Load<Sprite>("CircleSpritesHiRes/weeds/" + ResourceType + state + _spriteState.ToString());
-        return sprite;
+        return Resources.Load<Sprite>("CircleSpritesHiRes/weeds/" + ResourceType + state + _spriteState.ToString());
     }
     public override void SetNewSprite(int spriteState) {
         // This must be stored before GetSprite runs, because GetSprite reads the field rather than
