@@ -52,8 +52,7 @@ public class LevelSceneHelper
         // Loads the prefab on every call. Returns half its rendered width.
         GameObject testObstacke = (GameObject)Resources.Load("Circles/testCircles/MaxObstacle");
         Bounds bounds = testObstacke.GetComponent<SpriteRenderer>().bounds;
-        float c = bounds.size.x / 2;
-        return c;
+        return bounds.size.x / 2;
     }
 
     public static float GetLeftTopX()
@@ -146,14 +145,14 @@ public class LevelSceneHelper
                 }
             case 2:
                 {
-                    recourcesType1Count = (int)System.Math.Truncate((double)(totalCirclesToGrow / 100f * 80f));
+                    recourcesType1Count = (int)System.Math.Truncate(totalCirclesToGrow / 100f * 80f);
                     recourcesType2Count = totalCirclesToGrow - (recourcesType1Count);
                     break;
                 }
             case 3:
                 {
-                    recourcesType1Count = (int)System.Math.Truncate((double)(totalCirclesToGrow / 100f * 50f));
-                    recourcesType2Count = (int)System.Math.Truncate((double)(totalCirclesToGrow / 100f * 40f));
+                    recourcesType1Count = (int)System.Math.Truncate(totalCirclesToGrow / 100f * 50f);
+                    recourcesType2Count = (int)System.Math.Truncate(totalCirclesToGrow / 100f * 40f);
                     recourcesType3Count = totalCirclesToGrow - (recourcesType1Count + recourcesType2Count);
                     break;
                 }
