@@ -34,17 +34,15 @@ public class ScaleToFit : MonoBehaviour
 			return;
 		}  
 		
-		var leftBottom = Camera.ScreenToWorldPoint(Vector3.zero);
-		_leftBottomWordPos = leftBottom;
-		var rightTop = Camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
-		_rightTopWordPos = rightTop;
+		_leftBottomWordPos = Camera.ScreenToWorldPoint(Vector3.zero);
+		_rightTopWordPos = Camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
 		var width = _rightTopWordPos.x - _leftBottomWordPos.x;
 		var height = _rightTopWordPos.y - _leftBottomWordPos.y;	
 		
 		// The UI bar's rect height is in its own rect units and is subtracted straight from world
 		// y, so the two scales are assumed to match.
-		var heightInPixels = UIBar.transform as RectTransform;
-		_uiHeight =  heightInPixels.rect.height;
+		var uiBarRect = UIBar.transform as RectTransform;
+		_uiHeight =  uiBarRect.rect.height;
 		
 		// Wall thickness comes from the left wall's sprite; every wall is offset by half of it so
 		// its inner edge touches the screen edge.
