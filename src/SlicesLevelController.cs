@@ -164,19 +164,19 @@ public class SlicesLevelController : MonoBehaviour {
 
         _fruitSlicedCount++;
 
-        // With 4 sliced, fullBags is 1 and container is 1, so bag 2 holds 1 fruit. With 6 sliced
+        // With 4 sliced, fullBags is 1 and slicesInLastBag is 1, so bag 2 holds 1 fruit. With 6 sliced
         // it is bag 2 with 3.
         int fullBags = _fruitSlicedCount / SLICES_FOR_ONE_BOX;
-        int container = _fruitSlicedCount % SLICES_FOR_ONE_BOX;
+        int slicesInLastBag = _fruitSlicedCount % SLICES_FOR_ONE_BOX;
         
         GlassToFill = fullBags;
-        if(container != 0) {
+        if(slicesInLastBag != 0) {
             GlassToFill = fullBags + 1;
         }
 
         int fruits = _fruitSlicedCount - fullBags * SLICES_FOR_ONE_BOX;
         // A remainder of 0 means the current bag is full, so it shows 3 rather than 0.
-        fruits = fruits == 0 ? 3 : fruits;
+        fruits = fruits == 0 ? SLICES_FOR_ONE_BOX : fruits;
 
         SlicesBar.Show(GlassToFill, fruits);
 
@@ -186,11 +186,11 @@ public class SlicesLevelController : MonoBehaviour {
         }
     }
 
-    public void OnGestureRecognition(string str) {
+    public void OnGestureRecognition(string gesture) {
         // The recognizer reports "line", but the spawner expects "-".
-        if(str == "line") 
-            str = "-";
-        Spawner.OnGestureRecognized(str);
+        if(gesture == "line") 
+            gesture = "-";
+        Spawner.OnGestureRecognized(gesture);
     }
 
     private void ShowFinalPopup() {
