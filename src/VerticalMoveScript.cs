@@ -25,7 +25,7 @@ public class VerticalMoveScript : CircleMoveScript
         {
             if (!_changingDirection)
             {
-                MooveHorizontally();
+                MooveVertically();
             }
             else
             {
@@ -36,7 +36,7 @@ public class VerticalMoveScript : CircleMoveScript
         this.MagnitudeTrace = GetComponent<Rigidbody2D>().velocity.magnitude;
     }
 
-    protected void MooveHorizontally()
+    protected void MooveVertically()
     {
         GetComponent<Rigidbody2D>().velocity = new Vector2(0, _direction);
     }
