@@ -29,10 +29,10 @@ public class ReplayButton : MonoBehaviour
         // Spends a life on this level before publishing the replay request.
         if (_lifes > 0)
         {
-            ContinueClickedEvent ce = new ContinueClickedEvent();
-            ce.Replay = true;
+            ContinueClickedEvent continueEvent = new ContinueClickedEvent();
+            continueEvent.Replay = true;
             SaveLoadController.SpenFieldLife(lvlId);
-            EventsBus.Publish(ce);
+            EventsBus.Publish(continueEvent);
         }
     }
 }
