@@ -120,7 +120,7 @@ public class LemonadeLevelFinalPopupScript : MonoBehaviour
 		BuyPriceText.text = "Double for "+2;
 		// Waits briefly before measuring the text width, so the bux icon is placed after the new
 		// text is laid out.
-		StartCoroutine(updateUpdateText());
+		StartCoroutine(PlaceBuxImageBesidePrice());
     }
 
     /// <summary>
@@ -252,7 +252,7 @@ public class LemonadeLevelFinalPopupScript : MonoBehaviour
 	/// Puts the bux icon just right of the price text. The text's right edge is its x plus half its
 	/// scaled width, and the icon sits half its own width plus a 0.2 gap beyond that.
 	/// </summary>
-	IEnumerator updateUpdateText()
+	IEnumerator PlaceBuxImageBesidePrice()
 	{
 		yield return new WaitForSeconds(0.01f);
 		float xPos = BuyPriceText.rectTransform.anchoredPosition.x +

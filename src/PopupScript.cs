@@ -135,7 +135,7 @@ public class PopupScript : MonoBehaviour
         }
 
         // The coin icon is placed after a short delay, once the price text has its layout width.
-        StartCoroutine(updateUpdateText());
+        StartCoroutine(PlaceBuxImageBesidePrice());
     }
 
 
@@ -207,7 +207,7 @@ public class PopupScript : MonoBehaviour
     /// Puts the coin icon just right of the price text: text centre x plus half its scaled width,
     /// plus half the icon width and a 0.2 gap.
     /// </summary>
-    IEnumerator updateUpdateText()
+    IEnumerator PlaceBuxImageBesidePrice()
     {
         yield return new WaitForSeconds(0.01f);
         var xPos = BuyPriceText.rectTransform.anchoredPosition.x +

@@ -64,7 +64,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
         WatchAdButton.interactable = ADManager.IsReady();
         BuyPriceText.text = "Double for " + 2;
         // A short wait lets the text lay out its width before the icon is placed beside it.
-        StartCoroutine(updateUpdateText());
+        StartCoroutine(PlaceBuxImageBesidePrice());
     }
 
     private void Hide(Camera camera) {
@@ -134,7 +134,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
 
     }
 
-    private IEnumerator updateUpdateText() {        
+    private IEnumerator PlaceBuxImageBesidePrice() {        
         yield return new WaitForSeconds(0.01f);
         // This is the right edge of the price text: its x plus half its scaled width. The icon
         // goes a further 0.2 past it.
