@@ -17,18 +17,18 @@ public class LevelUIBar : MonoBehaviour
 
     public void LevelStart()
     {
-        Vector3 worldSize = BaseLevelController.Instance().Camera.ScreenToWorldPoint(
+        Vector3 topRightCorner = BaseLevelController.Instance().Camera.ScreenToWorldPoint(
             new Vector3(Screen.width, Screen.height));
-        Vector3 zeroPos = BaseLevelController.Instance().Camera.ScreenToWorldPoint(Vector3.zero);
-        float width = worldSize.x - zeroPos.x;
+        Vector3 bottomLeftCorner = BaseLevelController.Instance().Camera.ScreenToWorldPoint(Vector3.zero);
+        float width = topRightCorner.x - bottomLeftCorner.x;
         RectTransform rt = (RectTransform) Container.transform;
         // Stretches the bar to the full world width of the camera view, then slides it down from
         // above the top edge.
         rt.sizeDelta = new Vector2(width, rt.rect.height);
-        transform.position = new Vector3(zeroPos.x + width / 2, worldSize.y + rt.rect.height / 2, transform.position.z);
+        transform.position = new Vector3(bottomLeftCorner.x + width / 2, topRightCorner.y + rt.rect.height / 2, transform.position.z);
 
         iTween.MoveTo(gameObject,
-            iTween.Hash("y", worldSize.y - rt.rect.height / 2, "time", .3f, "easetype",
+            iTween.Hash("y", topRightCorner.y - rt.rect.height / 2, "time", .3f, "easetype",
                 iTween.EaseType.linear));
     }
 

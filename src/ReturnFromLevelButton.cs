@@ -11,15 +11,15 @@ public class ReturnFromLevelButton : MonoBehaviour
     /// </summary>
     public void LevelStart()
     {
-        Vector3 worldSize = BaseLevelController.Instance().Camera.ScreenToWorldPoint(
+        Vector3 topRightCorner = BaseLevelController.Instance().Camera.ScreenToWorldPoint(
             new Vector3(Screen.width, Screen.height));
         var rt = (RectTransform) transform;
         float height = rt.rect.height;
         float width = rt.rect.width;
         transform.position =
-            new Vector3(worldSize.x + width / 2, worldSize.y - height / 2);
+            new Vector3(topRightCorner.x + width / 2, topRightCorner.y - height / 2);
         iTween.MoveTo(gameObject,
-            iTween.Hash("x", worldSize.x - width / 2, "time", .3f, "easetype",
+            iTween.Hash("x", topRightCorner.x - width / 2, "time", .3f, "easetype",
                 iTween.EaseType.linear));
         // The button stays unusable until tutorial step 9.
         if (TutorialController.GetTutorialStep() < 9)
@@ -37,10 +37,10 @@ public class ReturnFromLevelButton : MonoBehaviour
             // Placed below the button by its own height plus the button height, then slid in like
             // the button.
             X2Label.gameObject.transform.position =
-                new Vector3(worldSize.x + X2Label.rectTransform.rect.width / 2,
-                    worldSize.y - X2Label.rectTransform.rect.height - height);
+                new Vector3(topRightCorner.x + X2Label.rectTransform.rect.width / 2,
+                    topRightCorner.y - X2Label.rectTransform.rect.height - height);
             iTween.MoveTo(X2Label.gameObject,
-                iTween.Hash("x", worldSize.x - X2Label.rectTransform.rect.width / 2, "time", .3f, "easetype",
+                iTween.Hash("x", topRightCorner.x - X2Label.rectTransform.rect.width / 2, "time", .3f, "easetype",
                     iTween.EaseType.linear));
         }
         else
