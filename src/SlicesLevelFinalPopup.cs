@@ -64,7 +64,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
         WatchAdButton.interactable = ADManager.IsReady();
         BuyPriceText.text = "Double for " + 2;
         // A short wait lets the text lay out its width before the icon is placed beside it.
-        StartCoroutine(updateUpdateText());
+        StartCoroutine(PlaceBuxImageBesidePrice());
     }
 
     private void Hide(Camera camera) {
@@ -134,7 +134,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
 
     }
 
-    private IEnumerator updateUpdateText() {        
+    private IEnumerator PlaceBuxImageBesidePrice() {        
         yield return new WaitForSeconds(0.01f);
         // This is the right edge of the price text: its x plus half its scaled width. The icon
         // goes a further 0.2 past it.
@@ -164,7 +164,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
 
     private void ShowResourcesAddedEffect(Vector3 position, int count) {
         GameObject effectPrefab = Resources.Load<GameObject>("ResourcesAddEffectLevel");
-        GameObject effect = (GameObject)Instantiate(effectPrefab, new Vector3(position.x, position.y, effectPrefab.transform.position.z), Quaternion.identity);
+        GameObject effect = Instantiate(effectPrefab, new Vector3(position.x, position.y, effectPrefab.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         effect.GetComponentInChildren<Text>().color = Color.white;
         effect.GetComponentInChildren<Text>().fontSize = 96;
@@ -173,7 +173,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
 
     private void ShowSpendBuxEffect(Vector3 position, int count) {
         GameObject effectPrefab = Resources.Load<GameObject>("SpendBuxEffectLevel");
-        GameObject effect = (GameObject)Instantiate(effectPrefab, new Vector3(position.x, position.y, effectPrefab.transform.position.z), Quaternion.identity);
+        GameObject effect = Instantiate(effectPrefab, new Vector3(position.x, position.y, effectPrefab.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
         effect.GetComponentInChildren<Text>().text = "- " + count;
     }
