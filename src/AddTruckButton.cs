@@ -18,7 +18,7 @@ public class AddTruckButton : MonoBehaviour {
 		EventsBus.AddEventListener(typeof(PiesUpdateEvent), UpdateState);
 		// The coroutine only starts if UpdateState left the object active.
 		if (gameObject.activeSelf) {
-			StartCoroutine (updateUpdateText ());
+			StartCoroutine (PlaceHeartImageBesideText ());
 		}	
 	}
 
@@ -55,7 +55,7 @@ public class AddTruckButton : MonoBehaviour {
 		}
 	}
 
-	IEnumerator updateUpdateText () {
+	IEnumerator PlaceHeartImageBesideText () {
 		// Waits a moment so the text layout has its final width before the heart is placed beside
 		// it.
 		yield return new WaitForSeconds(0.01f);	

@@ -88,7 +88,7 @@ public class BuyNewBuildingPopup : Popup
 
         // The icon is placed after a short wait, once the price text's width reflects the new
         // string.
-        StartCoroutine(updateUpdateText());
+        StartCoroutine(PlaceBuxImageBesidePrice());
 
     }
 
@@ -125,7 +125,7 @@ public class BuyNewBuildingPopup : Popup
         }
     }
 
-    System.Collections.IEnumerator updateUpdateText()
+    System.Collections.IEnumerator PlaceBuxImageBesidePrice()
     {
         yield return new WaitForSeconds(0.01f);
         // Right edge of the price text for a centered pivot. Example: x 10, scale 1, width 40

@@ -109,11 +109,11 @@ public class BuyNewVehiclePopup : Popup
         TitleText.text = titleText;
 
         // Waits briefly so the price text has its new width before the icon is placed next to it.
-        StartCoroutine(updateUpdateText());
+        StartCoroutine(PlaceBuxImageBesidePrice());
 
     }
 
-    System.Collections.IEnumerator updateUpdateText()
+    System.Collections.IEnumerator PlaceBuxImageBesidePrice()
     {
         yield return new WaitForSeconds(0.01f);
         float xPos = BuyPriceText.rectTransform.anchoredPosition.x + BuyPriceText.rectTransform.localScale.x * BuyPriceText.rectTransform.rect.width / 2;

@@ -84,14 +84,14 @@ public class FairEndedPopup : Popup
 
         CoinsEarnedAmountText.text = SaveLoadController.GetFairCoins().ToString();
 
-        StartCoroutine(updateUpdateText());
+        StartCoroutine(PlaceCoinImageBesideAmount());
 
         // Cool appears only after a finished ad. Until then, Cancel is the way out.
         CoolButton.gameObject.SetActive(false);
 
 	}
 
-    private System.Collections.IEnumerator updateUpdateText()
+    private System.Collections.IEnumerator PlaceCoinImageBesideAmount()
     {
 		yield return new WaitForSeconds(0.01f);
         // After a short wait, the coin icon is placed 0.2 units right of the text's right edge.
@@ -148,7 +148,7 @@ public class FairEndedPopup : Popup
 	/// </summary>
 	private void AnimateCoinsUpdate(float newValue) {
 		CoinsEarnedAmountText.text = ((int)newValue).ToString ();
-        StartCoroutine(updateUpdateText());
+        StartCoroutine(PlaceCoinImageBesideAmount());
 	}
 
 	/// <summary>

@@ -55,10 +55,10 @@ public class FastenVehiclePopup : Popup
         CancelButton.onClick.RemoveAllListeners();
         CancelButton.onClick.AddListener(Close);
 
-        StartCoroutine(updateUpdateText());
+        StartCoroutine(PlaceBuxImageBesidePrice());
     }
 
-    private IEnumerator updateUpdateText()
+    private IEnumerator PlaceBuxImageBesidePrice()
     {
         // Waits a moment so the price text has its final width before the bux icon is placed beside it.
         yield return new WaitForSeconds(0.01f);

@@ -507,7 +507,7 @@ public class FieldScript : MonoBehaviour
             // even though the button is hidden just below.
             int upgradePrise = FieldsData.UpgradePriceDictionary[_id][_currentLevel];
             UpgradePriceTextField.text = upgradePrise.ToString();
-            StartCoroutine(updateUpdateText());
+            StartCoroutine(PlaceCoinImageBesidePrice());
             // Prices the player cannot yet afford are dimmed to 70 percent alpha but stay
             // clickable, which leads to the buy-coins popup.
             if (SaveLoadController.GetTotalCoins() < upgradePrise)
@@ -547,7 +547,7 @@ public class FieldScript : MonoBehaviour
         }
     }
 
-    IEnumerator updateUpdateText()
+    IEnumerator PlaceCoinImageBesidePrice()
     {
         yield return new WaitForSeconds(0.01f);
         if (UpgradeCoinImage)

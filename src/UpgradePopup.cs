@@ -51,7 +51,7 @@ public class UpgradePopup : Popup
 
 		MainText.text = mainText;
 
-		StartCoroutine (updateUpdateText ());
+		StartCoroutine (PlaceCoinImageBesidePrice ());
 	}
 
 	/// <summary>
@@ -59,7 +59,7 @@ public class UpgradePopup : Popup
 	/// text's right edge. With x 10, scale 1 and width 40 the edge is 30; an 8-wide coin is centred
 	/// at 34.2.
 	/// </summary>
-	private IEnumerator updateUpdateText ()
+	private IEnumerator PlaceCoinImageBesidePrice ()
 	{
 		yield return new WaitForSeconds (0.01f);
 		float xPos = PriceText.rectTransform.anchoredPosition.x + PriceText.rectTransform.localScale.x * PriceText.rectTransform.rect.width / 2;
