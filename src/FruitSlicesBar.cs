@@ -44,12 +44,12 @@ public class FruitSlicesBar : MonoBehaviour {
         Bag3.LevelEnd();
     }
 
-    public void Show(int glassId, int state) {
+    public void Show(int bagId, int state) {
         // A pending Hide is cancelled, so quick repeated slices keep the bar out until 2.5 s after
         // the last one.
         CancelInvoke();
         iTween.MoveTo(gameObject, iTween.Hash("x", ShownPosition.x, "time", 0.3f, "easetype", iTween.EaseType.linear));
-        switch (glassId) {
+        switch (bagId) {
             case 1: Bag1.JuiceRecieved(state); break;
             case 2: Bag2.JuiceRecieved(state); break;
             case 3: Bag3.JuiceRecieved(state); break;
@@ -69,12 +69,12 @@ public class FruitSlicesBar : MonoBehaviour {
         Bag3.LevelEnd();
     }
 
-    public Vector3 GetGlassPosition(int glassId) {
-        switch (glassId) {
+    public Vector3 GetBagPosition(int bagId) {
+        switch (bagId) {
             case 1: return Bag1.transform.position;
             case 2: return Bag2.transform.position;
             case 3: return Bag3.transform.position;
-            // An unknown glass id returns the origin.
+            // An unknown bag id returns the origin.
             default: return new Vector3();
         }
     }

@@ -33,7 +33,7 @@ public class SlicesLevelController : MonoBehaviour {
     public SlicesLevelSpawner Spawner;
     public Color LevelColour;
     public GameObject GestureRecognizer;
-    private Dictionary<string, Color> LemonadeColorDictionary = new Dictionary<string, Color>() {
+    private Dictionary<string, Color> SliceColorDictionary = new Dictionary<string, Color>() {
         { "slice0", CircleScript.CircleColouringDictionary["apple"][0]},
         { "slice1", CircleScript.CircleColouringDictionary["strawberry"][0]},
         { "slice2", CircleScript.CircleColouringDictionary["orange"][0]}
@@ -54,7 +54,7 @@ public class SlicesLevelController : MonoBehaviour {
         // The integer Range excludes its upper bound, so this gives 1 to 3. The tutorial later
         // forces 0.
         DifficultyLevel = UnityEngine.Random.Range(1, 4);
-        LevelColour = LemonadeColorDictionary[SliceID];
+        LevelColour = SliceColorDictionary[SliceID];
         _fruitSlicedCount = _fruitLostCount = 0;
         
         SecondLevelSceneHelper.Init(Camera, TopWall);
@@ -199,12 +199,12 @@ public class SlicesLevelController : MonoBehaviour {
 
         // Fewer than 3 slices counts as a loss. Otherwise one bag is won per 3 slices, so 7 slices
         // give 2.
-        bool isLostWithoutLemonades = _fruitSlicedCount < SLICES_FOR_ONE_BOX;
-        int lemonadesWon = 0;
-        if(!isLostWithoutLemonades) {
-            lemonadesWon = _fruitSlicedCount / SLICES_FOR_ONE_BOX;
+        bool isLostWithoutBags = _fruitSlicedCount < SLICES_FOR_ONE_BOX;
+        int bagsWon = 0;
+        if(!isLostWithoutBags) {
+            bagsWon = _fruitSlicedCount / SLICES_FOR_ONE_BOX;
         }
-        FinalPopup.Show(isLostWithoutLemonades, lemonadesWon);
+        FinalPopup.Show(isLostWithoutBags, bagsWon);
     }
 
     public void onLevelEnd() {

@@ -32,7 +32,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
     private float _screenWidth;
     private float _screenHeight;
     
-    private int _lemonadesWonCount = 0;
+    private int _bagsWonCount = 0;
     public Text BuyPriceText;
     public Image BuxImage;
     public GameObject flawlessEffect;
@@ -85,24 +85,24 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
         BlackBack.SetActive(false);
     }
 
-    public void Show(bool isLostWithoutLemonades, int lemonadesWon, bool isFlawless = false) {
-        _lemonadesWonCount = lemonadesWon;
+    public void Show(bool isLostWithoutBags, int bagsWon, bool isFlawless = false) {
+        _bagsWonCount = bagsWon;
         _isShown = true;
-        if(!isLostWithoutLemonades) {
+        if(!isLostWithoutBags) {
             // From the controller this path always has at least 1, since a loss is flagged below 3
             // slices.
-            if(lemonadesWon > 0) {
+            if(bagsWon > 0) {
                 SoundManager.PlaySound("levelWin");
                 TitleTextField.text = "You Won:";
-                BagsWonCountTest.text = lemonadesWon.ToString();
+                BagsWonCountTest.text = bagsWon.ToString();
                 // The reward is saved when the popup appears, and doubling later adds the same
                 // count again.
-                SaveLoadController.IncreaseSlices(SlicesLevelController.Instance().SliceID, lemonadesWon);
+                SaveLoadController.IncreaseSlices(SlicesLevelController.Instance().SliceID, bagsWon);
 
                 if (SlicesLevelController.Instance().DifficultyLevel == 0) {
-                    GameAnalytics.NewDesignEvent(AnalyticsEvents.SLICES_TUTORIAL_WON + lemonadesWon);
+                    GameAnalytics.NewDesignEvent(AnalyticsEvents.SLICES_TUTORIAL_WON + bagsWon);
                 } else {
-                    GameAnalytics.NewDesignEvent(AnalyticsEvents.SLICES_WON + lemonadesWon);
+                    GameAnalytics.NewDesignEvent(AnalyticsEvents.SLICES_WON + bagsWon);
                 }
             }
         }
@@ -112,7 +112,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
                 GameAnalytics.NewDesignEvent(AnalyticsEvents.SLICES_TUTORIAL_LOST);
             } else {
                 // The controller passes 0 on a loss, so the event name ends in "0".
-                GameAnalytics.NewDesignEvent(AnalyticsEvents.SLICES_LOST + lemonadesWon);
+                GameAnalytics.NewDesignEvent(AnalyticsEvents.SLICES_LOST + bagsWon);
             }
 
             SoundManager.PlaySound("levelLost");
@@ -123,7 +123,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
             DoubleResourcesButton.gameObject.SetActive(false);
         }
  
-        PositionLemonades();
+        PositionBags();
 
         // Centres the popup on screen, then scales it from 0.01 to 1 with a bounce.
         transform.position = new Vector3(_leftBottomWordPos.x + _screenWidth / 2, _rightTopWordPos.y - _screenHeight / 2, transform.position.z);
@@ -143,8 +143,8 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
     }
 
     private void DoubleResources() {
-        SaveLoadController.IncreaseSlices(SlicesLevelController.Instance().SliceID, _lemonadesWonCount);
-        OnLemonadesDoubled();
+        SaveLoadController.IncreaseSlices(SlicesLevelController.Instance().SliceID, _bagsWonCount);
+        OnBagsDoubled();
     }
 
     private void OnDoubleResourcesClicked() {
@@ -154,7 +154,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
             SaveLoadController.SpendBux(2);
             DoubleResources();
             // This runs after DoubleResources, so it overrides the bux-based state that
-            // OnLemonadesDoubled just set.
+            // OnBagsDoubled just set.
             WatchAdButton.interactable = false;
             DoubleResourcesButton.interactable = false;
             GameAnalytics.NewDesignEvent(AnalyticsEvents.BUX_SPENT + AnalyticsEvents.TO_DOUBLE);
@@ -194,7 +194,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
         }
     }
 
-    private void OnLemonadesDoubled() {
+    private void OnBagsDoubled() {
         // The price and icon are dimmed to 70% alpha when fewer than the 2 bux price remain.
         DoubleResourcesButton.interactable = SaveLoadController.GetTotalBux() >= 2;
         if (SaveLoadController.GetTotalBux() < 2) {
@@ -206,10 +206,10 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
             BuxImage.color = new Color(1, 1, 1, 1);
         }
         // Shows the doubled total, so 3 won shows 6.
-        BagsWonCountTest.text = (_lemonadesWonCount * 2).ToString();
+        BagsWonCountTest.text = (_bagsWonCount * 2).ToString();
     }
 
-    private void PositionLemonades() {
+    private void PositionBags() {
         BagsList[0].SetActive(false);
         BagsList[1].SetActive(false); 
         BagsList[2].SetActive(false);
@@ -219,7 +219,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
         }
 
         // Each count gets hand-placed local offsets. A count of 0 or above 3 shows no bags.
-        switch (_lemonadesWonCount) {
+        switch (_bagsWonCount) {
             case 1:
                 BagsList[0].SetActive(true); BagsList[0].transform.localPosition = new Vector3(0.08f, -0.05f, 0); break;
             case 2:
@@ -232,7 +232,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
                 break;
             default:break;
         }
-        if (_lemonadesWonCount > 0) {
+        if (_bagsWonCount > 0) {
             StartDance();
         }
     }
@@ -240,7 +240,7 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
     private void StartDance() {
         // BagsList is indexed up to the count won, so it needs at least that many entries, each
         // with a DancingScript.
-        for(int i = 0; i < _lemonadesWonCount; i++) {
+        for(int i = 0; i < _bagsWonCount; i++) {
             BagsList[i].GetComponent<DancingScript>().StarDance();
         }
     }
