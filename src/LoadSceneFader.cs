@@ -40,7 +40,7 @@ public class LoadSceneFader : MonoBehaviour
         float changeX = scale*screenWidth / imgWidth;
         float changeY =scale* screenHeight / imgHeight;
         // Max makes the image cover the whole screen, cropping the longer side; e.g. a 10×6 screen
-        // over a 5×5 image gives 2 and 1.2, so s = 2.
+        // over a 5×5 image gives 2 and 1.2, so the scale is 2.
         float scaleToFill = Mathf.Max(changeY, changeX);
         GetComponent<RectTransform>().localScale = new Vector3(scaleToFill, scaleToFill, 1);     
         canvasGroup = GetComponent<CanvasGroup>();
