@@ -69,7 +69,7 @@ public class FairEndedPopup : Popup
 		SetActive (true);
 
 		WatchAdButton.onClick.RemoveAllListeners ();
-        WatchAdButton.onClick.AddListener (FastenAfterAd);
+        WatchAdButton.onClick.AddListener (OnWatchAdClicked);
 
         CancelButton.onClick.RemoveAllListeners();
         CancelButton.onClick.AddListener(Close);
@@ -103,7 +103,7 @@ public class FairEndedPopup : Popup
 
     } 
 
-    private void FastenAfterAd()
+    private void OnWatchAdClicked()
     {     
         ADManager.ShowRewardedAd(HandleShowResult);
     }

@@ -44,10 +44,10 @@ public class MoreSunPopup : Popup {
 		// The balance is checked again on click because it can change while the popup is open.
 		BuyButtonButton.interactable = SaveLoadController.GetTotalBux () >= BuxPricesData.BuySunBuxPrice;
 		BuyButtonButton.onClick.RemoveAllListeners();
-		BuyButtonButton.onClick.AddListener (OnFastenClicked);
+		BuyButtonButton.onClick.AddListener (OnBuyClicked);
 
 		WatchAdButton.onClick.RemoveAllListeners();
-		WatchAdButton.onClick.AddListener (FastenAfterAd);
+		WatchAdButton.onClick.AddListener (OnWatchAdClicked);
 
 		CancelButton.onClick.RemoveAllListeners ();
 		CancelButton.onClick.AddListener (Close);
@@ -68,7 +68,7 @@ public class MoreSunPopup : Popup {
 
 	}
 
-	private void OnFastenClicked() {
+	private void OnBuyClicked() {
 		
 		// With too few bux, nothing is spent or granted, but the popup still closes.
 		if (SaveLoadController.GetTotalBux () >= BuxPricesData.BuySunBuxPrice) {
@@ -85,7 +85,7 @@ public class MoreSunPopup : Popup {
 		Close ();
 	}
 
-	private void FastenAfterAd(){
+	private void OnWatchAdClicked(){
 		// The popup closes at once. The reward arrives later through HandleShowResult.
 		ADManager.ShowRewardedAd (HandleShowResult);
 
