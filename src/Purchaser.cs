@@ -243,7 +243,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
     private void ShowResourcesAddedEffect(int count, string resKey)
     {
         var collectedEffect = (GameObject)Resources.Load("ResourcesAddEffect", typeof(GameObject));
-        var effect = (GameObject)Instantiate(collectedEffect, new Vector3(transform.position.x, transform.position.y, collectedEffect.transform.position.z), Quaternion.identity);
+        var effect = Instantiate(collectedEffect, new Vector3(transform.position.x, transform.position.y, collectedEffect.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
         effect.GetComponentInChildren<SpriteRenderer>().sprite = Resources.Load<Sprite>("LevelPopupIcons/" + resKey);
         effect.GetComponentInChildren<UnityEngine.UI.Text>().color = Color.white;
