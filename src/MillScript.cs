@@ -94,7 +94,7 @@ public class MillScript : MonoBehaviour
 		{
 			var upgradePrice = FieldsData.MillUpgradePriceDyctionary[_currentLevel];
 			UpgradeButton.GetComponentInChildren<Text>().text = upgradePrice.ToString();
-			UpgradeButton.interactable = SaveLoadController.GetTotalCoins() < upgradePrice ? false : true;
+			UpgradeButton.interactable = SaveLoadController.GetTotalCoins() >= upgradePrice;
 		}
 	}
 

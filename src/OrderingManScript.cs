@@ -343,11 +343,11 @@ public class OrderingManScript : ManScript
 		// Field 3 enables lemonade orders and field 5 slice orders; slice wins when both roll
 		// true, so with both built the split is 50% slice, 25% lemonade, 25% pie.
 		if (SaveLoadController.IsFieldBuilt (3)) {
-			isLemonadeOrder = Random.Range(0, 2) == 0 ? true : false;
+			isLemonadeOrder = Random.Range(0, 2) == 0;
 		}
 
 		if (SaveLoadController.IsFieldBuilt (5)) {
-			isSliceOrder = Random.Range(0, 2) == 0 ? true : false;
+			isSliceOrder = Random.Range(0, 2) == 0;
 		}
 
 		if (isSliceOrder)

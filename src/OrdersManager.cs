@@ -449,7 +449,7 @@ public class OrdersManager : MonoBehaviour
 		
 		// Checks whether the pie on the current level has never been sold. If so, that pie is
 		// preferred so it gets introduced.
-		bool orderNewPie = SaveLoadController.GetPiesSoldOfType("pie" + PiesData.GetPieOnLevel(currentLevel)) > 0 ? false : true;
+		bool orderNewPie = SaveLoadController.GetPiesSoldOfType("pie" + PiesData.GetPieOnLevel(currentLevel)) <= 0;
 		
 		// Add pie ids
 		foreach (KeyValuePair<int, int> pair in PiesData.PieLevelDictionary)

@@ -220,14 +220,6 @@ public class PieInDeliveryList
                 isOpened = SaveLoadController.IsResourceAvailable(entry.Key);
                 if (entry.Value > SaveLoadController.ResourcesDictionary[entry.Key])
                 {
-                    if (isOpened == true)
-                    {
-                        isOpened = true;
-                    }
-                    else
-                    {
-                        isOpened = false;
-                    }
                     resData = new EnoughResData();
                     resData.resKey = entry.Key;
                     resData.isOpened = isOpened;
