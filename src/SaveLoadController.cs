@@ -676,12 +676,10 @@ public class SaveLoadController : MonoBehaviour
 				SaveTotalCoins(total);
 		}
 
-		public static void SavePiesEarned(int tabId, int coins)
+		public static void SavePiesEarned(int fieldId, int coins)
 		{
-				// The key combines the prefix with the id; the parameter is named tabId here but
-				// fieldId in the getter, and both build the same key.
-				string key = PiesEarnedFromFieldCoins + tabId;
-				int current = GetPiesEarned(tabId);
+				string key = PiesEarnedFromFieldCoins + fieldId;
+				int current = GetPiesEarned(fieldId);
 				PlayerPrefs.SetInt(key, current + coins);
 		}
 
@@ -1094,10 +1092,9 @@ public class SaveLoadController : MonoBehaviour
 			return PlayerPrefs.GetFloat(FAIR_BUILDING_KEY + FAIR_SECONDS_PROGRESS  + id, 0);
 		}
 
-		public static void SaveFairBuildingCoinsEarned(int id, float seconds)
+		public static void SaveFairBuildingCoinsEarned(int id, float coins)
 		{
-			// The parameter is named seconds but holds the coins earned, stored as a float.
-			PlayerPrefs.SetFloat(FAIR_BUILDING_KEY + COINS_EARNED + id, seconds);
+			PlayerPrefs.SetFloat(FAIR_BUILDING_KEY + COINS_EARNED + id, coins);
 		}
 
 		public static float GetFairBuildingCoinsEarned(int id)
