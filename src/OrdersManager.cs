@@ -62,9 +62,9 @@ public class OrdersManager : MonoBehaviour
 		
 		for (int i = 0; i < pieTypesCount; i++)
 		{
-			string id = orderKey + i;
-			PlayerPrefs.SetString(id + PieTypeKey, string.Empty);
-			PlayerPrefs.SetInt(id + PieCountKey, 0);
+			string pieKey = orderKey + i;
+			PlayerPrefs.SetString(pieKey + PieTypeKey, string.Empty);
+			PlayerPrefs.SetInt(pieKey + PieCountKey, 0);
 		}
 		
 		PlayerPrefs.SetInt(orderKey + PieTypesCountKey, 0);

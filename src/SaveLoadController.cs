@@ -353,18 +353,18 @@ public class SaveLoadController : MonoBehaviour
 		{
 				// Each field has its own key: the prefix plus the numeric id, e.g.
 				// "FieldDoubleType3".
-				string id = FieldDoubleType + fieldId;
-				PlayerPrefs.SetInt(id, Convert.ToInt32(isDouble));
+				string key = FieldDoubleType + fieldId;
+				PlayerPrefs.SetInt(key, Convert.ToInt32(isDouble));
 				PlayerPrefs.Save();
 		}
 
 		public static bool isFieldDoubleResourse(int fieldId)
 		{
-				string id = FieldDoubleType + fieldId;
-				if (!PlayerPrefs.HasKey (id)) {
-						PlayerPrefs.SetInt(id, 0);
+				string key = FieldDoubleType + fieldId;
+				if (!PlayerPrefs.HasKey (key)) {
+						PlayerPrefs.SetInt(key, 0);
 				}
-				return Convert.ToBoolean(PlayerPrefs.GetInt(id));
+				return Convert.ToBoolean(PlayerPrefs.GetInt(key));
 		}
 
 		public static bool IsFairActve(){
