@@ -25,7 +25,7 @@ public class VerticalMoveScript : CircleMoveScript
         {
             if (!_changingDirection)
             {
-                MooveVertically();
+                MoveVertically();
             }
             else
             {
@@ -36,7 +36,7 @@ public class VerticalMoveScript : CircleMoveScript
         this.MagnitudeTrace = GetComponent<Rigidbody2D>().velocity.magnitude;
     }
 
-    protected void MooveVertically()
+    protected void MoveVertically()
     {
         GetComponent<Rigidbody2D>().velocity = new Vector2(0, _direction);
     }
