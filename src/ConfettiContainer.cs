@@ -22,14 +22,14 @@ public class ConfettiContainer : MonoBehaviour
 
 	void UpdateState(IEvent e)
 	{
-		FairEvent data = (FairEvent)e;
+		FairEvent fairEvent = (FairEvent)e;
  
 		// Fair types other than these two leave the confetti unchanged.
-		if (data.FairType == "fairStartType")
+		if (fairEvent.FairType == "fairStartType")
 		{
 			setActive(true);
 		} 
-		if (data.FairType == "fairStopedType")
+		if (fairEvent.FairType == "fairStopedType")
 		{
 			setActive(false);
 		} 

@@ -7,12 +7,12 @@ public class ModalBlackBack : BlackBack
 
         if (active)
         {
-            var centerBlackBack = HomeSceneController.Instance().GuiCamera.ScreenCamera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f));
+            var screenCenter = HomeSceneController.Instance().GuiCamera.ScreenCamera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f));
             this.gameObject.SetActive(true);
 
 
             // Centred on the GUI camera view, keeping its own z.
-            GetComponentInParent<RectTransform>().transform.position = new Vector3(centerBlackBack.x, centerBlackBack.y, this.transform.position.z);
+            GetComponentInParent<RectTransform>().transform.position = new Vector3(screenCenter.x, screenCenter.y, this.transform.position.z);
 
         }
         else
