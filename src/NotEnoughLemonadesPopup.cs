@@ -78,8 +78,7 @@ public class NotEnoughLemonadesPopup : Popup {
      
         // The key must exist in LemondesSpritesDictionary, or the lookup throws before the popup
         // opens.
-        var sprite = HomeSceneController.Instance().LemondesSpritesDictionary[neededLemonadeKey];
-        ResourceImage.sprite = sprite;
+        ResourceImage.sprite = HomeSceneController.Instance().LemondesSpritesDictionary[neededLemonadeKey];
 
         // The label must match _resToGiveCount (3) and the price of 1 used in OnGetForBuxClicked.
         BuyPriceText.text = "Get 3 for " + 1;
@@ -132,10 +131,10 @@ public class NotEnoughLemonadesPopup : Popup {
     }
 
     private void ShowNumberEffect(Vector3 position, int count) {
-        var go = Resources.Load<GameObject>("SpendBuxEffect");
+        var effectPrefab = Resources.Load<GameObject>("SpendBuxEffect");
         var effectGo =
-            Instantiate(go,
-                new Vector3(position.x, position.y, go.transform.position.z),
+            Instantiate(effectPrefab,
+                new Vector3(position.x, position.y, effectPrefab.transform.position.z),
                 Quaternion.identity);
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
@@ -143,10 +142,10 @@ public class NotEnoughLemonadesPopup : Popup {
     }
 
     private void ShowResourcesAddedEffect(Vector3 position, int count) {
-        var go = Resources.Load<GameObject>("ResourcesAddEffect");
+        var effectPrefab = Resources.Load<GameObject>("ResourcesAddEffect");
         var effectGo =
-            Instantiate(go,
-                new Vector3(position.x, position.y, go.transform.position.z),
+            Instantiate(effectPrefab,
+                new Vector3(position.x, position.y, effectPrefab.transform.position.z),
                 Quaternion.identity);
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;

@@ -89,10 +89,9 @@ public class NotEnoughResourcesPopup : Popup {
         _callBackAction = callBackAction;
         // Sprite is loaded by the key name; a key without a matching asset leaves the image with
         // no sprite.
-        var sprite = Resources.Load<Sprite>("ResourcesWithStroke/" + neededResourceKey);
-        ResourceImage.sprite = sprite;
+        ResourceImage.sprite = Resources.Load<Sprite>("ResourcesWithStroke/" + neededResourceKey);
 
-        // Must agree with _resToGiveCount (6) and the price of 1.
+        // Must agree with _resToGiveCount (6).
         BuyPriceText.text = "Get 6 for " + BuxPricesData.BuyResourceBuxPrice;
         if (SaveLoadController.GetTotalBux() < BuxPricesData.BuyResourceBuxPrice) {
             BuyPriceText.color = new Color(1, 1, 1, 0.7f);
@@ -166,10 +165,10 @@ public class NotEnoughResourcesPopup : Popup {
     }
 
     private void ShowNumberEffect(Vector3 position, int count) {
-        var go = Resources.Load<GameObject>("SpendBuxEffect");
+        var effectPrefab = Resources.Load<GameObject>("SpendBuxEffect");
         var effectGo =
-            Instantiate(go,
-                new Vector3(position.x, position.y, go.transform.position.z),
+            Instantiate(effectPrefab,
+                new Vector3(position.x, position.y, effectPrefab.transform.position.z),
                 Quaternion.identity);
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
@@ -177,10 +176,10 @@ public class NotEnoughResourcesPopup : Popup {
     }
 
     private void ShowResourcesAddedEffect(Vector3 position, int count, string resKey) {
-        var go = Resources.Load<GameObject>("ResourcesAddEffect");
+        var effectPrefab = Resources.Load<GameObject>("ResourcesAddEffect");
         var effectGo =
-            Instantiate(go,
-                new Vector3(position.x, position.y, go.transform.position.z),
+            Instantiate(effectPrefab,
+                new Vector3(position.x, position.y, effectPrefab.transform.position.z),
                 Quaternion.identity);
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;

@@ -72,8 +72,7 @@ public class NotEnoughSlicesPopup : Popup {
     public void Show(string key) {
         neededSlicesKey = key;
         // The key must be in SlicesSpritesDictionary or this throws before the popup opens.
-        var sprite = HomeSceneController.Instance().SlicesSpritesDictionary[neededSlicesKey];
-        ResourceImage.sprite = sprite;
+        ResourceImage.sprite = HomeSceneController.Instance().SlicesSpritesDictionary[neededSlicesKey];
 
         BuyPriceText.text = "Get 3 for " + BuxPricesData.BuyResourceSlicePrice;
         // Dimmed when unaffordable; clicking then opens the shop instead of buying.
@@ -120,10 +119,10 @@ public class NotEnoughSlicesPopup : Popup {
     }
 
     private void ShowNumberEffect(Vector3 position, int count) {
-        var go = Resources.Load<GameObject>("SpendBuxEffect");
+        var effectPrefab = Resources.Load<GameObject>("SpendBuxEffect");
         var effectGo =
-            Instantiate(go,
-                new Vector3(position.x, position.y, go.transform.position.z),
+            Instantiate(effectPrefab,
+                new Vector3(position.x, position.y, effectPrefab.transform.position.z),
                 Quaternion.identity);
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
@@ -131,10 +130,10 @@ public class NotEnoughSlicesPopup : Popup {
     }
 
     private void ShowResourcesAddedEffect(Vector3 position, int count) {
-        var go = Resources.Load<GameObject>("ResourcesAddEffect");
+        var effectPrefab = Resources.Load<GameObject>("ResourcesAddEffect");
         var effectGo =
-            Instantiate(go,
-                new Vector3(position.x, position.y, go.transform.position.z),
+            Instantiate(effectPrefab,
+                new Vector3(position.x, position.y, effectPrefab.transform.position.z),
                 Quaternion.identity);
 
         effectGo.GetComponent<CollectedValueTextEffect>().EffectTime = 2;
