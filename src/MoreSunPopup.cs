@@ -119,8 +119,7 @@ public class MoreSunPopup : Popup {
 			new Vector3 (BuyButtonButton.transform.position.x, BuyButtonButton.transform.position.y, effectPrefab.transform.position.z), 
 			Quaternion.identity);
 		effect.GetComponent<CollectedValueTextEffect> ().EffectTime = 2f;
-		Text spendBuxText = effect.GetComponentInChildren<Text>();
-		spendBuxText.text = "- " + count;
+		effect.GetComponentInChildren<Text>().text = "- " + count;
 	}
 
 	private void ShowResourcesAddedEffect(Vector3 position, int count){
@@ -133,7 +132,6 @@ public class MoreSunPopup : Popup {
 		effect.GetComponent<CollectedValueTextEffect> ().EffectTime = 2f;
 		effect.GetComponentInChildren<Text>().color = Color.white;
 		effect.GetComponentInChildren<Text>().fontSize = 96;
-		Text coinAddedText = effect.GetComponentInChildren<Text>();
-		coinAddedText.text = "+" + count;
+		effect.GetComponentInChildren<Text>().text = "+" + count;
 	}
 }

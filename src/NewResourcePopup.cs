@@ -49,8 +49,7 @@ public class NewResourcePopup : Popup {
 			// 1 picks the second key in that field's list.
 			_openedResourceKey = FieldsData.FiledsRecourcesDictionary [_fieldId.ToString ()] [level];
 
-			Sprite image = Resources.Load<Sprite> ("ResourcesWithStroke/" + _openedResourceKey);
-			ResourceImage.sprite = image;
+			ResourceImage.sprite = Resources.Load<Sprite> ("ResourcesWithStroke/" + _openedResourceKey);
 
 			// set name
 
