@@ -44,9 +44,8 @@ public static class GeneralUtils
     public static float RoundUp(float input, int places)
     {
         // With places = 2, mult is 100, so 1.231 becomes ceil(123.1)/100 = 1.24.
-        double mult = Math.Pow(10.0, Convert.ToDouble(places));
-        var output = Math.Ceiling(input*mult)/mult;
-        return DoubleToFloat(output);
+        double mult = Math.Pow(10.0, places);
+        return DoubleToFloat(Math.Ceiling(input*mult)/mult);
     }
 
     public static float[] Shuffle(float[] a)
