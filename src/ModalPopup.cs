@@ -37,7 +37,7 @@ public class ModalPopup : Popup {
 	}
 
 
-	public void Show(string mainText, UnityEngine.Events.UnityAction okEvent, UnityEngine.Events.UnityAction cancelEvent, string upgradePrice = "",string OKButtonText = "") {
+	public void Show(string mainText, UnityEngine.Events.UnityAction okEvent, UnityEngine.Events.UnityAction cancelEvent, string price = "",string OKButtonText = "") {
 		_okEvent = okEvent;
 		SetActive (true);
 		// Listeners are cleared on every Show so handlers from an earlier dialog don't fire again.
@@ -51,7 +51,7 @@ public class ModalPopup : Popup {
 		// Close is added after cancelEvent, so the caller's handler runs before the popup hides.
 		CancelButton.onClick.AddListener(Close);
 
-		PriceText.text = upgradePrice;
+		PriceText.text = price;
 		MainText.text = mainText;
 		if (OKButtonText != "") {
 			OkButton.GetComponentInChildren<Text> ().text = OKButtonText;
