@@ -31,10 +31,10 @@ public class LemonadeInDeliveryList
     /// for null.
     /// </summary>
     public LemonadeInDeliveryList(string name, GameObject resourceGameObject, Sprite enoughRes, Sprite notEnoughRes,
-        Sprite bakeIt, Sprite getIt)
+        Sprite sellIt, Sprite getIt)
     {
         _name = name;
-        SellItSprite = bakeIt;
+        SellItSprite = sellIt;
         GetItSprite = getIt;
         _enoughResourcesImage = enoughRes;
         _notEnoughResourcesImage = notEnoughRes;

@@ -42,10 +42,10 @@ public class SliceBagInDeliveryList
     /// The row object must have children named "LemonadeImage", "LemonadesCount", "resReady" and
     /// "ReadyText"; Find returns null if one is missing and the lookup throws.
     /// </summary>
-    public SliceBagInDeliveryList(string name, GameObject resourceGameObject, Sprite enoughRes, Sprite notEnoughRes, Sprite bakeIt, Sprite getIt)
+    public SliceBagInDeliveryList(string name, GameObject resourceGameObject, Sprite enoughRes, Sprite notEnoughRes, Sprite sellIt, Sprite getIt)
     {
         _name = name;
-        SellItSprite = bakeIt;
+        SellItSprite = sellIt;
         GetItSprite = getIt;
         _enoughResourcesImage = enoughRes;
         _notEnoughResourcesImage = notEnoughRes;
