@@ -66,7 +66,7 @@ public class OrderList : MonoBehaviour {
             {
                 truckId = _customerGameObject.GetComponent<OrderingManScript>().Id;
             }
-            SaveLoadController.DecreasePie("CustomerTransportType" + OrdersManager.GetPieTypeInOrder(_orderKey + i) + truckId, 
+            SaveLoadController.DecreasePie(SaveLoadController.CUSTOMER_TRANSPORT_TYPE + OrdersManager.GetPieTypeInOrder(_orderKey + i) + truckId, 
                                                                               OrdersManager.GetPieCountInOrder(_orderKey + i), OrdersManager.GetPieTypeInOrder(_orderKey + i));
             PiesDelivered += OrdersManager.GetPieCountInOrder(_orderKey + i);
         }

@@ -177,11 +177,11 @@ public class PieInDeliveryList
         if (_customerGameObject.GetComponent<TruckScript>())
         {
             TruckScript truck = _customerGameObject.GetComponent<TruckScript>();
-            string orderType = "TruckOrderType" + truck.TruckId;
+            string orderType = OrdersManager.TruckOrderType + truck.TruckId;
             int fullPieTypesCount = 0;
             for (int i = 0; i < OrdersManager.GetPieTypesCountInOrder(orderType); i++)
             {
-                int piesCount = SaveLoadController.GetPiesCount("CustomerTransportType" + OrdersManager.GetPieTypeInOrder(orderType + i) + truck.TruckId) + (OrdersManager.GetPieTypeInOrder(orderType + i) == _pieType ? 1 : 0);
+                int piesCount = SaveLoadController.GetPiesCount(SaveLoadController.CUSTOMER_TRANSPORT_TYPE + OrdersManager.GetPieTypeInOrder(orderType + i) + truck.TruckId) + (OrdersManager.GetPieTypeInOrder(orderType + i) == _pieType ? 1 : 0);
                 int pieCountInOrder = OrdersManager.GetPieCountInOrder(orderType + i);
                 if (piesCount == pieCountInOrder)
                 {
@@ -252,21 +252,21 @@ public class PieInDeliveryList
         {
             // The saved count key combines customer kind, pie type and customer id, so the same
             // pie for two customers is counted separately.
-            _pieKey = "CustomerManType" + _pieType + _customerGameObject.GetComponent<OrderingManScript>().Id;
+            _pieKey = SaveLoadController.CUSTOMER_MAN_TYPE + _pieType + _customerGameObject.GetComponent<OrderingManScript>().Id;
             _isManOrder = true;
         }
         if (_customerGameObject.GetComponent<TruckScript>())
         {
-            _pieKey = "CustomerTransportType" + _pieType + _customerGameObject.GetComponent<TruckScript>().TruckId;
+            _pieKey = SaveLoadController.CUSTOMER_TRANSPORT_TYPE + _pieType + _customerGameObject.GetComponent<TruckScript>().TruckId;
         }
         int piesCount = SaveLoadController.GetPiesCount(_pieKey);
         _flourImage.gameObject.SetActive(true);
         _flourCountText.gameObject.SetActive(true);
         _flourReadyImage.gameObject.SetActive(true);
         _equialSign.gameObject.SetActive(true);
-        int wheatCount = SaveLoadController.ResourcesDictionary["WheatResource"];
+        int wheatCount = SaveLoadController.ResourcesDictionary[SaveLoadController.WheatResource];
         // Group 0 is assumed to hold wheat; its count shows as stock/needed, e.g. "4/2".
-        int wheatNeeded = PiesData.ResourcesNeededDictionary[_pieId][0]["WheatResource"];
+        int wheatNeeded = PiesData.ResourcesNeededDictionary[_pieId][0][SaveLoadController.WheatResource];
         _flourCountText.text = wheatCount.ToString() + "/" + wheatNeeded.ToString();
         // Only one second-group ingredient has a slot; if that group held several, the last one
         // would overwrite the text and sprite.
@@ -317,7 +317,7 @@ public class PieInDeliveryList
             _resourceReadyImage.gameObject.SetActive(false);
         }
         // The wheat mark checks stock against the needed amount.
-        if (SaveLoadController.ResourcesDictionary["WheatResource"] < wheatNeeded)
+        if (SaveLoadController.ResourcesDictionary[SaveLoadController.WheatResource] < wheatNeeded)
         {
             _flourReadyImage.sprite = _notEnoughResourcesImage;
             HasEnoughResrources = false;

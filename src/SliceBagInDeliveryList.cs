@@ -121,12 +121,12 @@ public class SliceBagInDeliveryList
         {
             // A customer with both components ends up with the transport key, because that check
             // runs second.
-            _sliceKey = "CustomerManType" + _sliceType + _customerGameObject.GetComponent<OrderingManScript>().Id;
+            _sliceKey = SaveLoadController.CUSTOMER_MAN_TYPE + _sliceType + _customerGameObject.GetComponent<OrderingManScript>().Id;
             _isManOrder = true;
         }
         if (_customerGameObject.GetComponent<TruckScript>())
         {
-            _sliceKey = "CustomerTransportType" + _sliceType + _customerGameObject.GetComponent<TruckScript>().TruckId;
+            _sliceKey = SaveLoadController.CUSTOMER_TRANSPORT_TYPE + _sliceType + _customerGameObject.GetComponent<TruckScript>().TruckId;
         }
         
         int slicesCount = SaveLoadController.GetSlicesCount(_sliceType);
