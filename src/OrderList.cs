@@ -55,18 +55,18 @@ public class OrderList : MonoBehaviour {
         // type and the customer id.
         for(var i = 0; i < OrdersManager.GetPieTypesCountInOrder(_orderKey); i++)
         {
-            var truckId = -1;
+            var customerId = -1;
             // If both components are present, the OrderingManScript id wins because it is read
             // second.
             if (_customerGameObject.GetComponent<TruckScript>())
             {
-                truckId = _customerGameObject.GetComponent<TruckScript>().TruckId;
+                customerId = _customerGameObject.GetComponent<TruckScript>().TruckId;
             }
             if (_customerGameObject.GetComponent<OrderingManScript>())
             {
-                truckId = _customerGameObject.GetComponent<OrderingManScript>().Id;
+                customerId = _customerGameObject.GetComponent<OrderingManScript>().Id;
             }
-            SaveLoadController.DecreasePie(SaveLoadController.CUSTOMER_TRANSPORT_TYPE + OrdersManager.GetPieTypeInOrder(_orderKey + i) + truckId, 
+            SaveLoadController.DecreasePie(SaveLoadController.CUSTOMER_TRANSPORT_TYPE + OrdersManager.GetPieTypeInOrder(_orderKey + i) + customerId, 
                                                                               OrdersManager.GetPieCountInOrder(_orderKey + i), OrdersManager.GetPieTypeInOrder(_orderKey + i));
             PiesDelivered += OrdersManager.GetPieCountInOrder(_orderKey + i);
         }
