@@ -112,7 +112,7 @@ public class StoveScript : MonoBehaviour
         }
        
         // Zero means no pie is set, so the saved pie for this stove is used instead.
-        _pieToBakeId = _pieToBakeId == 0 ? SaveLoadController.GetPieId(_stoveId, "StoveType") : _pieToBakeId; // if stove open again and saveLoad non-init
+        _pieToBakeId = _pieToBakeId == 0 ? SaveLoadController.GetPieId(_stoveId, SaveLoadController.StoveType) : _pieToBakeId; // if stove open again and saveLoad non-init
         Sprite pieSprite = HomeSceneController.Instance().PieSpritesDictionary["pie" + _pieToBakeId];
         _pieImage.gameObject.SetActive(true);
         _pieImage.sprite = pieSprite;

@@ -72,10 +72,10 @@ public class TruckScript : ObjectWithTimer
         // Thirty seconds is the default length; a saved positive total replaces it.
         SecondsTotal = 30;
 
-        SecondsLeft = SaveLoadController.GetTimeLeft(TruckId, "TruckType");
-        _needToResetTimer = SaveLoadController.NeedToResetTimer(TruckId, "TruckType");
-        CurrentState = SaveLoadController.GetState(TruckId, "TruckType");
-        var totalTimer = SaveLoadController.GetTimeTotal(TruckId, "TruckType");
+        SecondsLeft = SaveLoadController.GetTimeLeft(TruckId, SaveLoadController.TruckType);
+        _needToResetTimer = SaveLoadController.NeedToResetTimer(TruckId, SaveLoadController.TruckType);
+        CurrentState = SaveLoadController.GetState(TruckId, SaveLoadController.TruckType);
+        var totalTimer = SaveLoadController.GetTimeTotal(TruckId, SaveLoadController.TruckType);
         SecondsTotal = totalTimer <= 0 ? SecondsTotal : totalTimer;
 
         base.Activate();
@@ -98,7 +98,7 @@ public class TruckScript : ObjectWithTimer
         }
         UpdateState();
 
-        var orderName = "TruckOrderType" + TruckId;
+        var orderName = OrdersManager.TruckOrderType + TruckId;
         var orderTime = OrdersManager.GetOrderTime(orderName);
         // An order that was already filled and still has time set is sent off again when the scene
         // starts, unless the truck is already out.
@@ -123,10 +123,10 @@ public class TruckScript : ObjectWithTimer
     private bool isOrderReady()
     {
         var orderReady = true;
-        var orderName = "TruckOrderType" + TruckId;
+        var orderName = OrdersManager.TruckOrderType + TruckId;
         for (var i = 0; i < OrdersManager.GetPieTypesCountInOrder(orderName); i++)
         {
-            var piesProducts = SaveLoadController.GetPiesCount("CustomerTransportType" + OrdersManager.GetPieTypeInOrder(orderName + i) + TruckId);
+            var piesProducts = SaveLoadController.GetPiesCount(SaveLoadController.CUSTOMER_TRANSPORT_TYPE + OrdersManager.GetPieTypeInOrder(orderName + i) + TruckId);
             var piesOrdersPieCount = OrdersManager.GetPieCountInOrder(orderName + i);
 
             if (piesProducts < piesOrdersPieCount)
@@ -186,7 +186,7 @@ public class TruckScript : ObjectWithTimer
         if (State == EmptyState || State == TaskCompletedState)
         {
             var orderReady = true;
-            var orderName = "TruckOrderType" + TruckId;
+            var orderName = OrdersManager.TruckOrderType + TruckId;
             var readyProductCount = 0;
 
 
@@ -197,7 +197,7 @@ public class TruckScript : ObjectWithTimer
             }
             for (var i = 0; i < OrdersManager.GetPieTypesCountInOrder(orderName); i++)
             {
-                var piesProducts = SaveLoadController.GetPiesCount("CustomerTransportType" + OrdersManager.GetPieTypeInOrder(orderName + i) + TruckId);
+                var piesProducts = SaveLoadController.GetPiesCount(SaveLoadController.CUSTOMER_TRANSPORT_TYPE + OrdersManager.GetPieTypeInOrder(orderName + i) + TruckId);
                 var piesOrdersPieCount = OrdersManager.GetPieCountInOrder(orderName + i);
                 
                 if (piesProducts < piesOrdersPieCount)
@@ -254,7 +254,7 @@ public class TruckScript : ObjectWithTimer
             return;
         }
 
-        var orderName = "TruckOrderType" + TruckId;
+        var orderName = OrdersManager.TruckOrderType + TruckId;
         var orderPrice = OrdersManager.GetOrderPrice(orderName);
         var orderTime = OrdersManager.GetOrderTime(orderName);
         if (State == EmptyState || State == TaskCompletedState)
@@ -344,8 +344,8 @@ public class TruckScript : ObjectWithTimer
         FastenButton.gameObject.SetActive(State == WorkingState);
         // For example 125 seconds left shows as "00:02:05"; hours above 23 are not shown since
         // only the Hours part is used.
-        TimeSpan t = TimeSpan.FromSeconds(SecondsLeft);
-        ProgressText.text = String.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds);
+        TimeSpan timeLeft = TimeSpan.FromSeconds(SecondsLeft);
+        ProgressText.text = String.Format("{0:D2}:{1:D2}:{2:D2}", timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds);
         SetTransportSprites();
     }
 
@@ -384,7 +384,7 @@ public class TruckScript : ObjectWithTimer
     {
         base.OnTimerEnded(endedWhileWasClosed);
         
-        var orderName = "TruckOrderType"+TruckId;
+        var orderName = OrdersManager.TruckOrderType+TruckId;
         OrdersManager.ClearOrderTime(orderName);
                 
         // Ending a trip clears the order time, which together with a price marks the reward as
@@ -486,7 +486,7 @@ public class TruckScript : ObjectWithTimer
 	{
 		PieDeliveredToCustomerEvent pieDeliveredToCustomerEvent = (PieDeliveredToCustomerEvent)e;
 
-		if (pieDeliveredToCustomerEvent.CustomerType == "CustomerTransportType" && pieDeliveredToCustomerEvent.CustomerId == TruckId) {
+		if (pieDeliveredToCustomerEvent.CustomerType == SaveLoadController.CUSTOMER_TRANSPORT_TYPE && pieDeliveredToCustomerEvent.CustomerId == TruckId) {
 			StartCoroutine (SowPieReceivedEffect (pieDeliveredToCustomerEvent.PieKey , 1f));
 		}
 		
@@ -494,13 +494,13 @@ public class TruckScript : ObjectWithTimer
 	
 	private void CheckOrderIsReadyAndCLoseFuckingPopup()
 	{
-		var truckOrderName = "TruckOrderType" + TruckId;
+		var truckOrderName = OrdersManager.TruckOrderType + TruckId;
 
 		int readyPieTypesCount = 0;	
 
 		for (int i = 0; i < OrdersManager.GetPieTypesCountInOrder(truckOrderName); i++) 
 		{
-			var piesProducts = SaveLoadController.GetPiesCount("CustomerTransportType" + OrdersManager.GetPieTypeInOrder(truckOrderName + i) + TruckId);
+			var piesProducts = SaveLoadController.GetPiesCount(SaveLoadController.CUSTOMER_TRANSPORT_TYPE + OrdersManager.GetPieTypeInOrder(truckOrderName + i) + TruckId);
 			var piesOrdersPieCount = OrdersManager.GetPieCountInOrder(truckOrderName + i);
 				
 			if (piesProducts == piesOrdersPieCount) 
