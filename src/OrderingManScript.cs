@@ -101,7 +101,7 @@ public class OrderingManScript : ManScript
 		// 12 and key "ManOrderType12".
 		_id = System.Convert.ToInt32 (this.transform.name.Substring (3));
 
-		_orderKey = "ManOrderType" + _id;
+		_orderKey = OrdersManager.ManOrderType + _id;
 
 		_marketPlace = GameObject.Find ("marketMovePoint");
 
@@ -122,7 +122,7 @@ public class OrderingManScript : ManScript
 	{
 		PieDeliveredToCustomerEvent handledEvent = (PieDeliveredToCustomerEvent)e;
 		// Only deliveries addressed to this customer's type and id trigger the reaction.
-		if (handledEvent.CustomerType == "CustomerManType" && handledEvent.CustomerId == _id) {
+		if (handledEvent.CustomerType == SaveLoadController.CUSTOMER_MAN_TYPE && handledEvent.CustomerId == _id) {
 			StartCoroutine (SowPieReceivedEffect (e, 1f));
 		}
 	}
@@ -168,7 +168,7 @@ public class OrderingManScript : ManScript
 
 		for (int i = 0; i < OrdersManager.GetPieTypesCountInOrder (_orderKey); i++) {
 			// Pie stock is kept per customer, keyed by customer type, pie type and id.
-			int playerPiesCount = SaveLoadController.GetPiesCount ("CustomerManType" + OrdersManager.GetPieTypeInOrder (_orderKey + i) + Id);
+			int playerPiesCount = SaveLoadController.GetPiesCount (SaveLoadController.CUSTOMER_MAN_TYPE + OrdersManager.GetPieTypeInOrder (_orderKey + i) + Id);
 			int requestedPiesCount = OrdersManager.GetPieCountInOrder (_orderKey + i);
 			if (playerPiesCount < requestedPiesCount) {
 				isOk = false;
@@ -206,7 +206,7 @@ public class OrderingManScript : ManScript
 		} else {
 
 			// Pie index 1 needs only wheat; other pies look up their resource list in PiesData.
-			int wheatCount = SaveLoadController.ResourcesDictionary ["WheatResource"];
+			int wheatCount = SaveLoadController.ResourcesDictionary [SaveLoadController.WheatResource];
 			if (firstPieIndex != -1) {			
 				if (firstPieIndex == 1) {
 					return wheatCount > 0;
@@ -253,7 +253,7 @@ public class OrderingManScript : ManScript
 			SaveLoadController.SavePiesSoldCount (null, 1);
 			SaveLoadController.SlicesSoldCount (1);
 		} else {
-			SaveLoadController.DecreasePie ("CustomerManType" + OrdersManager.GetPieTypeInOrder (_orderKey + 0) + Id, OrdersManager.GetPieCountInOrder (_orderKey + 0), OrdersManager.GetPieTypeInOrder (_orderKey + 0));
+			SaveLoadController.DecreasePie (SaveLoadController.CUSTOMER_MAN_TYPE + OrdersManager.GetPieTypeInOrder (_orderKey + 0) + Id, OrdersManager.GetPieCountInOrder (_orderKey + 0), OrdersManager.GetPieTypeInOrder (_orderKey + 0));
 		}
 
 		ClearOrder ();
@@ -352,15 +352,15 @@ public class OrderingManScript : ManScript
 
 		if (isSliceOrder)
 		{
-			OrdersManager.CreateNewSliceManOrder("ManOrderType" + _id, _id, isFairOrder);
+			OrdersManager.CreateNewSliceManOrder(OrdersManager.ManOrderType + _id, _id, isFairOrder);
 		}
 		else if (isLemonadeOrder)
 		{
-			OrdersManager.CreateNewLemonadeManOrder ("ManOrderType" + _id, _id, isFairOrder);
+			OrdersManager.CreateNewLemonadeManOrder (OrdersManager.ManOrderType + _id, _id, isFairOrder);
 		}
 		else
 		{
-			OrdersManager.CreateNewOrder("ManOrderType" + _id, _id, isFairOrder);
+			OrdersManager.CreateNewOrder(OrdersManager.ManOrderType + _id, _id, isFairOrder);
 		}
 		UpdateState ();
 	}
