@@ -63,14 +63,14 @@ public class MenControllerScript : MonoBehaviour
 
 	void SetMarketWallsAndAwayAreas()
 	{
-		var rightSide = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width,Screen.height));
-		var leftSide = LevelCamera.Instance().ScreenToWorldPoint(Vector3.zero);
+		var topRightCorner = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width,Screen.height));
+		var bottomLeftCorner = LevelCamera.Instance().ScreenToWorldPoint(Vector3.zero);
 
-		LeftWall.transform.position = new Vector3(leftSide.x + 1.5f, LeftWall.transform.position.y);
-		RightWall.transform.position = new Vector3(rightSide.x - 1.5f, RightWall.transform.position.y);
+		LeftWall.transform.position = new Vector3(bottomLeftCorner.x + 1.5f, LeftWall.transform.position.y);
+		RightWall.transform.position = new Vector3(topRightCorner.x - 1.5f, RightWall.transform.position.y);
 
-		LeftAwayArea.transform.position = new Vector3(leftSide.x -3, LeftAwayArea.transform.position.y);
-		RightAwayArea.transform.position = new Vector3(rightSide.x + 3, RightAwayArea.transform.position.y);
+		LeftAwayArea.transform.position = new Vector3(bottomLeftCorner.x -3, LeftAwayArea.transform.position.y);
+		RightAwayArea.transform.position = new Vector3(topRightCorner.x + 3, RightAwayArea.transform.position.y);
 
 	}
 
@@ -192,7 +192,7 @@ public class MenControllerScript : MonoBehaviour
 				var index = System.Convert.ToInt32(man.transform.name.Substring(3));
 
 				// The move behaviour is removed first so it doesn't fight MoveAway.
-				if (OrdersManager.GetPieTypesCountInOrder("ManOrderType" + index) <= 0 && !_defaultOrderingMenList.Contains(man))
+				if (OrdersManager.GetPieTypesCountInOrder(OrdersManager.ManOrderType + index) <= 0 && !_defaultOrderingMenList.Contains(man))
 				{
 					var moveBehaviour = man.GetComponent<BaseMoveBehaviour>();
 
@@ -342,14 +342,14 @@ public class MenControllerScript : MonoBehaviour
 				// Everyone in the default group is shown again, undoing earlier tutorial hiding.
 				man.SetActive(true);
 				var index = System.Convert.ToInt32(man.transform.name.Substring(3));
-				var pieCount = OrdersManager.GetPieTypesCountInOrder("ManOrderType" + index);
+				var pieCount = OrdersManager.GetPieTypesCountInOrder(OrdersManager.ManOrderType + index);
 				if (pieCount == 0)
 				{
 					possibleMen.Add(man);
 				}
 				else
 				{
-					var manOrder = "ManOrderType" + index;
+					var manOrder = OrdersManager.ManOrderType + index;
 					var oldtype = OrdersManager.GetPieTypeInOrder(manOrder + 0.ToString());
 					oldPieType.Add(oldtype);
 				}
@@ -389,7 +389,7 @@ public class MenControllerScript : MonoBehaviour
 		foreach (var man in _defaultOrderingMenList)
 		{
 			var index = System.Convert.ToInt32(man.transform.name.Substring(3));
-			var pieCount = OrdersManager.GetPieTypesCountInOrder("ManOrderType" + index);
+			var pieCount = OrdersManager.GetPieTypesCountInOrder(OrdersManager.ManOrderType + index);
 			
 			if (pieCount > 0)
 			{
