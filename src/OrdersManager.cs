@@ -192,7 +192,7 @@ public class OrdersManager : MonoBehaviour
 		
 		int price = 1;
 
-		List<string> availableSlices = new List<string>{"slice0", "slice1", "slice2"};
+		List<string> availableSlices = new List<string>{SaveLoadController.PLUM_SLICE_ID, SaveLoadController.CRANBERRY_SLICE_ID, SaveLoadController.CARROT_SLICE_ID};
 
 		string slice = availableSlices[Random.Range(0, availableSlices.Count)];
 
@@ -255,16 +255,16 @@ public class OrdersManager : MonoBehaviour
 		
 		int price = 1;
 
-		List<string> availableLemonades = new List<string>{"lem0"};
+		List<string> availableLemonades = new List<string>{SaveLoadController.APPLE_LEMONADE_ID};
 		
         // Lemonade kinds unlock by lemonades sold: 15 sold adds lem1, 30 sold adds lem2.
-        if (SaveLoadController.GetLemonadesSoldCount() >= 15)
+        if (SaveLoadController.GetLemonadesSoldCount() >= SaveLoadController.BANANA_LEM_AVAILABLE_FROM)
         {
-			availableLemonades.Add("lem1");
+			availableLemonades.Add(SaveLoadController.BANANA_LEMONADE_ID);
         }
-		if (SaveLoadController.GetLemonadesSoldCount() >= 30)
+		if (SaveLoadController.GetLemonadesSoldCount() >= SaveLoadController.STRAWBERRY_LEM_AVAILABLE_FROM)
 		{
-			availableLemonades.Add("lem2");
+			availableLemonades.Add(SaveLoadController.STRAWBERRY_LEMONADE_ID);
 		}
 
 		string lemonade = availableLemonades[Random.Range(0, availableLemonades.Count)];
