@@ -15,8 +15,8 @@ public class PiesPanel : MonoBehaviour
 
     private void Awake()
     {
-        Vector3 top = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
-        Vector3 bottom = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(0, 0));
+        Vector3 topRightCorner = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+        Vector3 bottomLeftCorner = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(0, 0));
 
         ParsePiesGameObjectsToDictionary();
 
@@ -29,7 +29,7 @@ public class PiesPanel : MonoBehaviour
 
         // Centres the panel between the world positions of both screen corners and keeps z:
         // corners at x 8 and -2 give x 3.
-        transform.position = new Vector3((top.x + bottom.x) / 2, (top.y + bottom.y) / 2, transform.position.z);
+        transform.position = new Vector3((topRightCorner.x + bottomLeftCorner.x) / 2, (topRightCorner.y + bottomLeftCorner.y) / 2, transform.position.z);
     }
 
     private void UpdatePies(IEvent e)

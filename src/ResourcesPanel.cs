@@ -12,8 +12,8 @@ public partial class ResourcesPanel : MonoBehaviour
 
     private void Awake()
     {
-        Vector3 top = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
-        Vector3 bottom = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(0, 0));
+        Vector3 topRightCorner = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+        Vector3 bottomLeftCorner = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(0, 0));
 
         ParseResourceGameObjectsToDictionary();
 
@@ -29,7 +29,7 @@ public partial class ResourcesPanel : MonoBehaviour
 
         // This is the same placement as the pies panel: midway between both corners' world
         // positions, with z unchanged.
-        transform.position = new Vector3((top.x + bottom.x) / 2, (top.y + bottom.y) / 2, transform.position.z);
+        transform.position = new Vector3((topRightCorner.x + bottomLeftCorner.x) / 2, (topRightCorner.y + bottomLeftCorner.y) / 2, transform.position.z);
     }
 
     private void UpdateResources(IEvent e)
