@@ -99,23 +99,23 @@ public class BuyNewBuildingPopup : Popup
     /// </summary>
     void UpdateHeartsNeededText(int id)
     {
-        int hearts = -1;
+        int unlockRating = -1;
         foreach (var entry in BakeriesRatingData.RatingBuildingDictionary)
         {
 
             if (entry.Value == id)
             {
-                hearts = entry.Key;
+                unlockRating = entry.Key;
 
             }
         }
 
-        if (hearts == -1)
+        if (unlockRating == -1)
             return;
 
         foreach (var entry in BakeriesRatingData.PiesSoldRatingDictionary)
         {
-            if (entry.Value == hearts)
+            if (entry.Value == unlockRating)
             {
                 // Example: threshold 50 with 35 pies sold gives "get 15 hearts".
                 ExplanationText.text = "Buy it now or get " + (entry.Key - SaveLoadController.GetPiesSoldCount()) + " hearts";

@@ -72,20 +72,20 @@ public class BuyNewVehiclePopup : Popup
 
         // Finds the rating that unlocks this truck, then the pies-sold threshold for it. When
         // several entries match, the last one wins.
-        int hearts = -1;
+        int unlockRating = -1;
         foreach (var entry in BakeriesRatingData.RatingTruckDictionary)
         {
 
             if (entry.Value == truckKey)
             {
-                hearts = entry.Key;
+                unlockRating = entry.Key;
 
             }
         }
 
         foreach (var entry in BakeriesRatingData.PiesSoldRatingDictionary)
         {
-            if (entry.Value == hearts)
+            if (entry.Value == unlockRating)
             {
                 // Example: threshold 80 with 60 pies sold gives "get 20 hearts".
                 ExplanationText.text = "Buy it now or get " + (entry.Key - SaveLoadController.GetPiesSoldCount()) + " hearts";
