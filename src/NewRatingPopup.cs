@@ -116,25 +116,25 @@ public class NewRatingPopup : Popup {
 
 		// An unknown key leaves the resource panel showing its previous image and text.
 		switch (rewardKey) {
-		case "coinReward":
+		case BakeriesRatingData.COIN_REWARD:
 			ResourceImage.sprite = ResourcesList [0];
 			ResourceText.text = "+" + rewardValue;
 			break;
-		case "buxReward":
+		case BakeriesRatingData.BUX_REWARD:
 			ResourceImage.sprite = ResourcesList [1];
 			ResourceText.text = "+" + rewardValue;
 			break;
-		case "resourceReward":
+		case BakeriesRatingData.RESOURCE_REWARD:
 			ResourceImage.sprite = ResourcesList [2];
 			ResourceText.text = "+" + rewardValue;
 			break;
-		case "fairReward":
+		case BakeriesRatingData.FAIR_REWARD:
 			ResourceReward.SetActive (false);
 			CustomerSkinRewardGameObject.SetActive (false);
 			FairReward.SetActive (true);
 			_startFair = true;
 			break;
-		case "customerSkinReward":
+		case BakeriesRatingData.CUSTOMER_SKIN_REWARD:
 			ResourceReward.SetActive (false);
 			// The skin sprite is loaded from Resources as "PeopleAvatars/man" + rewardValue, e.g.
 			// "man7".
