@@ -440,7 +440,7 @@ public class FieldScript : MonoBehaviour
                 BuildButton.gameObject.SetActive(true);
             }
             BuildButtonPrice.text = FieldsData.FieldBuildPrice[_id].ToString();
-            StartCoroutine(updateBuildText());
+            StartCoroutine(PlaceBuildCoinImageBesidePrice());
             if (SaveLoadController.GetTotalCoins() >= FieldsData.FieldBuildPrice[_id])
             {
                 BuildButtonCoinImage.color = new Color(1,1,1,1);
@@ -530,7 +530,7 @@ public class FieldScript : MonoBehaviour
         UpdateFarmingButton();
     }
     
-    IEnumerator updateBuildText()
+    IEnumerator PlaceBuildCoinImageBesidePrice()
     {
         // The short wait lets the layout settle so the price text width is final before the coin
         // icon is placed.
