@@ -469,7 +469,7 @@ public class HomeSceneController : MonoBehaviour {
     public void CollectPiesCoins()
     {
         var piesCoins = GameObject.FindGameObjectsWithTag("RewardCoin");
-        var lastCollectedSum = 0;
+        var collectedSum = 0;
         var collectedCount = 0;
 
         Vector3 totalSumPos = new Vector3();
@@ -480,14 +480,14 @@ public class HomeSceneController : MonoBehaviour {
             if (coin.GetComponent<CoinBase>())
             {
                 coin.GetComponent<CoinBase>().Collect();
-                lastCollectedSum += coin.GetComponent<CoinBase>().CoinValue;
+                collectedSum += coin.GetComponent<CoinBase>().CoinValue;
                 totalSumPos += coin.gameObject.transform.position;
                 averageCoinsPos = totalSumPos/++collectedCount;
             }
         }
-        if (lastCollectedSum > 0)
+        if (collectedSum > 0)
         {
-            ShowAddCoinsTextEffect(averageCoinsPos, lastCollectedSum);
+            ShowAddCoinsTextEffect(averageCoinsPos, collectedSum);
         }
     }
 
@@ -666,7 +666,7 @@ public class HomeSceneController : MonoBehaviour {
     /// Level ids: -1 first launch, -2 mill tutorial, 0 mill, 1-10 fields. Home cameras and canvas
     /// are turned off and the level's turned on; ReturnFromLevelScene undoes exactly this.
     /// </summary>
-    void StartLevel(int sceneID)
+    void StartLevel(int levelId)
     {
         SoundManager.PlayMusic("level");
 
@@ -678,7 +678,7 @@ public class HomeSceneController : MonoBehaviour {
         LevelCanvasGroup.blocksRaycasts = true;
         LevelCamereGameObject.SetActive(true);
         LevelController.gameObject.SetActive(true);
-        LevelController.StartLevel(sceneID);
+        LevelController.StartLevel(levelId);
 
         // When that life was the last one, sales are offered: sale 0 always, then 1, 2 and 3 at
         // ratings 17, 27 and 37. A rating of 30 offers sales 0, 1 and 2.
