@@ -122,10 +122,10 @@ public class CoinReward : CoinBase
     {
         // Projects from the world camera to screen space, then into the GUI camera, so the text
         // pops up where the coin appears on screen.
-        Vector3 pointScreen = HomeSceneController.Instance().Camera.ScreenCamera.WorldToScreenPoint(new Vector3(transform.position.x, transform.position.y));
-        Vector3 pointWorld = HomeSceneController.Instance().GuiCamera.ScreenCamera.ScreenToWorldPoint(pointScreen);
+        Vector3 screenPoint = HomeSceneController.Instance().Camera.ScreenCamera.WorldToScreenPoint(new Vector3(transform.position.x, transform.position.y));
+        Vector3 guiPoint = HomeSceneController.Instance().GuiCamera.ScreenCamera.ScreenToWorldPoint(screenPoint);
 
-        GameObject valueText = Instantiate(_collectedValueTextField, new Vector3(pointWorld.x, pointWorld.y), Quaternion.identity);
+        GameObject valueText = Instantiate(_collectedValueTextField, new Vector3(guiPoint.x, guiPoint.y), Quaternion.identity);
         valueText.GetComponentInChildren<Text>().text = "+ " + CoinValue;
     }
 
