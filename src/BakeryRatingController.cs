@@ -116,13 +116,13 @@ public class BakeryRatingController : MonoBehaviour
         }
         else
         {
-            int diff = CalculateHowMuchPiesLeft(piesSoldCount);
+            int heartsLeft = CalculateHowMuchPiesLeft(piesSoldCount);
 
             // The hearts-left text appears only when 1 to 49 remain and the count is a multiple of
             // 4; otherwise the total is shown. At 100 hearts on level 13, 20 remain.
-            if (diff > 0 && diff < 50 && piesSoldCount % 4 == 0)
+            if (heartsLeft > 0 && heartsLeft < 50 && piesSoldCount % 4 == 0)
             {
-                HomeSceneController.Instance().SetBakerySignBoardText(diff + " hearts to\nlevel up!");
+                HomeSceneController.Instance().SetBakerySignBoardText(heartsLeft + " hearts to\nlevel up!");
             }
             else
             {
