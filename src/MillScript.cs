@@ -100,8 +100,8 @@ public class MillScript : MonoBehaviour
 
 	public void OnTutorialStepUpdated(IEvent e)
 	{
-		TutorialStepUpdated evt =(TutorialStepUpdated) e;
-		if (evt.StepID == 2)
+		TutorialStepUpdated stepEvent =(TutorialStepUpdated) e;
+		if (stepEvent.StepID == 2)
 		{
 			TutorialArrow.gameObject.SetActive(true);
 

@@ -80,8 +80,8 @@ public class Scroller : MonoBehaviour
         {
             return;
         }
-        var ev = (ScrollToPointEvent)e;
-        _toYPosition = ev.ToPoint;
+        var scrollEvent = (ScrollToPointEvent)e;
+        _toYPosition = scrollEvent.ToPoint;
     }
 
     public void Update()
