@@ -16,13 +16,13 @@ public class PiesPanelButton : MonoBehaviour
 	private void Awake()
 	{
 		// Screen width and height map to the top-right corner in world space.
-		Vector3 topRight = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
-		RectTransform rt = (RectTransform)transform;
-		float height = rt.rect.height;
-		float width = rt.rect.width;
+		Vector3 topRightCorner = LevelCamera.Instance().ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+		RectTransform rectTransform = (RectTransform)transform;
+		float height = rectTransform.rect.height;
+		float width = rectTransform.rect.width;
 		// Centres the panel against that corner, then moves it down by TopGap.
-		float y = topRight.y - (height / 2) - TopGap;
-		float x = topRight.x - (width / 2) - RightGap;
+		float y = topRightCorner.y - (height / 2) - TopGap;
+		float x = topRightCorner.x - (width / 2) - RightGap;
 		transform.position = new Vector3(x, y);
 	}
 
