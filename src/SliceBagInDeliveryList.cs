@@ -42,10 +42,10 @@ public class SliceBagInDeliveryList
     /// The row object must have children named "LemonadeImage", "LemonadesCount", "resReady" and
     /// "ReadyText"; Find returns null if one is missing and the lookup throws.
     /// </summary>
-    public SliceBagInDeliveryList(string name, GameObject resourceGameObject, Sprite enoughRes, Sprite notEnoughRes, Sprite bakeIt, Sprite getIt)
+    public SliceBagInDeliveryList(string name, GameObject resourceGameObject, Sprite enoughRes, Sprite notEnoughRes, Sprite sellIt, Sprite getIt)
     {
         _name = name;
-        SellItSprite = bakeIt;
+        SellItSprite = sellIt;
         GetItSprite = getIt;
         _enoughResourcesImage = enoughRes;
         _notEnoughResourcesImage = notEnoughRes;
@@ -121,12 +121,12 @@ public class SliceBagInDeliveryList
         {
             // A customer with both components ends up with the transport key, because that check
             // runs second.
-            _sliceKey = "CustomerManType" + _sliceType + _customerGameObject.GetComponent<OrderingManScript>().Id;
+            _sliceKey = SaveLoadController.CUSTOMER_MAN_TYPE + _sliceType + _customerGameObject.GetComponent<OrderingManScript>().Id;
             _isManOrder = true;
         }
         if (_customerGameObject.GetComponent<TruckScript>())
         {
-            _sliceKey = "CustomerTransportType" + _sliceType + _customerGameObject.GetComponent<TruckScript>().TruckId;
+            _sliceKey = SaveLoadController.CUSTOMER_TRANSPORT_TYPE + _sliceType + _customerGameObject.GetComponent<TruckScript>().TruckId;
         }
         
         int slicesCount = SaveLoadController.GetSlicesCount(_sliceType);
