@@ -15,10 +15,10 @@ public class BuxCircle : CircleScript {
 	/// published before DropResource destroys this circle.
 	/// </summary>
 	protected override void OnMaxScore(){
-		CircleEvent e = new CircleEvent();
-		e.Type = ResourceType;
-		e.isResource = false;
-		EventsBus.Publish(e);
+		CircleEvent circleEvent = new CircleEvent();
+		circleEvent.Type = ResourceType;
+		circleEvent.isResource = false;
+		EventsBus.Publish(circleEvent);
 		DropResource(transform.position);
 		HideTouchCircle();
 	}

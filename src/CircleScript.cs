@@ -448,10 +448,10 @@ public class CircleScript : MonoBehaviour {
 	/// live object.
 	/// </summary>
 	protected virtual void OnMaxScore(){
-		var e = new CircleEvent();
-		e.Type = ResourceType;
-		e.isResource = true;
-		EventsBus.Publish(e);
+		var circleEvent = new CircleEvent();
+		circleEvent.Type = ResourceType;
+		circleEvent.isResource = true;
+		EventsBus.Publish(circleEvent);
 		HideTouchCircle();
 		DropResource(transform.position);
 	}

@@ -24,7 +24,7 @@ public class WeedCircle : CircleScript
 
     protected void Awake() 
     {
-        GrowPause = 3;
+        GrowPause = GrowPauseConst;
         ResourceType = "WeedResource";
         _radiusIncreaseIndex = 0.2f;
     }
@@ -156,10 +156,10 @@ public class WeedCircle : CircleScript
         }
     }
     protected override void OnMaxScore() {
-        CircleEvent ce = new CircleEvent();
-        ce.Type = ResourceType;
-        ce.isResource = false;
-        EventsBus.Publish(ce);
+        CircleEvent circleEvent = new CircleEvent();
+        circleEvent.Type = ResourceType;
+        circleEvent.isResource = false;
+        EventsBus.Publish(circleEvent);
     }
 
     private void OnDestroy() {
