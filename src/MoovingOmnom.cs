@@ -65,9 +65,9 @@ public class MoovingOmnom : MonoBehaviour {
         _eatingResourceCircle.GetComponent<CircleMoveScript>().Pause = true;
         _eatingResourceCircle.GetComponent<CircleScript>().ResetSize();
         _eatingResourceCircle.GetComponent<CircleScript>().IsBeingEaten = true;
-        foreach (CircleCollider2D cl in _eatingResourceCircle.GetComponents<CircleCollider2D>())
+        foreach (CircleCollider2D circleCollider in _eatingResourceCircle.GetComponents<CircleCollider2D>())
         {
-            cl.enabled = false;
+            circleCollider.enabled = false;
         }
         iTween.MoveTo(resourceCircle, iTween.Hash(
                     "x", transform.position.x,
@@ -144,9 +144,9 @@ public class MoovingOmnom : MonoBehaviour {
                     "oncomplete", "OnCircleSpitAnimationCompleted",
                     "onCompleteTarget", gameObject
          ));
-        foreach (CircleCollider2D cl in _eatingResourceCircle.GetComponents<CircleCollider2D>())
+        foreach (CircleCollider2D circleCollider in _eatingResourceCircle.GetComponents<CircleCollider2D>())
         {
-            cl.enabled = true;
+            circleCollider.enabled = true;
         }
         // Reset stops the chewing ticks so the circle cannot be lost after being freed.
         Reset();
