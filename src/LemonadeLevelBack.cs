@@ -27,12 +27,12 @@ public class LemonadeLevelBack : MonoBehaviour
         }
         isInited = true;
        
-        Vector3 bottomCorner = camera.ScreenToWorldPoint(Vector3.zero);
+        Vector3 bottomLeftCorner = camera.ScreenToWorldPoint(Vector3.zero);
 
-        Vector3 topCorner = camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+        Vector3 topRightCorner = camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
 
-        float width = topCorner.x - bottomCorner.x;
-        float height = topCorner.y - bottomCorner.y;
+        float width = topRightCorner.x - bottomLeftCorner.x;
+        float height = topRightCorner.y - bottomLeftCorner.y;
 
         var spriteRenderer = GetComponent<SpriteRenderer>();
         

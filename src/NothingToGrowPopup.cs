@@ -19,13 +19,13 @@ public class NothingToGrowPopup : MonoBehaviour {
     }
 
     private void OnShowPpopupEvent(IEvent _event) {
-        var data = _event as ShowPopupEvent;
+        var showPopupEvent = _event as ShowPopupEvent;
 
         // Clicks are locked for every popup event, including ones that do not show this popup.
         BaseLevelController.Instance().ClickLocked = true;
 
-        if (data.Win) {
-            if (data.WonResources.Count == 0)
+        if (showPopupEvent.Win) {
+            if (showPopupEvent.WonResources.Count == 0)
                 Show();
         }
     }
@@ -34,16 +34,16 @@ public class NothingToGrowPopup : MonoBehaviour {
     /// Centers the popup in the camera's world view and hides it at level start.
     /// </summary>
     public void LevelStart() {
-        var topPoint = BaseLevelController.Instance().Camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
-        var bottomPoint = BaseLevelController.Instance().Camera.ScreenToWorldPoint(new Vector3(0, 0));
+        var topRightCorner = BaseLevelController.Instance().Camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+        var bottomLeftCorner = BaseLevelController.Instance().Camera.ScreenToWorldPoint(new Vector3(0, 0));
 
         // Width from world corners, e.g. corners at x -5 and 5 give 10, so the center is -5 + 10/2
         // = 0.
-        var screenWidth = topPoint.x - bottomPoint.x;
-        var screnHeight = topPoint.y - bottomPoint.y;
+        var screenWidth = topRightCorner.x - bottomLeftCorner.x;
+        var screnHeight = topRightCorner.y - bottomLeftCorner.y;
 
-        transform.position = new Vector3(bottomPoint.x + screenWidth/2,
-            topPoint.y - screnHeight/2, transform.position.z);
+        transform.position = new Vector3(bottomLeftCorner.x + screenWidth/2,
+            topRightCorner.y - screnHeight/2, transform.position.z);
 
 
         SetActive(false);

@@ -37,11 +37,11 @@ public class TutorialLevelPopup : MonoBehaviour
 	/// </summary>
 	public void LevelStart()
 	{   
-		Vector3 screenTopCorner = BaseLevelController.Instance ().Camera.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height));
-		Vector3 screenBottomCorner = BaseLevelController.Instance ().Camera.ScreenToWorldPoint (Vector3.zero);
-		float screenWidth = screenTopCorner.x - screenBottomCorner.x;
-		float screenHeight = screenTopCorner.y - screenBottomCorner.y;
-		transform.position=new Vector3(screenBottomCorner.x+(screenWidth/2),screenTopCorner.y-(screenHeight/2),transform.position.z);
+		Vector3 topRightCorner = BaseLevelController.Instance ().Camera.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height));
+		Vector3 bottomLeftCorner = BaseLevelController.Instance ().Camera.ScreenToWorldPoint (Vector3.zero);
+		float screenWidth = topRightCorner.x - bottomLeftCorner.x;
+		float screenHeight = topRightCorner.y - bottomLeftCorner.y;
+		transform.position=new Vector3(bottomLeftCorner.x+(screenWidth/2),topRightCorner.y-(screenHeight/2),transform.position.z);
 		SetActive(false);
 	}
 
