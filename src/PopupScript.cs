@@ -131,7 +131,7 @@ public class PopupScript : MonoBehaviour
         }
         else
         {
-            BuyPriceText.text = "Double for 1 ";
+            BuyPriceText.text = "Double for " + BuxPricesData.DoubleResourcesBuxPrice + " ";
         }
 
         // The coin icon is placed after a short delay, once the price text has its layout width.
@@ -231,11 +231,11 @@ public class PopupScript : MonoBehaviour
         flawlessEffetGO.transform.SetParent(transform);
         string phrase = _flowlessVictoryWords[Random.Range(0, _flowlessVictoryWords.Count)];
         var streak = SaveLoadController.GetFlawlessInARow();
-        var bux = streak >= 3 ? 3 : streak;
-        bool doubleX = bux == 3;
-        SaveLoadController.AddCoins(bux);
+        var coins = streak >= 3 ? 3 : streak;
+        bool doubleX = coins == 3;
+        SaveLoadController.AddCoins(coins);
         flawlessEffetGO.transform.GetComponent<FlawlessLevelEffect>()
-            .SetTextFields(phrase, "x" + streak, "+" + bux, doubleX);
+            .SetTextFields(phrase, "x" + streak, "+" + coins, doubleX);
         flawlessEffetGO.transform.GetComponent<FlawlessLevelEffect>().StartEffect();
         Instantiate(FlashEffect,
             new Vector3(transform.position.x, transform.position.y + 5, flawlessEffect.transform.position.z),
@@ -261,7 +261,7 @@ public class PopupScript : MonoBehaviour
     private void OnDoubleResourcesClicked()
     {
         // Needs at least one coin even on tutorial step 8, where nothing is spent.
-        if (SaveLoadController.GetTotalBux() >= 1)
+        if (SaveLoadController.GetTotalBux() >= BuxPricesData.DoubleResourcesBuxPrice)
         {
             if (TutorialController.GetTutorialStep() == 8)
             {
@@ -273,7 +273,7 @@ public class PopupScript : MonoBehaviour
             }
             else
             {
-                SaveLoadController.SpendBux(1);
+                SaveLoadController.SpendBux(BuxPricesData.DoubleResourcesBuxPrice);
                 DoubleResources();
                 WatchAdButton.interactable = false;
                 DoubleResourcesButton.interactable = false;
@@ -282,7 +282,7 @@ public class PopupScript : MonoBehaviour
                     GameAnalyticsSDK.GameAnalytics.NewDesignEvent(AnalyticsEvents.BUX_SPENT + AnalyticsEvents.TO_DOUBLE);
                 }
 
-                ShowSpendBuxEffect(transform.position, 1);
+                ShowSpendBuxEffect(transform.position, BuxPricesData.DoubleResourcesBuxPrice);
             }
         }
     }
@@ -292,9 +292,9 @@ public class PopupScript : MonoBehaviour
     /// </summary>
     void ShowResourcesAddedEffect(Vector3 position, int count, string resKey)
     {
-        var resParticle = Resources.Load<GameObject>("ResourcesAddEffectLevel");
-        var effect = Instantiate(resParticle,
-            new Vector3(position.x, position.y, resParticle.transform.position.z), Quaternion.identity);
+        var effectPrefab = Resources.Load<GameObject>("ResourcesAddEffectLevel");
+        var effect = Instantiate(effectPrefab,
+            new Vector3(position.x, position.y, effectPrefab.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
         effect.GetComponentInChildren<SpriteRenderer>().sprite =
             Resources.Load<Sprite>("ResourcesWithStroke/" + resKey);
@@ -305,9 +305,9 @@ public class PopupScript : MonoBehaviour
 
     private void ShowSpendBuxEffect(Vector3 position, int count)
     {
-        var resParticle = Resources.Load<GameObject>("SpendBuxEffectLevel");
-        var effect = Instantiate(resParticle,
-            new Vector3(position.x, position.y, resParticle.transform.position.z), Quaternion.identity);
+        var effectPrefab = Resources.Load<GameObject>("SpendBuxEffectLevel");
+        var effect = Instantiate(effectPrefab,
+            new Vector3(position.x, position.y, effectPrefab.transform.position.z), Quaternion.identity);
         effect.GetComponent<CollectedValueTextEffect>().EffectTime = 2f;
         effect.GetComponentInChildren<Text>().text = "- " + count;
     }
@@ -342,8 +342,8 @@ public class PopupScript : MonoBehaviour
         _wonResources = wonResources;
         // Slot i is used for the i-th dictionary entry, so more entries than slots in
         // ResourcesImagesList or ResourcesTextList throws.
-        DoubleResourcesButton.interactable = SaveLoadController.GetTotalBux() >= 1;
-        if (SaveLoadController.GetTotalBux() < 1)
+        DoubleResourcesButton.interactable = SaveLoadController.GetTotalBux() >= BuxPricesData.DoubleResourcesBuxPrice;
+        if (SaveLoadController.GetTotalBux() < BuxPricesData.DoubleResourcesBuxPrice)
         {
             BuyPriceText.color = new Color(1, 1, 1, 0.7f);
             BuxImage.color = new Color(1, 1, 1, 0.7f);
@@ -433,11 +433,11 @@ public class PopupScript : MonoBehaviour
         _isShown = false;
         _exit = continueEvent.Exit;
         _replay = continueEvent.Replay;
-        LevelEvent le = new LevelEvent();
-        le.Exit = _exit;
-        le.Replay = _replay;
+        LevelEvent levelEvent = new LevelEvent();
+        levelEvent.Exit = _exit;
+        levelEvent.Replay = _replay;
         BaseLevelController.Instance().ClickLocked = false;
-        EventsBus.Publish(le);
+        EventsBus.Publish(levelEvent);
         iTween.ScaleTo(gameObject, iTween.Hash("x", 0.5f, "y", 0.5f, "time", 1f, "easetype", iTween.EaseType.easeOutBounce));
         if (TutorialController.GetTutorialStep() == 0)
         {
@@ -457,10 +457,10 @@ public class PopupScript : MonoBehaviour
 
     private void onTweenComplete()
     {
-        LevelEvent le = new LevelEvent();
-        le.Exit = _exit;
-        le.Replay = _replay;
-        EventsBus.Publish(le);
+        LevelEvent levelEvent = new LevelEvent();
+        levelEvent.Exit = _exit;
+        levelEvent.Replay = _replay;
+        EventsBus.Publish(levelEvent);
     }
 
     public void OnRestartClicked()
@@ -491,9 +491,9 @@ public class PopupScript : MonoBehaviour
         // Escape counts as Continue with Exit only while the popup is shown.
         if (Input.GetKeyDown(KeyCode.Escape) && _isShown)
         {
-            ContinueClickedEvent e = new ContinueClickedEvent();
-            e.Exit = true;
-            EventsBus.Publish(e);
+            ContinueClickedEvent continueEvent = new ContinueClickedEvent();
+            continueEvent.Exit = true;
+            EventsBus.Publish(continueEvent);
         }
     }
 }
