@@ -115,9 +115,7 @@ public class LemonadeLevelFinalPopupScript : MonoBehaviour
 			WatchAdButton.interactable = true;
 		}
 
-		// The shown price of 2 must match the amount checked and spent in
-		// OnDoubleResourcesClicked.
-		BuyPriceText.text = "Double for "+2;
+		BuyPriceText.text = "Double for "+BuxPricesData.DoubleLemonadesBuxPrice;
 		// Waits briefly before measuring the text width, so the bux icon is placed after the new
 		// text is laid out.
 		StartCoroutine(PlaceBuxImageBesidePrice());
@@ -293,9 +291,9 @@ public class LemonadeLevelFinalPopupScript : MonoBehaviour
 	private void OnDoubleResourcesClicked()
 	{
 		// With fewer than 2 bux nothing happens and no message is shown.
-		if (SaveLoadController.GetTotalBux() >= 2)
+		if (SaveLoadController.GetTotalBux() >= BuxPricesData.DoubleLemonadesBuxPrice)
 		{
-			SaveLoadController.SpendBux(2);
+			SaveLoadController.SpendBux(BuxPricesData.DoubleLemonadesBuxPrice);
 			DoubleResources();
 			// These lines run after DoubleResources, whose OnLemonadesDoubled re-enables the bux
 			// button from the balance. Disabling here overrides that, so doubling happens once per
@@ -303,7 +301,7 @@ public class LemonadeLevelFinalPopupScript : MonoBehaviour
 			WatchAdButton.interactable = false;
 			DoubleResourcesButton.interactable = false;
 			GameAnalytics.NewDesignEvent(AnalyticsEvents.BUX_SPENT + AnalyticsEvents.TO_DOUBLE);
-			ShowSpendBuxEffect(transform.position, 2);
+			ShowSpendBuxEffect(transform.position, BuxPricesData.DoubleLemonadesBuxPrice);
 		}
 	}
 
@@ -351,8 +349,8 @@ public class LemonadeLevelFinalPopupScript : MonoBehaviour
 
 	private void OnLemonadesDoubled()
 	{
-		DoubleResourcesButton.interactable = SaveLoadController.GetTotalBux() >= 2;
-		if (SaveLoadController.GetTotalBux() < 2)
+		DoubleResourcesButton.interactable = SaveLoadController.GetTotalBux() >= BuxPricesData.DoubleLemonadesBuxPrice;
+		if (SaveLoadController.GetTotalBux() < BuxPricesData.DoubleLemonadesBuxPrice)
 		{
 			BuyPriceText.color = new Color(1f,1f,1f ,0.7f);
 			BuxImage.color = new Color(1f,1f,1f ,0.7f);
@@ -419,12 +417,12 @@ public class LemonadeLevelFinalPopupScript : MonoBehaviour
 
     private void onTweenComplete()
     {
-        LevelEvent evt = new LevelEvent()
+        LevelEvent levelEvent = new LevelEvent()
         {
             Exit = _exit,
             Replay = _replay
         };
-        EventsBus.Publish(evt);
+        EventsBus.Publish(levelEvent);
     }
 
     /// <summary>

@@ -246,11 +246,11 @@ public class SlicesLevelFinalPopup : MonoBehaviour {
     }
 
     private void onTweenComplete() {
-        LevelEvent e = new LevelEvent();
-        e.Exit = _exit;
-        e.Replay = _replay;
+        LevelEvent levelEvent = new LevelEvent();
+        levelEvent.Exit = _exit;
+        levelEvent.Replay = _replay;
 
-        EventsBus.Publish(e);
+        EventsBus.Publish(levelEvent);
     }
 
     public void OnRestartClicked() {
