@@ -212,10 +212,10 @@ public class LemonadeLevelController : MonoBehaviour {
         // Example: 7 sliced gives glass 2, remainder 1, so glass 3 holds 1 fruit. 6 sliced gives
         // remainder 0, so glass 2 shows full with 3.
         var glassNumber = _fruitSlicedCount/FRUITS_FOR_ONE_LEMONADE;
-		var fruitsucked = _fruitSlicedCount%FRUITS_FOR_ONE_LEMONADE;
+		var fruitsInLastGlass = _fruitSlicedCount%FRUITS_FOR_ONE_LEMONADE;
 
 		GlassToFill = glassNumber;
-		if (fruitsucked != 0)
+		if (fruitsInLastGlass != 0)
 		{
 			GlassToFill = glassNumber + 1;
 		}
