@@ -424,22 +424,22 @@ public class LevelController : BaseLevelController
 
         // Sorts in descending order, so the largest weeds are taken first for the static slots.
         weedsList.Sort((int a, int b) => -1 * a.CompareTo(b));
-        foreach (int w in weedsList)
+        foreach (int weedType in weedsList)
         {
-            if (w == 4 && staticCount > 0)
+            if (weedType == 4 && staticCount > 0)
             {
-                AddStaticWeeds(1, w);
+                AddStaticWeeds(1, weedType);
                 staticCount--;
             }
             else if (staticCount > 0)
             {
-                AddStaticWeeds(1, w);
+                AddStaticWeeds(1, weedType);
                 staticCount--;
             }
             else
             {
                 string moveScriptTypeToAdd = scriptType;
-                if (w == 4)
+                if (weedType == 4)
                 {
                     // A size-4 weed never gets a move script.
                     moveScriptTypeToAdd = string.Empty;
@@ -466,7 +466,7 @@ public class LevelController : BaseLevelController
                     increaceSize = UnityEngine.Random.Range(0, 2) > 0;
                 }
 
-                this.AddWeeds(1, w, maxMagnitude, minMagnitude, moveScriptTypeToAdd, false, increaceSize, false);
+                this.AddWeeds(1, weedType, maxMagnitude, minMagnitude, moveScriptTypeToAdd, false, increaceSize, false);
             }
         }
     }
