@@ -207,9 +207,9 @@ public class BaseLevelController : MonoBehaviour
 
     private void testCirclesPlacememnt()
     {
-        foreach (GameObject c in InstantiatedCirclesList)
+        foreach (GameObject circle in InstantiatedCirclesList)
         {
-            Destroy(c);
+            Destroy(circle);
         }
         InstantiatedCirclesList.Clear();
     }
@@ -491,11 +491,11 @@ public class BaseLevelController : MonoBehaviour
                     break;
             }
 
-            CircleMoveScript script = resourceCircle.GetComponent<CircleMoveScript>();
+            CircleMoveScript moveScript = resourceCircle.GetComponent<CircleMoveScript>();
             // Weed speed bounds come from the caller, not from CircleMagnitude.
-            script.Speed = Random.Range(minSpeed, maxSpeed);
-            script.MaxMagnitude = maxSpeed;
-            script.MinMagnitude = minSpeed;
+            moveScript.Speed = Random.Range(minSpeed, maxSpeed);
+            moveScript.MaxMagnitude = maxSpeed;
+            moveScript.MinMagnitude = minSpeed;
 
             resourceCircle.transform.position = GetRandomPosition();
 
@@ -678,26 +678,26 @@ public class BaseLevelController : MonoBehaviour
         _freePositionsList = new List<Vector3>();
         _freePositionsList = FindFreePositions(DefaultTestCircle);
 
-        var coin = (GameObject)Instantiate(Resources.Load("Circles/BuxCircle"));
-        coin.transform.SetParent(LevelScene.transform);
-        coin.AddComponent<CircleMoveScript>();
-        CircleMoveScript moveScript = coin.GetComponent<CircleMoveScript>();
+        var buxCircle = (GameObject)Instantiate(Resources.Load("Circles/BuxCircle"));
+        buxCircle.transform.SetParent(LevelScene.transform);
+        buxCircle.AddComponent<CircleMoveScript>();
+        CircleMoveScript moveScript = buxCircle.GetComponent<CircleMoveScript>();
         moveScript.Speed = Random.Range(CircleStartSpeed.MinMagnitude, CircleStartSpeed.MaxMagnitude);
         moveScript.MaxMagnitude = CircleMagnitude.MaxMagnitude;
         moveScript.MinMagnitude = CircleMagnitude.MinMagnitude;
 
-        coin.transform.position = GetRandomPosition();
-        InstantiatedCirclesList.Add(coin);
+        buxCircle.transform.position = GetRandomPosition();
+        InstantiatedCirclesList.Add(buxCircle);
     }
 
     protected void AddCoinBonus(int value)
     {
-        var bub = (GameObject)Instantiate(Resources.Load("Bonuses/TapBonus/CoinBonus"));
+        var coinBonus = (GameObject)Instantiate(Resources.Load("Bonuses/TapBonus/CoinBonus"));
     }
 
     protected void AddTimeLapseBonus()
     {
-        var bub = (GameObject)Instantiate(Resources.Load("Bonuses/TapBonus/TimeLapseBonus"));
+        var timeLapseBonus = (GameObject)Instantiate(Resources.Load("Bonuses/TapBonus/TimeLapseBonus"));
     }
 
     /// <summary>
@@ -844,26 +844,26 @@ public class BaseLevelController : MonoBehaviour
 
     public void DestroyAllCircles()
     {
-        foreach (GameObject c in InstantiatedCirclesList)
+        foreach (GameObject circle in InstantiatedCirclesList)
         {
-            if (c.gameObject != null)
+            if (circle.gameObject != null)
             {
-                CircleScript circleScript = c.GetComponent<CircleScript>();
+                CircleScript circleScript = circle.GetComponent<CircleScript>();
                 if (circleScript && circleScript.IsClonable)
                 {
                     // Clonable circles are flagged before Destroy, which takes effect only at the
                     // end of the frame.
                     circleScript.isDestroying = true;
                 }
-                Destroy(c);
+                Destroy(circle);
             }
         }
 
-        foreach (GameObject o in ObjectsToRemoveOnLevelEnd)
+        foreach (GameObject objectToRemove in ObjectsToRemoveOnLevelEnd)
         {
-            if (o.gameObject != null)
+            if (objectToRemove.gameObject != null)
             {
-                Destroy(o);
+                Destroy(objectToRemove);
             }
         }
         ObjectsToRemoveOnLevelEnd.Clear();
