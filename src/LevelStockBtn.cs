@@ -21,9 +21,9 @@ public class LevelStockBtn : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        RectTransform rect = (RectTransform)transform;
-        _height = rect.rect.height;
-        _width = rect.rect.width;
+        RectTransform rectTransform = (RectTransform)transform;
+        _height = rectTransform.rect.height;
+        _width = rectTransform.rect.width;
         _initScale = gameObject.transform.localScale;
     }
 	
@@ -45,16 +45,14 @@ public class LevelStockBtn : MonoBehaviour
    
         // Cancels a pending Hide, so coins arriving in quick succession keep the button visible.
         CancelInvoke();
-        Hashtable ht = iTween.Hash("x", _shownPosition.x, "time", 0.3f,
-                                   "easetype", iTween.EaseType.easeInSine);
-        iTween.MoveTo(gameObject, ht);
+        iTween.MoveTo(gameObject, iTween.Hash("x", _shownPosition.x, "time", 0.3f,
+                                   "easetype", iTween.EaseType.easeInSine));
     }
 
     private void Hide()
     {
-        Hashtable ht = iTween.Hash("x", _hiddenPosition.x, "time", 0.3f,
-                                   "easetype", iTween.EaseType.easeInSine);
-        iTween.MoveTo(gameObject, ht);
+        iTween.MoveTo(gameObject, iTween.Hash("x", _hiddenPosition.x, "time", 0.3f,
+                                   "easetype", iTween.EaseType.easeInSine));
     }
 
     public void OnFruitRecieved()

@@ -19,9 +19,9 @@ public class TapScript : MonoBehaviour {
 	private IceCreamGamePopup _gameController;
 
  	public void Awake() {
-		RectTransform rect = (RectTransform)transform;
+		RectTransform rectTransform = (RectTransform)transform;
 		// The rect height replaces any TapHeight set in the Inspector.
-		TapHeight = rect.rect.height;
+		TapHeight = rectTransform.rect.height;
 		flowRect = (RectTransform)Flow.transform;
 	}
 
