@@ -164,8 +164,8 @@ public class SlicesLevelController : MonoBehaviour {
 
         _fruitSlicedCount++;
 
-        // With 4 sliced, fullBags is 1 and slicesInLastBag is 1, so bag 2 holds 1 fruit. With 6 sliced
-        // it is bag 2 with 3.
+        // With 4 sliced, fullBags is 1 and slicesInLastBag is 1, so bag 2 holds 1 fruit. With 6
+        // sliced it is bag 2 with 3.
         int fullBags = _fruitSlicedCount / SLICES_FOR_ONE_BOX;
         int slicesInLastBag = _fruitSlicedCount % SLICES_FOR_ONE_BOX;
         
